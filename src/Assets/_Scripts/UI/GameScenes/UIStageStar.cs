@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIStageStar : MonoBehaviour
+{
+	public UISprite[] starSprite;
+	public int nIndex;
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class UIFollowText : MonoBehaviour {
+
+	public GameObject target;
+	public float fPosY;
+	public bool bLobby = false;
+	public bool bPet = false;
+	public int nIndex;
+
+	private Transform ObjTrans;
+
+	void Start () 
+	{
+		ObjTrans = transform;	
+	}
+	
+
+	void Update () 
+	{
+		if (target)
+		{
+			Camera c1 = NGUITools.FindCameraForLayer(target.layer);	
+			Camera c2 = NGUITools.FindCameraForLayer(gameObject.layer);
+			Vector3 pos = c2.ViewportToWorldPoint(c1.WorldToViewportPoint(target.transform.position));
+			pos.y = fPosY;
+			pos.z = 0.0f;
+			ObjTrans.position = pos;
+		}
+		else
+		{
+			if(bLobby)
+			{
+				target = gameObject.GetComponent<UiFigureInfoSet>().targetFigure;
+
+			}
+			if( bPet )
+			{
+				string strTargetName = string.Format("PetSelector/{0}", nIndex.ToString("0"));
+				target = GameObject.Find(strTargetName);
+				
+			}
+		}
+
+
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Mission : MonoBehaviour
+{
+	public byte[] missionNum;
+	
+	public Mission ()
+	{
+	}
+}
