@@ -48,7 +48,7 @@ public class UIPelnevanPetSelector : UIPelnevanCorverFlow
             _bInit = true;
         }
 
-        _nCurrentIndex = Mathf.Clamp(nSelectIndex, 0, _nItemTotal);
+        _nCurrentIndex = Mathf.Clamp(nSelectIndex, 0, _nItemTotal - 1);
         AdjustPosition(0f, false);
     }
 

@@ -22,7 +22,7 @@ public class UIPelnevanSelector : UIPelnevanCorverFlow {
 			_nItemTotal = _itemList.Count;
 			_bInit = true;
 		}
-		_nCurrentIndex = Mathf.Clamp(nSelectIndex, 0, _nItemTotal );
+		_nCurrentIndex = Mathf.Clamp(nSelectIndex, 0, _nItemTotal - 1 );
 		AdjustPosition(0, false);
 	}
 	

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using CodeStage.AntiCheat.Storage;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class UIGameResult : UIBase {
@@ -83,7 +82,8 @@ public class UIGameResult : UIBase {
 	
 	void OnBtnReCallenge(UIPelnevanButton sender) {
 		UIManager.Instance.HideUI(UIManager.eUI.UI_GameResult);
-		Application.LoadLevel((int)GameDefine.nCurStageNumber);
+		UIManager.Instance.GetUIComponent<UIGame>()._bInitialized = false;
+		Application.LoadLevel((int)GameDefine.nCurStageNumber+3);
 		_gameManager.GamePause();
 	}
 	

@@ -683,7 +683,7 @@ public class UIManager : MonoBehaviour
                     sPopupItem Item = _PopupList[i];
 
                     //텍스트 팝업
-                    if (Item.Type == NOTICE_TYPE.MESSAGE)
+                    if (Item.Type == NOTICE_TYPE.MESSAGE_BOX)
                     {
                         _NoticeBox.SetActive(true);
                         ShowMessagePopup(Item.strText);

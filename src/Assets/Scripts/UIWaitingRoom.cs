@@ -173,6 +173,11 @@ public class UIWaitingRoom : UIBase
         _lobbyPet.SetActive(bActive);
     }
 
+    public void CreateCharacter(int nCharacterID)
+    {
+        CreateCharacter(nCharacterID, false);
+    }
+
     public void CreateCharacter(int nCharacterID, bool bActive)
     {
         

@@ -430,3 +430,54 @@ public enum AchievementState {
 	UNLOCK
 }
 #endregion
+
+public struct stage
+{
+	public int		nID;
+	public string	szScript;
+	public float	fPosX;
+	public float	fPosY;
+	public int		nStage_Clear_ID;
+	public int		nStage_Clear_Mission;
+	public float	fXP_Second;
+	public int		nMission1, nMission2, nMission3;
+	public int		nMission4, nMission5, nMission6;
+	public int		nMission7, nMission8, nMission9;
+}
+
+public enum SKILL_ARRYA
+{
+	JK_SKILL_JUMP = 0,
+	JK_SKILL_JUMPAA,
+	JK_SKILL_HIT,
+	JK_SKILL_ATTACK1,
+	JK_SKILL_ATTACK2,
+	JK_SKILL_ATTACK3,
+	JK_SKILL_ATTACK4,
+	JK_SKILL_CRITICAL,
+	JK_SKILL_PERFECT,
+	JK_SKILL_COOL,
+	JK_SKILL_GOOD,
+	JK_SKILL_MISS,
+	JK_SKILL_DAMAGE,
+	JK_SKILL_ITEM,
+	JK_SKILL_DEATH,
+}
+
+public enum SaleType_Figure
+{
+	JK_SALETYPE_NONE = 0,
+	JK_SALETYPE_COIN = 1,
+	JK_SALETYPE_CASH = 2,
+}
+
+// Passive table IDs of the pet passives (figure passives use 0..32)
+public enum PET_PASSIVE
+{
+	PET_SHIELD = 40,
+	GODDAUEL_SHIELD,
+	PET_REVIVAL,
+	GODDAUEL_REVIVAL,
+	PET_MUJUK,
+	PET_STURDINESS,
+}

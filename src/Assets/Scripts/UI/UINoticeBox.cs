@@ -3,6 +3,11 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 
 public class UINoticeBox : MonoBehaviour {
+	enum NoticeType
+	{
+		Confirm, Popup, Event, Ad, Cash, Figure, Reward, Sido, Max
+	}
+
 	public UILabel _NoticeText;
 	public GameObject[] _NoticeBox;
 

@@ -87,7 +87,7 @@ public class UIPelnevanCharacterSelector : UIPelnevanCorverFlow
             _itemList[i].SetActive(true);
         }
 
-        _nCurrentIndex = Mathf.Clamp(nSelectIndex, 0, _nItemTotal);
+        _nCurrentIndex = Mathf.Clamp(nSelectIndex, 0, _nItemTotal - 1);
         AdjustPosition(0f, false);
     }
 

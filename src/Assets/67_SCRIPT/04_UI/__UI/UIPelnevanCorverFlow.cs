@@ -37,7 +37,7 @@ public abstract class UIPelnevanCorverFlow : MonoBehaviour
 
     public enum eActionType
     {
-        StartDrag, Drop
+        StartDrag, Drop, Start, None
     }
 
     public delegate void OnAction(int nIndex, eActionType eType);

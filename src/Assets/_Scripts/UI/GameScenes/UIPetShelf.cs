@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
-using CodeStage.AntiCheat.Storage;
 
 public class UIPetShelf : UIBase
 {
@@ -50,7 +49,7 @@ public class UIPetShelf : UIBase
         _selector.gameObject.SetActive( true );
         int nTempIndex;
         nTempIndex = _nCurFigureIndex;
-        _nCurFigureIndex = GameDefine._playerInfo.PlayerSelectFigure;
+        _nCurFigureIndex = _petList.IndexOf(GameDefine._playerInfo.PlayerSelectPet);
         if( _bSaveState == true )
         {
         	_nCurFigureIndex = nTempIndex;

@@ -19,7 +19,7 @@ public class UIStageItem : MonoBehaviour
 	// 지도에 보이는 Stage 단계 설정.
 	void StageSetting()
 	{
-		string sStarCount = GameDefine._playerInfo._StageNum[_nStageID] as string;
+		string sStarCount = (string)GameDefine._playerInfo._StageNum[_nStageID];
 
 		// 비활성화 처리.
 		SetDisableStage();
@@ -33,7 +33,7 @@ public class UIStageItem : MonoBehaviour
 			else
 			{
 				// 1.2 전 스테이지에 기록이 있는지 확인.
-				string sPrevStarCount = GameDefine._playerInfo._StageNum[_nStageID-1] as string;
+				string sPrevStarCount = (string)GameDefine._playerInfo._StageNum[_nStageID-1];
 
 				// 1.2.1 기록이 비어있으면 비활성화 처리.
 				if(sPrevStarCount.Equals(System.String.Empty) == true)

@@ -1,0 +1,123 @@
+// The lobby scene "WaitingRoom" and the prefabs it loads (lobby characters, pets, tutorial guards).
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void WaitingRoom()
+	{
+		GameObject lobby = Obj("Lobby");
+		Add<Lobby>(lobby);
+		Add<LobbyEnvironmenSound>(lobby);
+		GameObject whale = Obj("plane_2", Obj("whale", lobby.transform).transform);
+		Add<Animator>(whale).enabled = false;
+		Obj("whale_item", whale.transform, false);
+
+		SFXController sfx = Fill(Add<SFXController>("SFXController", null));
+		sfx._interactionAudio.volume = 1f;
+
+		GameObject shelves = Obj("LobbySunBan");
+		Shelf("sunban_l", shelves.transform);
+		Shelf("sunban_r", shelves.transform);
+		Add<PlayAnimationRandom>(Obj("dummyDolls", shelves.transform.Find("sunban_l"))).gameObject.AddComponent<Animator>();
+
+		// the lobby camera, whose clips walk to the world map, the figure shelf and the pet shelf
+		GameObject cam = Obj("WaitingRoomReaction");
+		Add<Camera>(cam).tag = "MainCamera";
+		Add<UIResolution>(cam);
+		Animation walk = Add<Animation>(cam);
+		foreach (string clip in new[] { "camera_walk_Album2", "camera_walk_cha 1", "camera_walk_Pet" })
+			walk.clips.Add(Clip(clip, 2f, new[] { 1f, 0.5f }, new[] { "AnimEventShowOrHideMyCharacter", "AnimEventShowOrHideDummyDolls" }));
+		WaitingRoomReactionController reaction = Add<WaitingRoomReactionController>(cam);
+		reaction._characterLightAnimation = Add<Animation>("CharacterLight", cam.transform);
+		reaction._characterLightAnimation.clip = Clip("CharacterLight", 1f);
+		Add<Light>(reaction._characterLightAnimation.gameObject);
+		reaction.LeftDoorAni = Add<Animation>("LeftDoor", shelves.transform);
+		reaction.LeftDoorAni.clips.Add(Clip("SunbanSelect_Ani", 1f));
+		Fill(reaction);
+
+		SidoController sido = Add<SidoController>("Sido", lobby.transform);
+		sido._fMoveSpeed = 0.6f;
+		sido._fRotSpeed = 2f;
+		sido._arrMovePoint = new Transform[3];
+		for (int i = 0; i < 3; i++)
+		{
+			sido._arrMovePoint[i] = Obj("Waypoint" + i, lobby.transform).transform;
+			sido._arrMovePoint[i].position = new Vector3(i - 1, 0, i % 2);
+		}
+		sido.transform.position = sido._arrMovePoint[0].position;
+	}
+
+	static void Shelf(string name, Transform parent)
+	{
+		ShakeShelf shelf = Add<ShakeShelf>(name, parent);
+		shelf._fDelay = 5f;
+		Add<Animation>(shelf.gameObject).clip = Clip("Shake", 0.5f);
+	}
+
+	// a blank clip of the given length, with animation events at the given times
+	static AnimationClip Clip(string name, float length, float[] times = null, string[] functions = null)
+	{
+		AnimationClip clip = new AnimationClip { name = name, length = length };
+		for (int i = 0; times != null && i < times.Length; i++)
+			clip.AddEvent(new AnimationEvent { time = times[i], functionName = functions[i] });
+		return clip;
+	}
+
+	static void LobbyPrefabs()
+	{
+		for (int i = 0; i < 6; i++)
+		{
+			string id = i.ToString("00");
+			Engine.RegisterPrefab("Prefabs/Characters/Character_" + id, () =>
+			{
+				GameObject c = Obj("Character_" + id);
+				Animation anim = Add<Animation>(c);
+				anim.clip = Clip("Idle0", 2f);
+				anim.clip.wrapMode = WrapMode.Loop;
+				anim.clips.Add(Clip("TouchIdle0", 1f));
+				anim.clips.Add(Clip("Select_Ani", 1f));
+				return c;
+			});
+		}
+		for (int i = 0; i < 25; i++)
+		{
+			string id = i.ToString("00");
+			Engine.RegisterPrefab("Prefabs/Pet/Pet_" + id, () =>
+			{
+				GameObject pet = Obj("Pet_" + id);
+				Add<Animator>(pet);
+				Add<Animation>(pet).clip = Clip("Idle", 1f);
+				Fill(Add<SmoothFollow>(pet)).time = 0.1f;
+				return pet;
+			});
+		}
+		// the tutorial's guides: a tagged root whose button the tutorial points at the panel that moves the step on
+		Guard("Guard1", "OnTriggerPigureShelf");
+		Guard("Guard2", "ShowFigureDesription");
+		Guard("Guard2_EN", "ShowFigureDesription");
+		Guard("Guard3", "OnBtnLevelUp");
+		Guard("Guard4", "OnBtnBack");
+		Guard("Guard5", "OnBtnOption");
+		Guard("Guard6", "TutoScene");
+		Guard("PetGuard", "OnTriggerOpenPet");
+		Guard("PetGuard1", "OnPetShotSelect");
+		Guard("PetGuard2", "OnCoinPetChooseSelect");
+		Guard("PetGuard2_EN", "OnCoinPetChooseSelect");
+		Guard("PetGuard3", "OnTriggerBackHome");
+		Guard("PetGuard4", "OnBtnStartGame");
+	}
+
+	static void Guard(string name, string function)
+	{
+		Engine.RegisterPrefab("Prefabs/UI/" + name, () =>
+		{
+			GameObject guard = Obj(name);
+			guard.tag = "PetGuard";
+			UIPelnevanSendMessage msg = Add<UIPelnevanSendMessage>("Button", guard.transform);
+			Add<BoxCollider>(msg.gameObject);
+			Add<UIPelnevanEffectSound>(msg.gameObject);
+			msg._szFunction = function;
+			return guard;
+		});
+	}
+}

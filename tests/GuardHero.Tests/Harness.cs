@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the game as the host does: a fresh process with its own save file, the scenes of example/, typed commands.
+public static class Harness
+{
+	static readonly string s_prefs = Path.Combine(Path.GetTempPath(), "GuardHeroTests", Guid.NewGuid() + ".txt");
+	public static StringWriter Log = new StringWriter();
+
+	// the game's static fields with the values a new process starts with
+	static readonly Tuple<FieldInfo, object>[] s_statics = typeof(GameDefine).Assembly.GetTypes()
+		.Where(t => !t.ContainsGenericParameters)
+		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+		.Where(f => !f.IsLiteral && !f.IsInitOnly)
+		.Select(f => Tuple.Create(f, Copy(f.GetValue(null)))).ToArray();
+
+	static object Copy(object v)
+	{
+		if (v is Array) return ((Array)v).Clone();
+		if (v is System.Collections.ICollection) return Activator.CreateInstance(v.GetType(), v);
+		return v;
+	}
+
+	// The game's statics as a new process has them; the save is kept unless a new one is asked for.
+	public static void NewProcess(bool newSave = true)
+	{
+		foreach (var s in s_statics) s.Item1.SetValue(null, Copy(s.Item2));
+		if (newSave && File.Exists(s_prefs)) File.Delete(s_prefs);
+		PlayerPrefs.path = s_prefs;
+		Log = new StringWriter();
+		Engine.Out = Log;
+		Scenes.Install();
+	}
+
+	// From build index 0 through the story cuts and "Intro" to the lobby.
+	public static void StartToLobby(bool newSave = true)
+	{
+		NewProcess(newSave);
+		Engine.Start(0);
+		Run("wait 2", "click Cut1/Next", "click Cut2/Next", "click Cut3/Start", "wait 3");
+		Assert.Equal("WaitingRoom", Application.loadedLevelName);
+	}
+
+	public static string Run(params string[] commands)
+	{
+		return string.Join("\n", commands.Select(Program.Execute));
+	}
+
+	public static void NoErrors()
+	{
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
+}
