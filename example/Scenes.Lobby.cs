@@ -120,4 +120,78 @@ public static partial class Scenes
 			return guard;
 		});
 	}
+
+	static UITopMenu TopMenu(Transform parent)
+	{
+		UITopMenu top = Add<UITopMenu>("TopMenu", parent);
+		top._moneyLabel = Counter("Money", top.transform, top, "MoneyTweenFinish");
+		top._cashLabel = Counter("Cash", top.transform, top, "CashTweenFinish");
+		top._BtnOption = Button("Option", top.transform, top, "OnBtnOption");
+		top._BtnHome = Button("Home", top.transform, top, "OnTriggerBackHome");
+		top._NonStopBtn = Button("NonStop", top.transform, top, "OnClickNonStopPopup");
+		top._CummunityBtn = Button("Community", top.transform, top, "OnClickCommunityBtn");
+		top._Community_URL = "https://cafe.naver.com/guardhero";
+		Button("CashShop", top.transform, top, "OnTriggerShop");
+		Button("CoinShop", top.transform, top, "OnTriggerCoinShop");
+		top.OptionPopup = OptionPopupUI(top.transform).gameObject;
+		top._NonStopPopup = NonStopPopupUI(top.transform).gameObject;
+		return Fill(top);
+	}
+
+	static UIWaitingRoom WaitingRoomUI(Transform parent)
+	{
+		UIWaitingRoom room = Add<UIWaitingRoom>("WaitingRoom", parent);
+		Transform t = room.transform;
+		room._EventTrigger = Button("EventTrigger", t, room, "OnTriggerEvent");
+		room._Sido_Box = Add<UILabel>("SidoBox", t).gameObject;
+		TweenAlpha fade = Add<TweenAlpha>(room._Sido_Box);
+		fade.from = 1f;
+		fade.to = 0f;
+		fade.duration = 4f;
+		fade.enabled = false;
+		fade.eventReceiver = room.gameObject;
+		fade.callWhenFinished = "SpeechBoxHide";
+		room._NewChar = Obj("NewChar", t, false);
+		room._ExitPopup = Obj("ExitPopup", t, false);
+		room._ExitText = Add<UILabel>("Text", room._ExitPopup.transform);
+		Button("Exit", room._ExitPopup.transform, room, "OnClickExit");
+		Button("Cancel", room._ExitPopup.transform, room, "OnClickCancel");
+		Button("Album", t, room, "OnTriggerAlbumShelf");
+		Button("Figure", t, room, "OnTriggerPigureShelf");
+		Button("Pet", t, room, "OnTriggerOpenPet");
+		Button("StartGame", t, room, "OnBtnStartGame");
+		Button("Character", t, room, "OnTrggerCharTouch");
+		Button("NonStopPlay", t, room, "OnBtnNonStopPlay");
+		Button("Ranking", t, room, "OnBtnRanking");
+		Button("Achievement", t, room, "OnBtnupjuk");
+		return Fill(room);
+	}
+
+	static UINoticeBox NoticeBox(Transform parent)
+	{
+		UINoticeBox box = Add<UINoticeBox>("NoticeBox", parent);
+		Transform t = box.transform;
+		Obj("NoticeBG", t);
+		string[] kinds = { "Confirm", "Popup", "Event", "Ad", "Cash", "Figure", "Reward", "Sido" };
+		box._NoticeBox = new GameObject[kinds.Length];
+		for (int i = 0; i < kinds.Length; i++)
+		{
+			GameObject b = box._NoticeBox[i] = Obj(kinds[i], t, false);
+			Add<UILabel>("NoticeText", b.transform);
+			Button("Close", b.transform, box, "OnClose");
+		}
+		Add<UISprite>("Icon", Obj("Content", box._NoticeBox[6].transform).transform);
+		Add<UILabel>("Count", box._NoticeBox[6].transform.Find("Content"));
+		Button("OK", box._NoticeBox[2].transform, box, "GoEventZone");
+		Button("OK", box._NoticeBox[3].transform, box, "ShowAD");
+		Button("OK", box._NoticeBox[4].transform, box, "BuyCashItem");
+		Button("OK", box._NoticeBox[5].transform, box, "FigureBuyOK");
+		box.gameObject.SetActive(false);
+		return Fill(box);
+	}
+
+	static UIOptionPopup OptionPopupUI(Transform parent)
+	{
+		return Screen<UIOptionPopup>("OptionPopup", parent);
+	}
 }

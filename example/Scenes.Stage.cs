@@ -11,4 +11,14 @@ public static partial class Scenes
 	static void StagePrefabs()
 	{
 	}
+
+	static UIGame GameUI(Transform parent)
+	{
+		return Screen<UIGame>("Game", parent);
+	}
+
+	static UIGamePause GamePauseUI(Transform parent)
+	{
+		return Screen<UIGamePause>("GamePause", parent);
+	}
 }

@@ -165,10 +165,8 @@ public static partial class Scenes
 		Transform ui = manager.transform;
 		manager._uiList = new System.Collections.Generic.List<UIBase>
 		{
-			TopMenu(ui), WaitingRoomUI(ui), Screen<UIFigureShelf>("FigureShelf", ui), Screen<UIFigureDescription>("FigureDescription", ui),
-			Screen<UIGame>("Game", ui), Screen<UIGamePause>("GamePause", ui), Screen<UIGameResult>("GameResult", ui),
-			Screen<UILoading>("Loading", ui), Screen<UIPetShelf>("PetShelf", ui), Screen<UIWorldMap>("WorldMap", ui),
-			Screen<UIShop>("Shop", ui), Screen<UINonStopResult>("NonStopResult", ui)
+			TopMenu(ui), WaitingRoomUI(ui), FigureShelfUI(ui), FigureDescriptionUI(ui), GameUI(ui), GamePauseUI(ui),
+			GameResultUI(ui), LoadingUI(ui), PetShelfUI(ui), WorldMapUI(ui), ShopUI(ui), NonStopResultUI(ui)
 		};
 		manager._ScreenFade = Add<UISprite>("ScreenFade", ui).gameObject;
 		manager._ScreenFade.SetActive(false);
@@ -185,23 +183,6 @@ public static partial class Scenes
 		return screen;
 	}
 
-	static UITopMenu TopMenu(Transform parent)
-	{
-		UITopMenu top = Add<UITopMenu>("TopMenu", parent);
-		top._moneyLabel = Counter("Money", top.transform, top, "MoneyTweenFinish");
-		top._cashLabel = Counter("Cash", top.transform, top, "CashTweenFinish");
-		top._BtnOption = Button("Option", top.transform, top, "OnBtnOption");
-		top._BtnHome = Button("Home", top.transform, top, "OnTriggerBackHome");
-		top._NonStopBtn = Button("NonStop", top.transform, top, "OnClickNonStopPopup");
-		top._CummunityBtn = Button("Community", top.transform, top, "OnClickCommunityBtn");
-		top._Community_URL = "https://cafe.naver.com/guardhero";
-		Button("CashShop", top.transform, top, "OnTriggerShop");
-		Button("CoinShop", top.transform, top, "OnTriggerCoinShop");
-		top.OptionPopup = Screen<UIOptionPopup>("OptionPopup", top.transform).gameObject;
-		top._NonStopPopup = Screen<NonStopStart>("NonStopPopup", top.transform).gameObject;
-		return Fill(top);
-	}
-
 	// a label whose number counts up (TweenCount) and reports its end to the receiver
 	static UILabel Counter(string name, Transform parent, Component receiver, string finished)
 	{
@@ -211,57 +192,5 @@ public static partial class Scenes
 		count.eventReceiver = receiver.gameObject;
 		count.callWhenFinished = finished;
 		return label;
-	}
-
-	static UIWaitingRoom WaitingRoomUI(Transform parent)
-	{
-		UIWaitingRoom room = Add<UIWaitingRoom>("WaitingRoom", parent);
-		Transform t = room.transform;
-		room._EventTrigger = Button("EventTrigger", t, room, "OnTriggerEvent");
-		room._Sido_Box = Add<UILabel>("SidoBox", t).gameObject;
-		TweenAlpha fade = Add<TweenAlpha>(room._Sido_Box);
-		fade.from = 1f;
-		fade.to = 0f;
-		fade.duration = 4f;
-		fade.enabled = false;
-		fade.eventReceiver = room.gameObject;
-		fade.callWhenFinished = "SpeechBoxHide";
-		room._NewChar = Obj("NewChar", t, false);
-		room._ExitPopup = Obj("ExitPopup", t, false);
-		room._ExitText = Add<UILabel>("Text", room._ExitPopup.transform);
-		Button("Exit", room._ExitPopup.transform, room, "OnClickExit");
-		Button("Cancel", room._ExitPopup.transform, room, "OnClickCancel");
-		Button("Album", t, room, "OnTriggerAlbumShelf");
-		Button("Figure", t, room, "OnTriggerPigureShelf");
-		Button("Pet", t, room, "OnTriggerOpenPet");
-		Button("StartGame", t, room, "OnBtnStartGame");
-		Button("Character", t, room, "OnTrggerCharTouch");
-		Button("NonStopPlay", t, room, "OnBtnNonStopPlay");
-		Button("Ranking", t, room, "OnBtnRanking");
-		Button("Achievement", t, room, "OnBtnupjuk");
-		return Fill(room);
-	}
-
-	static UINoticeBox NoticeBox(Transform parent)
-	{
-		UINoticeBox box = Add<UINoticeBox>("NoticeBox", parent);
-		Transform t = box.transform;
-		Obj("NoticeBG", t);
-		string[] kinds = { "Confirm", "Popup", "Event", "Ad", "Cash", "Figure", "Reward", "Sido" };
-		box._NoticeBox = new GameObject[kinds.Length];
-		for (int i = 0; i < kinds.Length; i++)
-		{
-			GameObject b = box._NoticeBox[i] = Obj(kinds[i], t, false);
-			Add<UILabel>("NoticeText", b.transform);
-			Button("Close", b.transform, box, "OnClose");
-		}
-		Add<UISprite>("Icon", Obj("Content", box._NoticeBox[6].transform).transform);
-		Add<UILabel>("Count", box._NoticeBox[6].transform.Find("Content"));
-		Button("OK", box._NoticeBox[2].transform, box, "GoEventZone");
-		Button("OK", box._NoticeBox[3].transform, box, "ShowAD");
-		Button("OK", box._NoticeBox[4].transform, box, "BuyCashItem");
-		Button("OK", box._NoticeBox[5].transform, box, "FigureBuyOK");
-		box.gameObject.SetActive(false);
-		return Fill(box);
 	}
 }
