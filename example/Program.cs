@@ -44,6 +44,7 @@ public static class Program
 			case "drag":
 				if (go == null) return "no object " + path;
 				if (!go.activeInHierarchy) return path + " is not active";
+				if (go.collider != null && !go.collider.enabled) return path + " cannot be touched (collider off)";
 				if (cmd == "click") UICamera.Click(go);
 				else if (cmd == "drag") UICamera.Drag(go, new Vector2(float.Parse(a[a.Length - 2], CultureInfo.InvariantCulture), float.Parse(a[a.Length - 1], CultureInfo.InvariantCulture)));
 				else UICamera.Press(go, cmd == "press");

@@ -76,6 +76,7 @@ public static partial class Scenes
 				anim.clip.wrapMode = WrapMode.Loop;
 				anim.clips.Add(Clip("TouchIdle0", 1f));
 				anim.clips.Add(Clip("Select_Ani", 1f));
+				anim.clips.Add(Clip("Run_legacy", 1f));
 				return c;
 			});
 		}
