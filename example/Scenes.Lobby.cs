@@ -1,4 +1,4 @@
-// The lobby scene "WaitingRoom" and the prefabs it loads (lobby characters, pets, tutorial guards).
+// The lobby scene "WaitingRoom", the "Tutorial" scene and the prefabs they load (lobby characters, pets, tutorial guards).
 using UnityEngine;
 
 public static partial class Scenes
@@ -45,6 +45,39 @@ public static partial class Scenes
 			sido._arrMovePoint[i].position = new Vector3(i - 1, 0, i % 2);
 		}
 		sido.transform.position = sido._arrMovePoint[0].position;
+
+		// the pet shelf's carousel (UIPetShelf finds it by name)
+		Add<UIPelnevanPetSelector>("PetSelector", Obj("UIPelnevanPetSelector").transform)._fItemInterval = 0.5f;
+	}
+
+	// ---- "Tutorial" (build index 24): the lesson replayed from the options, cut by cut ----
+	static void Tutorial()
+	{
+		Camera("Main Camera", null, "MainCamera");
+		UITutoial tuto = Add<UITutoial>("Tutorial", null);
+		string[] cuts = { "Intro", "Punch", "Jump", "Long" };
+		tuto._StoryCut = new GameObject[cuts.Length];
+		for (int i = 0; i < cuts.Length; i++) tuto._StoryCut[i] = Obj(cuts[i], tuto.transform);
+		Button("Next", tuto._StoryCut[0].transform, tuto, "NextCut", false);
+		Actions("Punch", tuto._StoryCut[1].transform, tuto, "ShowPunch", "PlayPunchSound");
+		Button("Next", tuto._StoryCut[1].transform, tuto, "NextCut", false);
+		Actions("Jump", tuto._StoryCut[2].transform, tuto, "ShowJump", "PlayJumpSound");
+		Button("Next", tuto._StoryCut[2].transform, tuto, "NextCut", false);
+		Actions("Long", tuto._StoryCut[3].transform, tuto, "ShowLong", "PlayLongSound");
+		Actions("End", tuto._StoryCut[3].transform, tuto, "FinishSound", "EndCut");
+		string[] sounds = { "Punch", "Jump", "Start", "Coin", "Finish", "Long" };
+		tuto.SoundClip = new AudioClip[sounds.Length];
+		for (int i = 0; i < sounds.Length; i++) tuto.SoundClip[i] = new AudioClip { name = sounds[i] };
+		Fill(tuto);
+	}
+
+	// a button whose tap calls the functions in turn (inspector EventDelegates)
+	static void Actions(string name, Transform parent, MonoBehaviour target, params string[] functions)
+	{
+		GameObject go = Obj(name, parent);
+		Add<BoxCollider>(go);
+		UIEventTrigger trigger = Add<UIEventTrigger>(go);
+		foreach (string f in functions) trigger.onClick.Add(new EventDelegate(target, f));
 	}
 
 	static void Shelf(string name, Transform parent)
@@ -128,7 +161,10 @@ public static partial class Scenes
 		top._cashLabel = Counter("Cash", top.transform, top, "CashTweenFinish");
 		top._BtnOption = Button("Option", top.transform, top, "OnBtnOption");
 		top._BtnHome = Button("Home", top.transform, top, "OnTriggerBackHome");
+		// the non-stop button or, below its level, its locked look: UITopMenu shows one
 		top._NonStopBtn = Button("NonStop", top.transform, top, "OnClickNonStopPopup");
+		top._NonStopBtn.SetActive(false);
+		top._NonStopBG = Obj("NonStopLocked", top.transform, false);
 		top._CummunityBtn = Button("Community", top.transform, top, "OnClickCommunityBtn");
 		top._Community_URL = "https://cafe.naver.com/guardhero";
 		Button("CashShop", top.transform, top, "OnTriggerShop");
@@ -192,6 +228,25 @@ public static partial class Scenes
 
 	static UIOptionPopup OptionPopupUI(Transform parent)
 	{
-		return Screen<UIOptionPopup>("OptionPopup", parent);
+		UIOptionPopup option = Add<UIOptionPopup>("OptionPopup", parent);
+		option.OptionObj = Obj("Option", option.transform);
+		Add<Animator>(option.OptionObj);
+		Transform t = option.OptionObj.transform;
+		option._SoundContol = Add<UISlider>(Add<UISprite>("Volume", t).gameObject);
+		option._SoundContol.eventReceiver = option.gameObject;
+		option._SoundContol.functionName = "OnVolumeChange";
+		// the language shown is the button; a tap switches to the other
+		option._KoreanBtn = Button("Korean", t, option, "OnChangeEnglish");
+		option._EnglishBtn = Button("English", t, option, "OnChangeKorean");
+		Button("Credits", t, option, "OnCreadit");
+		Button("CustomerCenter", t, option, "OnCustomerCenter");
+		Button("Tutorial", t, option, "TutoScene");
+		Button("Close", t, option, "OnClickClose");
+		option._version = Add<UILabel>("Version", t);
+		option._Creadit = Obj("Creadit", option.transform, false);
+		Button("Close", option._Creadit.transform, option, "CloseCreadit");
+		option._CommunityURL = "https://cafe.naver.com/guardhero";
+		option.gameObject.SetActive(false);
+		return option;
 	}
 }

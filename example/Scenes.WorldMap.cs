@@ -5,7 +5,19 @@ public static partial class Scenes
 {
 	static UIWorldMap WorldMapUI(Transform parent)
 	{
-		return Screen<UIWorldMap>("WorldMap", parent);
+		UIWorldMap map = Screen<UIWorldMap>("WorldMap", parent);
+		Add<UIPanel>(map.gameObject);
+		map._3DChar = new GameObject[4];
+		for (int i = 1; i < map._3DChar.Length; i++) Add<Animator>(map._3DChar[i] = Obj("Boss" + i, map.transform));
+		for (int i = 1; i <= GameDefine.StageMexCount; i++)
+		{
+			UIStageItem stage = Add<UIStageItem>("Stage" + i, map.transform);
+			Add<BoxCollider>(stage.gameObject);
+			stage._Stage_Star = new GameObject[3];
+			for (int s = 0; s < 3; s++) stage._Stage_Star[s] = Add<UISprite>("Star" + s, stage.transform).gameObject;
+			Fill(stage);
+		}
+		return map;
 	}
 
 	static UILoading LoadingUI(Transform parent)

@@ -31,6 +31,7 @@ public static partial class Scenes
 			case "Logo": Logo(); break;
 			case "Intro": Intro(); break;
 			case "WaitingRoom": WaitingRoom(); break;
+			case "Tutorial": Tutorial(); break;
 			default: Stage(scene); break;
 		}
 	}

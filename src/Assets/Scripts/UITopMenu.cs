@@ -61,7 +61,7 @@ public class UITopMenu : UIBase
 
         if (UIManager.Instance.IsShowUI(UIManager.eUI.UI_WaitingRoom))
         {
-            _NonStopBtn.SetActive(true);
+            ShowNonStopBtn(true);
         }
     }
 
