@@ -26,8 +26,13 @@ public static class Program
 	{
 		string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		string cmd = a[0].ToLowerInvariant();
-		string path = a.Length > 1 ? string.Join(" ", a.Skip(1).Take(cmd == "drag" ? a.Length - 3 : a.Length - 1)) : "";
-		GameObject go = path.Length > 0 ? Engine.FindAny(path) : null;
+		// drag (and click, when given) end in DX DY; a path may end in #N for the N-th object (from 0) it names
+		float dx = 0, dy = 0;
+		int n = (cmd == "drag" || cmd == "click") && a.Length > 3 && Num(a[a.Length - 2], out dx) & Num(a[a.Length - 1], out dy) ? 2 : 0;
+		string path = a.Length > 1 ? string.Join(" ", a.Skip(1).Take(a.Length - 1 - n)) : "";
+		int nth = 0, hash = path.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
+		GameObject go = path.Length > 0 ? Engine.FindAny(path, nth) : null;
 		switch (cmd)
 		{
 			case "wait":
@@ -44,8 +49,8 @@ public static class Program
 			case "drag":
 				if (go == null) return "no object " + path;
 				if (!go.activeInHierarchy) return path + " is not active";
-				if (cmd == "click") UICamera.Click(go);
-				else if (cmd == "drag") UICamera.Drag(go, new Vector2(float.Parse(a[a.Length - 2], CultureInfo.InvariantCulture), float.Parse(a[a.Length - 1], CultureInfo.InvariantCulture)));
+				if (cmd == "click") UICamera.Click(go, new Vector2(dx, dy));
+				else if (cmd == "drag") UICamera.Drag(go, new Vector2(dx, dy));
 				else UICamera.Press(go, cmd == "press");
 				Engine.Frame();
 				return cmd + " " + path;
@@ -59,8 +64,13 @@ public static class Program
 				Engine.QuitRequested = true;
 				return "bye";
 			default:
-				return "commands: wait S | click PATH | press PATH | release PATH | drag PATH DX DY | key NAME | show PATH | prefs | scene | quit";
+				return "commands: wait S | click PATH [DX DY] | press PATH | release PATH | drag PATH DX DY | key NAME | show PATH | prefs | scene | quit";
 		}
+	}
+
+	static bool Num(string s, out float f)
+	{
+		return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f);
 	}
 
 	static string Show(GameObject go)
@@ -74,6 +84,8 @@ public static class Program
 		if (sprite != null) s += ", sprite " + sprite.spriteName + ", fill " + sprite.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
 		if (bar != null) s += ", value " + bar.value.ToString("0.##", CultureInfo.InvariantCulture);
 		if (toggle != null) s += ", value " + toggle.value;
+		Renderer renderer = go.GetComponent<Renderer>();
+		if (renderer != null) s += string.Format(CultureInfo.InvariantCulture, ", color {0:0.##} {1:0.##} {2:0.##}", renderer.sharedMaterial.color.r, renderer.sharedMaterial.color.g, renderer.sharedMaterial.color.b);
 		return s;
 	}
 }

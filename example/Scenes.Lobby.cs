@@ -45,6 +45,7 @@ public static partial class Scenes
 			sido._arrMovePoint[i].position = new Vector3(i - 1, 0, i % 2);
 		}
 		sido.transform.position = sido._arrMovePoint[0].position;
+		FigureCarousel(lobby.transform);
 	}
 
 	static void Shelf(string name, Transform parent)
@@ -76,6 +77,7 @@ public static partial class Scenes
 				anim.clip.wrapMode = WrapMode.Loop;
 				anim.clips.Add(Clip("TouchIdle0", 1f));
 				anim.clips.Add(Clip("Select_Ani", 1f));
+				Add<SkinnedMeshRenderer>("Body", c.transform);
 				return c;
 			});
 		}

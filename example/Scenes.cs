@@ -39,6 +39,7 @@ public static partial class Scenes
 	{
 		Engine.RegisterPrefab("Prefabs/UI/UI Root", UIRoot);
 		LobbyPrefabs();
+		FigurePrefabs();
 		StagePrefabs();
 	}
 

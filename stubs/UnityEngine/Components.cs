@@ -123,6 +123,10 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		public List<AnimationEvent> events = new List<AnimationEvent>();
 		public void AddEvent(AnimationEvent e) { events.Add(e); }
+		// a clip that moves its object (curves on its transform): the local pose at its start and at its end
+		public bool moves;
+		public Vector3 startPosition, endPosition;
+		public Quaternion startRotation = Quaternion.identity, endRotation = Quaternion.identity;
 	}
 
 	public class AnimationState
@@ -223,6 +227,11 @@ namespace UnityEngine
 						this[next].enabled = true;
 						this[next].time = 0;
 					}
+				}
+				if (s.clip.moves)
+				{
+					transform.localPosition = Vector3.Lerp(s.clip.startPosition, s.clip.endPosition, s.time / s.length);
+					transform.localRotation = Quaternion.Slerp(s.clip.startRotation, s.clip.endRotation, s.time / s.length);
 				}
 			}
 		}

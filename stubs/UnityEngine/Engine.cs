@@ -74,7 +74,7 @@ namespace UnityEngine
 			return _prefabBuilders.TryGetValue(path, out build) ? Asset(build) : null;
 		}
 
-		public static GameObject FindAny(string path) { return Find(path, true); }
+		public static GameObject FindAny(string path, int nth = 0) { return Find(path, true, nth); }
 		public static IEnumerable<GameObject> Roots() { return Live().Where(g => g.transform.parent == null); }
 
 		public static void Frame()
@@ -123,7 +123,7 @@ namespace UnityEngine
 		internal static void Register(GameObject go) { _live.Add(go); }
 		internal static GameObject[] Live() { return _live.Where(g => !g._destroyed).ToArray(); }
 
-		internal static GameObject Find(string path, bool includeInactive = false)
+		internal static GameObject Find(string path, bool includeInactive = false, int nth = 0)
 		{
 			bool rooted = path.StartsWith("/");
 			string[] parts = path.Trim('/').Split('/');
@@ -137,7 +137,7 @@ namespace UnityEngine
 					t = t.parent;
 					if (t == null || t.name != parts[i]) break;
 				}
-				if (i < 0 && (!rooted || t.parent == null)) return go;
+				if (i < 0 && (!rooted || t.parent == null) && nth-- == 0) return go;
 			}
 			return null;
 		}

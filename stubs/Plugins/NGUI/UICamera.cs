@@ -23,10 +23,12 @@ public static class UICamera
 		go.SendMessage("OnPress", pressed, SendMessageOptions.DontRequireReceiver);
 	}
 
-	// OnPress(true), OnPress(false), then OnClick.
-	public static void Click(GameObject go)
+	// OnPress(true), OnPress(false), then OnClick; the offset (pixels) taps a point of a large object off its centre.
+	public static void Click(GameObject go, Vector2 offset = default(Vector2))
 	{
-		Press(go, true);
+		Touch(go, false);
+		lastTouchPosition += offset;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		Press(go, false);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
