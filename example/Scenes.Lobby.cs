@@ -48,6 +48,7 @@ public static partial class Scenes
 
 		// the pet shelf's carousel (UIPetShelf finds it by name)
 		Add<UIPelnevanPetSelector>("PetSelector", Obj("UIPelnevanPetSelector").transform)._fItemInterval = 0.5f;
+		FigureCarousel(lobby.transform);
 	}
 
 	// ---- "Tutorial" (build index 24): the lesson replayed from the options, cut by cut ----
@@ -110,6 +111,7 @@ public static partial class Scenes
 				anim.clips.Add(Clip("TouchIdle0", 1f));
 				anim.clips.Add(Clip("Select_Ani", 1f));
 				anim.clips.Add(Clip("Run_legacy", 1f));
+				Add<SkinnedMeshRenderer>("Body", c.transform);
 				return c;
 			});
 		}

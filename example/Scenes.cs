@@ -40,6 +40,7 @@ public static partial class Scenes
 	{
 		Engine.RegisterPrefab("Prefabs/UI/UI Root", UIRoot);
 		LobbyPrefabs();
+		FigurePrefabs();
 		StagePrefabs();
 	}
 
