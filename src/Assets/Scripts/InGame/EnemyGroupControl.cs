@@ -1,7 +1,8 @@
 using UnityEngine;
 using System.Collections;
 
-// A note on the road: it reaches the attack line at its second, one unit of x per second of music.
+// A note on the road: it rides the road toward +x (as RoadScroll does) and reaches the attack line at its second,
+// one unit of x per second of music.
 public class EnemyGroupControl : MonoBehaviour
 {
 	// A long note runs from a START note to an END note; in between the player holds the long attack.
@@ -66,7 +67,7 @@ public class EnemyGroupControl : MonoBehaviour
 		_fNoteSec = fSec;
 		_fBPS = fBPS;
 		_fPosY = _fGroundY + (floor + offset - 1) * FLOOR_HEIGHT;
-		transform.position = new Vector3(_attackTrans.position.x + fSec - curMusicTime, _fPosY, _attackTrans.position.z);
+		transform.position = new Vector3(_attackTrans.position.x - (fSec - curMusicTime), _fPosY, _attackTrans.position.z);
 
 		// the boss has one life per note of the stage's all-combo count
 		if (GameDefine.bBoss && _bossBGM != _bgm)
@@ -96,7 +97,7 @@ public class EnemyGroupControl : MonoBehaviour
 		}
 
 		float fLeft = _fNoteSec - _bgm.GetCurMusicTime();
-		transform.position = new Vector3(_attackTrans.position.x + fLeft, _fPosY, _attackTrans.position.z);
+		transform.position = new Vector3(_attackTrans.position.x - fLeft, _fPosY, _attackTrans.position.z);
 
 		if (_LongNote == enumLongNote.START && _ui.bIsLongNote == false && fLeft < GameManager.ATTACK_TIME_GOOD)
 		{
@@ -164,7 +165,7 @@ public class EnemyGroupControl : MonoBehaviour
 
 		_bDie = true;
 		tag = "KwanTong";
-		_v3Fly = new Vector3(KWANTONG_SPEED, 0f, 0f);
+		_v3Fly = new Vector3(-KWANTONG_SPEED, 0f, 0f);
 		Leave(1f);
 	}
 
@@ -184,7 +185,7 @@ public class EnemyGroupControl : MonoBehaviour
 	{
 		_bDie = true;
 		GetComponent<Collider>().enabled = false;
-		_v3Fly = new Vector3(3f, 3f, 0f);
+		_v3Fly = new Vector3(-3f, 3f, 0f);
 	}
 
 	public void PoolObjectHide()

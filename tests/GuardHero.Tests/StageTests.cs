@@ -1,0 +1,286 @@
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+// Playing a stage through the scenes with the charts of NoteData (note_normal: enemies each second from 3 s, a bomb at
+// 7, a coin at 10, a long note 13-14, a star at 18, high floors at 6 and 16).
+public class StageTests
+{
+	static GameManager Gm { get { return Camera.main.GetComponent<GameManager>(); } }
+	static float Now { get { return Gm.GetCurBGMTime(); } }
+	static string Show(string path) { return Harness.Run("show " + path); }
+	static int Num(string path) { return int.Parse(Engine.FindAny(path).GetComponent<UILabel>().text.Replace(",", "")); }
+	static GameObject[] Notes(string name) { return Engine.Roots().Where(g => g.name == name).ToArray(); }
+
+	static void Enter(int stage, int level = 0, bool countIn = true)
+	{
+		Harness.StartToLobby();
+		Go(stage, level, countIn);
+	}
+
+	// from the lobby into a stage as the start panel does, then through the count-in
+	static void Go(int stage, int level, bool countIn)
+	{
+		Random.seed = 7;
+		GameDefine.nCurStageNumber = stage;
+		GameDefine.nCurStageLevel = level;
+		UIManager.Instance.HideUI(UIManager.eUI.UI_TopMenu);
+		UIManager.Instance.HideUI(UIManager.eUI.UI_WaitingRoom);
+		UIManager.Instance.ShowUI(UIManager.eUI.UI_GameLoading);
+		Harness.Run("wait 1.1");
+		Assert.Equal("Stage" + (stage + 1), Application.loadedLevelName);
+		if (countIn) Harness.Run("wait 4");
+	}
+
+	static void Until(float t)
+	{
+		for (int i = 0; i < 3000 && Now < t && Gm.GameState == eGameState.Play; i++) Engine.Frame();
+	}
+
+	// plays the chart's notes in (from, to]: hits the enemies (jumping to floors 4 and up), jumps the bomb, holds long notes
+	static void Autoplay(float from, float to = 99f)
+	{
+		float t = from;
+		foreach (NoteInfo n in Gm.GetMainManager()._noteInfoList.SelectMany(l => l).Where(n => n._fSec > from && n._fSec <= to).OrderBy(n => n._fSec))
+		{
+			t = n._fSec;
+			if (Gm.GameState != eGameState.Play) return;
+			if (n._nType == 1 && n._nFloor >= 4) { Until(t - 0.1f); Harness.Run("key Jump"); }
+			if (n._nType == 1) { Until(t - 0.04f); Harness.Run("key Fire1"); }
+			if (n._nType == 2) { Until(t + 0.15f); Harness.Run("key Jump"); }
+			if (n._nType == 3) { Until(t - 0.1f); Harness.Run("press HUD/LongNote"); }
+			if (n._nType == 4) { Until(t + 0.1f); Harness.Run("release HUD/LongNote"); }
+		}
+		Until(t + 0.2f);
+	}
+
+	[Fact]
+	public void CountInStartsMusicThenNotesRideToTheLineOnTheirSecond()
+	{
+		Enter(1, 0, false);
+		Assert.Contains("text \"3\"", Show("Game/Counter"));
+		Assert.Equal(eGameState.Wait, Gm.GameState);
+		Assert.False(Gm.GetBGMManager().IsPlayBGM);
+		Harness.Run("wait 4");
+		Assert.Contains("Counter inactive, text \"Go!\"", Show("Game/Counter"));
+		Assert.Equal(eGameState.Play, Gm.GameState);
+		Until(0.95f);
+		Assert.Empty(Notes("Enemy_Normal"));
+		Until(1.1f);
+		GameObject note = Notes("Enemy_Normal").Single();
+		Transform line = GameObject.FindGameObjectWithTag("AttackCollider").transform;
+		Assert.InRange(line.position.x - note.transform.position.x - (3f - Now), -0.02f, 0.02f);
+		Assert.Equal(0f, note.transform.position.y, 3);
+		float road = GameObject.Find("Road0").transform.position.x;
+		Until(2f);
+		Assert.True(GameObject.Find("Road0").transform.position.x > road);
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void OpeningStoryTalksThenCountsIn()
+	{
+		Enter(0, 0, false);
+		Assert.Contains("OpenStory active", Show("Game/OpenStory"));
+		Assert.Contains("HUD inactive", Show("Game/HUD"));
+		Harness.Run("click Game/OpenStory", "wait 1.5");
+		Assert.Contains(GameDefine.dicDialogueInfo[0].dialogue.Substring(0, 5), Show("OpenStory/Dialogue/Text"));
+		Assert.Contains("Sido active", Show("OpenStory/Dialogue/Sido"));
+		for (int i = 1; i < 4; i++) Harness.Run("click OpenStory/Dialogue/Next", "wait 1.5");
+		Assert.Contains("Guard active", Show("OpenStory/Dialogue/Guard"));
+		Assert.Equal(eGameState.Wait, Gm.GameState);
+		Harness.Run("click OpenStory/Dialogue/Next");
+		Assert.Contains("OpenStory inactive", Show("Game/OpenStory"));
+		Assert.Contains("text \"3\"", Show("Game/Counter"));
+		Harness.Run("wait 4.1");
+		Assert.Equal(eGameState.Play, Gm.GameState);
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void PerfectPlayHitsEveryNoteCollectsItemsAndOpensResult()
+	{
+		Enter(1);
+		Autoplay(0, 9.5f);
+		Assert.Contains("text \"6\"", Show("Combo/Count"));
+		int gold = Num("HUD/Gold");
+		Until(10.45f);
+		Assert.Equal(gold + 10, Num("HUD/Gold"));
+		Assert.Empty(Notes("Coin"));
+		Autoplay(9.5f, 12.5f);
+		Until(12.75f);
+		Assert.Contains("LongNote active", Show("HUD/LongNote"));
+		Assert.Contains("Attack inactive", Show("HUD/Attack"));
+		Autoplay(12.5f, 17.5f);
+		Assert.Contains("Attack active", Show("HUD/Attack"));
+		int score = Num("HUD/Score");
+		Until(18.45f);
+		Assert.Equal(score + 100, Num("HUD/Score"));
+		Autoplay(17.5f);
+		Harness.Run("wait 2.5");
+		Assert.Equal(12, Gm.result.eval_count[3] + Gm.result.eval_count[4]);
+		Assert.Equal(0, Gm.result.eval_count[5]);
+		Assert.True(Gm.isAllCombo() && Gm.isAllPerfect());
+		Assert.Contains("text \"12\"", Show("Combo/Count"));
+		Assert.Contains("text \"5,772\"", Show("HUD/Score"));
+		Assert.Contains("text \"60\"", Show("HUD/Gold"));
+		Assert.Contains("GameResult active", Show("UI/GameResult"));
+		Assert.Equal(14060, ObscuredPrefs.GetInt("GameCoin"));
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void MissBreaksComboAndHurtsAndBombHurts()
+	{
+		Enter(1);
+		Autoplay(0, 4f);
+		Assert.Equal(2, (int)GameDefine.nComboCount);
+		float hp = Gm.playerController.health;
+		Until(5.4f);
+		Assert.Equal(0, (int)GameDefine.nComboCount);
+		Assert.Equal(1, Gm.result.eval_count[5]);
+		Assert.InRange(hp - Gm.playerController.health, 9.9f, 11f);
+		Assert.Contains("value " + (Gm.playerController.health / 100f).ToString("0.##"), Show("HUD/HP"));
+		Autoplay(5.5f, 6.5f);
+		hp = Gm.playerController.health;
+		Until(7.4f);
+		Assert.InRange(hp - Gm.playerController.health, 19.8f, 21f);
+		Assert.Contains("fxBombEffect active", Show("Effect/fxBombEffect"));
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void JumpAndDoubleJumpLandOnTheGround()
+	{
+		Enter(1);
+		Transform player = GameObject.FindGameObjectWithTag("Player").transform;
+		Harness.Run("click HUD/Jump", "wait 0.1");
+		float single = player.position.y;
+		Assert.True(single > 0.5f);
+		Harness.Run("key Jump", "wait 0.1");
+		float twice = player.position.y;
+		Assert.True(twice > single + 0.3f);
+		Harness.Run("key Jump", "wait 0.1");
+		Assert.True(player.position.y <= twice);
+		Harness.Run("wait 1");
+		Assert.Equal(0f, player.position.y);
+		Assert.True(player.GetComponent<PlayerPhysics>().grounded);
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void SelectedPetFollowsAndCallsItsMonster()
+	{
+		Harness.StartToLobby();
+		ObscuredPrefs.SetInt("SelectedPetID", 4);
+		ObscuredPrefs.SetString("MyPets", "0000100000000000000000000");
+		Go(1, 0, false);
+		GameObject pet = Gm.playerController.petObj;
+		Harness.Run("wait 4", "key Jump", "wait 0.3");
+		Assert.True(pet.transform.position.y > 0.3f);
+		Until(10.4f);
+		Assert.Empty(Notes("Enemy_Normal").Where(n => n.transform.position.y > 0.9f));
+		Until(11.7f);
+		Assert.True(pet.GetComponent<Animator>().GetBool("Skill"));
+		Assert.Single(Notes("Enemy_Normal").Where(n => n.transform.position.y > 0.9f));
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void FullFeverGaugeStartsShowTimeForSevenSeconds()
+	{
+		Enter(1);
+		UIManager.Instance.GetUIComponent<UIGame>().SetFeverCount(49f);
+		Autoplay(0, 3f);
+		Assert.True(GameDefine.bShowTime);
+		Assert.True(GameObject.Find("FeverTimeObject").activeSelf);
+		Assert.Equal(0.01f, GameObject.Find("DirectLight").GetComponent<Light>().intensity);
+		Until(5.1f);
+		Assert.NotEmpty(Notes("Thief"));
+		Assert.Single(Notes("CoinBox"));
+		Harness.Run("wait 7");
+		Assert.False(GameDefine.bShowTime);
+		Assert.Null(GameObject.Find("FeverTimeObject"));
+		Harness.Run("wait 2");
+		Assert.Equal(1f, GameObject.Find("DirectLight").GetComponent<Light>().intensity);
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void PauseStopsMusicAndScrollContinueCountsInExitGoesToLobby()
+	{
+		Enter(1);
+		Until(1.5f);
+		Harness.Run("click HUD/Pause");
+		Assert.Contains("GamePause active", Show("UI/GamePause"));
+		float t = Now, road = GameObject.Find("Road0").transform.position.x;
+		Harness.Run("wait 2");
+		Assert.Equal(t, Now);
+		Assert.Equal(road, GameObject.Find("Road0").transform.position.x);
+		Harness.Run("click GamePause/Continue");
+		Assert.Contains("text \"3\"", Show("Game/Counter"));
+		Harness.Run("wait 3.5");
+		Assert.Equal(t, Now);
+		Harness.Run("wait 1");
+		Assert.True(Now > t);
+		Harness.Run("click HUD/Pause", "click GamePause/Exit", "wait 1");
+		Assert.Equal("WaitingRoom", Application.loadedLevelName);
+		Assert.Equal(1f, Time.timeScale);
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void ZeroHpKillsThePlayerStopsTheStageAndShowsTheResult()
+	{
+		Enter(1);
+		Gm.playerController.health = 5f;
+		Until(3.4f);
+		Assert.True(GameDefine.bPlayerDie);
+		Assert.True(GameObject.FindGameObjectWithTag("Player").GetComponent<Animator>().GetBool("Die"));
+		Assert.False(Gm.GetBGMManager().IsPlayBGM);
+		float road = GameObject.Find("Road0").transform.position.x;
+		Harness.Run("wait 1");
+		Assert.Equal(road, GameObject.Find("Road0").transform.position.x);
+		Assert.Contains("GameResult active", Show("UI/GameResult"));
+		Assert.Equal("", ObscuredPrefs.GetString("StarNum1"));
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void BossFallsThenEndingStoryThenResult()
+	{
+		Enter(6);
+		Assert.Contains("BossHP active", Show("HUD/BossHP"));
+		Autoplay(0, 5f);
+		Assert.Contains("value 0.75", Show("HUD/BossHP"));
+		Autoplay(5f);
+		Assert.True(Gm.GameState != eGameState.Play);
+		Harness.Run("wait 4");
+		Assert.Contains("EndingStory active", Show("Game/EndingStory"));
+		Assert.Contains(GameDefine.dicDialogueInfo[4].dialogue.Substring(0, 5), Show("EndingStory/Dialogue/Text"));
+		for (int i = 0; i < 3; i++) Harness.Run("wait 1", "click EndingStory/Dialogue/Next");
+		Harness.Run("wait 0.1");
+		Assert.Contains("Game inactive", Show("UI/Game"));
+		Assert.Contains("GameResult active", Show("UI/GameResult"));
+		Harness.NoErrors();
+	}
+
+	[Fact]
+	public void JudgementWindowsAtTheirEdges()
+	{
+		Enter(1);
+		float[] edges = { 0f, -0.0999f, 0.1f, 0.1399f, 0.14f, 0.1999f, 0.2f, 0.3299f, 0.33f, 1f };
+		int[] evals = { 3, 3, 2, 2, 1, 1, 0, 0, 0, 0 };
+		int[] points = { 404, 404, 303, 303, 202, 202, 101, 101, 101, 101 };
+		for (int i = 0; i < edges.Length; i++)
+		{
+			float score = Gm.result.score;
+			Gm.AddDefeatNum(edges[i]);
+			EVALUATION eval = Gm.evaluation == EVALUATION.CRITICAL ? EVALUATION.PERFECT : Gm.evaluation;
+			Assert.Equal((EVALUATION)evals[i], eval);
+			Assert.Equal(points[i], Gm.result.score - score, 1);
+		}
+		Harness.NoErrors();
+	}
+}
