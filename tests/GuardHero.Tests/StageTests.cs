@@ -13,18 +13,18 @@ public class StageTests
 	static int Num(string path) { return int.Parse(Engine.FindAny(path).GetComponent<UILabel>().text.Replace(",", "")); }
 	static GameObject[] Notes(string name) { return Engine.Roots().Where(g => g.name == name).ToArray(); }
 
-	static void Enter(int stage, int level = 0, bool countIn = true)
+	static void Enter(int stage, bool countIn = true)
 	{
 		Harness.StartToLobby();
-		Go(stage, level, countIn);
+		Go(stage, countIn);
 	}
 
-	// from the lobby into a stage as the start panel does, then through the count-in
-	static void Go(int stage, int level, bool countIn)
+	// from the lobby into a stage (normal level) as the start panel does, then through the count-in
+	static void Go(int stage, bool countIn)
 	{
 		Random.seed = 7;
 		GameDefine.nCurStageNumber = stage;
-		GameDefine.nCurStageLevel = level;
+		GameDefine.nCurStageLevel = 0;
 		UIManager.Instance.HideUI(UIManager.eUI.UI_TopMenu);
 		UIManager.Instance.HideUI(UIManager.eUI.UI_WaitingRoom);
 		UIManager.Instance.ShowUI(UIManager.eUI.UI_GameLoading);
@@ -58,7 +58,7 @@ public class StageTests
 	[Fact]
 	public void CountInStartsMusicThenNotesRideToTheLineOnTheirSecond()
 	{
-		Enter(1, 0, false);
+		Enter(1, false);
 		Assert.Contains("text \"3\"", Show("Game/Counter"));
 		Assert.Equal(eGameState.Wait, Gm.GameState);
 		Assert.False(Gm.GetBGMManager().IsPlayBGM);
@@ -81,7 +81,7 @@ public class StageTests
 	[Fact]
 	public void OpeningStoryTalksThenCountsIn()
 	{
-		Enter(0, 0, false);
+		Enter(0, false);
 		Assert.Contains("OpenStory active", Show("Game/OpenStory"));
 		Assert.Contains("HUD inactive", Show("Game/HUD"));
 		Harness.Run("click Game/OpenStory", "wait 1.5");
@@ -104,6 +104,7 @@ public class StageTests
 		Enter(1);
 		Autoplay(0, 9.5f);
 		Assert.Contains("text \"6\"", Show("Combo/Count"));
+		Assert.Contains("value 0.12", Show("HUD/Fever"));
 		int gold = Num("HUD/Gold");
 		Until(10.45f);
 		Assert.Equal(gold + 10, Num("HUD/Gold"));
@@ -134,7 +135,9 @@ public class StageTests
 	public void MissBreaksComboAndHurtsAndBombHurts()
 	{
 		Enter(1);
-		Autoplay(0, 4f);
+		Autoplay(0, 3f);
+		Until(3.96f);
+		Harness.Run("click HUD/Attack", "wait 0.1");
 		Assert.Equal(2, (int)GameDefine.nComboCount);
 		float hp = Gm.playerController.health;
 		Until(5.4f);
@@ -175,7 +178,7 @@ public class StageTests
 		Harness.StartToLobby();
 		ObscuredPrefs.SetInt("SelectedPetID", 4);
 		ObscuredPrefs.SetString("MyPets", "0000100000000000000000000");
-		Go(1, 0, false);
+		Go(1, false);
 		GameObject pet = Gm.playerController.petObj;
 		Harness.Run("wait 4", "key Jump", "wait 0.3");
 		Assert.True(pet.transform.position.y > 0.3f);
