@@ -46,8 +46,7 @@ public static partial class Scenes
 		}
 		sido.transform.position = sido._arrMovePoint[0].position;
 
-		// the pet shelf's carousel (UIPetShelf finds it by name)
-		Add<UIPelnevanPetSelector>("PetSelector", Obj("UIPelnevanPetSelector").transform)._fItemInterval = 0.5f;
+		PetCarousel();
 		FigureCarousel(lobby.transform);
 	}
 
@@ -124,6 +123,7 @@ public static partial class Scenes
 				Add<Animator>(pet);
 				Add<Animation>(pet).clip = Clip("Idle", 1f);
 				Fill(Add<SmoothFollow>(pet)).time = 0.1f;
+				Add<SkinnedMeshRenderer>("Body", pet.transform);
 				return pet;
 			});
 		}
