@@ -14,7 +14,7 @@ public static partial class Scenes
 		walk.startRotation = cam.localRotation;
 		walk.endPosition = cam.localPosition + new Vector3(0f, 0f, -5f);
 		walk.endRotation = Quaternion.Euler(0f, 180f, 0f);
-		// half a unit in front: the centred pet at the middle of the screen, its neighbours 187 pixels aside
+		// half a unit in front: the centred pet at the middle of the screen, its neighbours 170 pixels aside
 		GameObject root = Obj("UIPelnevanPetSelector");
 		root.transform.position = walk.endPosition + new Vector3(0f, 0f, -0.5f);
 		root.transform.rotation = Quaternion.Euler(0f, 90f, 0f);

@@ -54,7 +54,7 @@ public class PetShopTests
 		Harness.Run("press PetShelf/Touch", "drag PetShelf/Touch -300 0", "drag PetShelf/Touch -300 0", "release PetShelf/Touch", "wait 0.5");
 		Assert.Contains("color 0.31", Show("PetSelector/2/Body"));
 		// a tap on the pet to the left scrolls to it, a tap on the centred one opens it
-		Harness.Run("click PetShelf/Touch -187 0", "wait 0.5", "click PetShelf/Touch", "wait 0.5");
+		Harness.Run("click PetShelf/Touch -170 0", "wait 0.5", "click PetShelf/Touch", "wait 0.5");
 		Assert.Contains("\"Dudu\"", Show("FigureDescription/_nameLabel"));
 		Harness.Run("click FigureDescription/Back", "wait 0.5", "click TopMenu/Home", "wait 2.1");
 		Assert.Contains("PetShelf inactive\nPetSelector inactive\nLobby active\nWaitingRoom active", Show("UI/PetShelf", "PetSelector", "Lobby", "UI/WaitingRoom"));
