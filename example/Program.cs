@@ -85,6 +85,8 @@ public static class Program
 		if (sprite != null) s += ", sprite " + sprite.spriteName + ", fill " + sprite.fillAmount.ToString("0.##", CultureInfo.InvariantCulture);
 		if (bar != null) s += ", value " + bar.value.ToString("0.##", CultureInfo.InvariantCulture);
 		if (toggle != null) s += ", value " + toggle.value;
+		UIWidget widget = go.GetComponent<UIWidget>();
+		if (widget != null && !widget.enabled) s += ", hidden";
 		Renderer renderer = go.GetComponent<Renderer>();
 		if (renderer != null) s += string.Format(CultureInfo.InvariantCulture, ", color {0:0.##} {1:0.##} {2:0.##}", renderer.sharedMaterial.color.r, renderer.sharedMaterial.color.g, renderer.sharedMaterial.color.b);
 		return s;

@@ -56,4 +56,50 @@ public static class Harness
 	{
 		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
 	}
+
+	// ---- playing a stage with the charts of NoteData ----
+	public static GameManager Gm { get { return Camera.main.GetComponent<GameManager>(); } }
+	public static float Now { get { return Gm.GetCurBGMTime(); } }
+
+	public static void Enter(int stage, bool countIn = true)
+	{
+		StartToLobby();
+		Go(stage, countIn);
+	}
+
+	// from the lobby into a stage (normal level) as the start panel does, then through the count-in
+	public static void Go(int stage, bool countIn)
+	{
+		UnityEngine.Random.seed = 7;
+		GameDefine.nCurStageNumber = stage;
+		GameDefine.nCurStageLevel = 0;
+		UIManager.Instance.HideUI(UIManager.eUI.UI_TopMenu);
+		UIManager.Instance.HideUI(UIManager.eUI.UI_WaitingRoom);
+		UIManager.Instance.ShowUI(UIManager.eUI.UI_GameLoading);
+		Run("wait 1.1");
+		Assert.Equal("Stage" + (stage + 1), Application.loadedLevelName);
+		if (countIn) Run("wait 4");
+	}
+
+	public static void Until(float t)
+	{
+		for (int i = 0; i < 3000 && Now < t && Gm.GameState == eGameState.Play; i++) Engine.Frame();
+	}
+
+	// plays the chart's notes in (from, to]: hits the enemies (jumping to floors 4 and up), jumps the bomb, holds long notes
+	public static void Autoplay(float from, float to = 99f)
+	{
+		float t = from;
+		foreach (NoteInfo n in Gm.GetMainManager()._noteInfoList.SelectMany(l => l).Where(n => n._fSec > from && n._fSec <= to).OrderBy(n => n._fSec))
+		{
+			t = n._fSec;
+			if (Gm.GameState != eGameState.Play) return;
+			if (n._nType == 1 && n._nFloor >= 4) { Until(t - 0.1f); Run("key Jump"); }
+			if (n._nType == 1) { Until(t - 0.04f); Run("key Fire1"); }
+			if (n._nType == 2) { Until(t + 0.15f); Run("key Jump"); }
+			if (n._nType == 3) { Until(t - 0.1f); Run("press HUD/LongNote"); }
+			if (n._nType == 4) { Until(t + 0.1f); Run("release HUD/LongNote"); }
+		}
+		Until(t + 0.2f);
+	}
 }

@@ -2,58 +2,15 @@ using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 // Playing a stage through the scenes with the charts of NoteData (note_normal: enemies each second from 3 s, a bomb at
 // 7, a coin at 10, a long note 13-14, a star at 18, high floors at 6 and 16).
 public class StageTests
 {
-	static GameManager Gm { get { return Camera.main.GetComponent<GameManager>(); } }
-	static float Now { get { return Gm.GetCurBGMTime(); } }
 	static string Show(string path) { return Harness.Run("show " + path); }
 	static int Num(string path) { return int.Parse(Engine.FindAny(path).GetComponent<UILabel>().text.Replace(",", "")); }
 	static GameObject[] Notes(string name) { return Engine.Roots().Where(g => g.name == name).ToArray(); }
-
-	static void Enter(int stage, bool countIn = true)
-	{
-		Harness.StartToLobby();
-		Go(stage, countIn);
-	}
-
-	// from the lobby into a stage (normal level) as the start panel does, then through the count-in
-	static void Go(int stage, bool countIn)
-	{
-		Random.seed = 7;
-		GameDefine.nCurStageNumber = stage;
-		GameDefine.nCurStageLevel = 0;
-		UIManager.Instance.HideUI(UIManager.eUI.UI_TopMenu);
-		UIManager.Instance.HideUI(UIManager.eUI.UI_WaitingRoom);
-		UIManager.Instance.ShowUI(UIManager.eUI.UI_GameLoading);
-		Harness.Run("wait 1.1");
-		Assert.Equal("Stage" + (stage + 1), Application.loadedLevelName);
-		if (countIn) Harness.Run("wait 4");
-	}
-
-	static void Until(float t)
-	{
-		for (int i = 0; i < 3000 && Now < t && Gm.GameState == eGameState.Play; i++) Engine.Frame();
-	}
-
-	// plays the chart's notes in (from, to]: hits the enemies (jumping to floors 4 and up), jumps the bomb, holds long notes
-	static void Autoplay(float from, float to = 99f)
-	{
-		float t = from;
-		foreach (NoteInfo n in Gm.GetMainManager()._noteInfoList.SelectMany(l => l).Where(n => n._fSec > from && n._fSec <= to).OrderBy(n => n._fSec))
-		{
-			t = n._fSec;
-			if (Gm.GameState != eGameState.Play) return;
-			if (n._nType == 1 && n._nFloor >= 4) { Until(t - 0.1f); Harness.Run("key Jump"); }
-			if (n._nType == 1) { Until(t - 0.04f); Harness.Run("key Fire1"); }
-			if (n._nType == 2) { Until(t + 0.15f); Harness.Run("key Jump"); }
-			if (n._nType == 3) { Until(t - 0.1f); Harness.Run("press HUD/LongNote"); }
-			if (n._nType == 4) { Until(t + 0.1f); Harness.Run("release HUD/LongNote"); }
-		}
-		Until(t + 0.2f);
-	}
 
 	[Fact]
 	public void CountInStartsMusicThenNotesRideToTheLineOnTheirSecond()
