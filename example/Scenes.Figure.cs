@@ -104,6 +104,9 @@ public static partial class Scenes
 		for (int i = 0; i < description._PetGrid.Length; i++)
 			description._PetGrid[i] = Obj("Star" + (i + 1), t, false);
 		Fill(description)._levelUpEffect.SetActive(false);
+		// a drag over the model turns it
+		Add<BoxCollider>(description._figureRootTrans.gameObject);
+		Add<UIPelnevanRotate>(description._figureRootTrans.gameObject)._fRotSpeed = 600f;
 		description.gameObject.SetActive(false);
 		return description;
 	}

@@ -124,6 +124,10 @@ public static partial class Scenes
 		body.size = new Vector3(0.2f, 0.5f, 1f);
 		Add<Animator>(player);
 		PlayerController pc = Add<PlayerController>(player);
+		// the iris opening around the player as it appears (GameManager holds it off until the count-in)
+		HelperFadeOut iris = Add<HelperFadeOut>(player);
+		iris.color_Image = new Texture2D(1, 1);
+		iris.circle_Image = new Texture2D(1, 1);
 
 		GameObject attack = Obj("AttackCollider", player.transform);
 		attack.tag = "AttackCollider";
@@ -143,6 +147,15 @@ public static partial class Scenes
 		pc.petObj = Obj("PetSpot", player.transform);
 		pc.petObj.transform.localPosition = new Vector3(0.35f, 0.3f, 0f);
 		pc._EffectSkill = Obj("EffectSkill", player.transform, false);
+		Add<DisableofTime>(pc._EffectSkill).DisableTime = 1f;
+		// the pierce skill's hitbox over the road ahead, off until the skill turns it on
+		pc.skillObj = Obj("SkillCollider", player.transform, false);
+		pc.skillObj.transform.localPosition = new Vector3(-1.5f, 0.4f, 0f);
+		KwanTongColliderControl skill = Add<KwanTongColliderControl>(pc.skillObj);
+		skill.player = pc;
+		skill.collider = Add<BoxCollider>(pc.skillObj);
+		skill.collider.isTrigger = true;
+		skill.collider.size = new Vector3(3f, 0.8f, 1f);
 		return Fill(pc).gameObject;
 	}
 
@@ -172,6 +185,7 @@ public static partial class Scenes
 		game._AlphabetObject = new GameObject[5];
 		for (int i = 0; i < 5; i++) game._AlphabetObject[i] = Obj("GUARD".Substring(i, 1), hud, false);
 		game._AttackBtn = Button("Attack", hud, game, "OnBtnAttack", false);
+		Add<UIAni>(game._AttackBtn);
 		game._LongNoteBtn = Obj("LongNote", hud, false);
 		Add<BoxCollider>(game._LongNoteBtn);
 		Add<TweenPosition>(game._LongNoteBtn).enabled = false;

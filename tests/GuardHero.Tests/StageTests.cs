@@ -13,14 +13,14 @@ public class StageTests
 	static int Num(string path) { return int.Parse(Engine.FindAny(path).GetComponent<UILabel>().text.Replace(",", "")); }
 	static GameObject[] Notes(string name) { return Engine.Roots().Where(g => g.name == name).ToArray(); }
 
-	static void Enter(int stage, bool countIn = true)
+	internal static void Enter(int stage, bool countIn = true)
 	{
 		Harness.StartToLobby();
 		Go(stage, countIn);
 	}
 
 	// from the lobby into a stage (normal level) as the start panel does, then through the count-in
-	static void Go(int stage, bool countIn)
+	internal static void Go(int stage, bool countIn)
 	{
 		Random.seed = 7;
 		GameDefine.nCurStageNumber = stage;
@@ -33,13 +33,13 @@ public class StageTests
 		if (countIn) Harness.Run("wait 4");
 	}
 
-	static void Until(float t)
+	internal static void Until(float t)
 	{
 		for (int i = 0; i < 3000 && Now < t && Gm.GameState == eGameState.Play; i++) Engine.Frame();
 	}
 
 	// plays the chart's notes in (from, to]: hits the enemies (jumping to floors 4 and up), jumps the bomb, holds long notes
-	static void Autoplay(float from, float to = 99f)
+	internal static void Autoplay(float from, float to = 99f)
 	{
 		float t = from;
 		foreach (NoteInfo n in Gm.GetMainManager()._noteInfoList.SelectMany(l => l).Where(n => n._fSec > from && n._fSec <= to).OrderBy(n => n._fSec))
