@@ -30,14 +30,19 @@ public static partial class Scenes
 		Engine.RegisterPrefab("Prefabs/Characters/Prop", () => Obj("Prop"));
 	}
 
+	// the touch area over a carousel, its centre on the centred item
+	static UIPelnevanCorverFlowEvent TouchArea(Transform parent)
+	{
+		GameObject touch = Obj("Touch", parent);
+		Add<BoxCollider>(touch);
+		return Add<UIPelnevanCorverFlowEvent>(touch);
+	}
+
 	static UIFigureShelf FigureShelfUI(Transform parent)
 	{
 		UIFigureShelf shelf = Add<UIFigureShelf>("FigureShelf", parent);
 		Transform t = shelf.transform;
-		// the touch area over the carousel, its centre on the centred figure
-		GameObject touch = Obj("Touch", t);
-		Add<BoxCollider>(touch);
-		shelf._event = Add<UIPelnevanCorverFlowEvent>(touch);
+		shelf._event = TouchArea(t);
 		// the plates, in pixels: the centred figure's plate at x 95, inside the (0, 190) where its buttons work
 		shelf.figureAddChildObject = Obj("Plates", t);
 		shelf.figureAddChildObject.transform.localPosition = new Vector3(-95f / 360f, 0f, 0f);

@@ -28,10 +28,7 @@ public static partial class Scenes
 	{
 		UIPetShelf shelf = Add<UIPetShelf>("PetShelf", parent);
 		Transform t = shelf.transform;
-		// the touch area over the carousel, its centre on the centred pet
-		GameObject touch = Obj("Touch", t);
-		Add<BoxCollider>(touch);
-		shelf._event = Add<UIPelnevanCorverFlowEvent>(touch);
+		shelf._event = TouchArea(t);
 		shelf.figureAddChildObject = Obj("Plates", t);
 		shelf.figureAddChildObject.transform.localScale = Vector3.one / 360f;
 		shelf.figureBottom = Engine.Asset(() => PetPlate(shelf));

@@ -28,7 +28,7 @@ namespace UnityEngine
 		static readonly Dictionary<Tuple<Type, string>, MethodInfo[]> _methods = new Dictionary<Tuple<Type, string>, MethodInfo[]>();
 		static readonly Dictionary<Tuple<Type, string>, MethodInfo> _messages = new Dictionary<Tuple<Type, string>, MethodInfo>();
 		static HashSet<long> _contacts = new HashSet<long>();
-		static readonly Dictionary<long, Collider[]> _pairs = new Dictionary<long, Collider[]>();
+		static Dictionary<long, Collider[]> _pairs = new Dictionary<long, Collider[]>();
 		static int _assetDepth, _deferDepth, _pendingLevel = -1;
 		static float _fixedAccum;
 
@@ -582,6 +582,7 @@ namespace UnityEngine
 		{
 			Collider[] cols = Colliders();
 			var now = new HashSet<long>();
+			var pairs = new Dictionary<long, Collider[]>();
 			for (int i = 0; i < cols.Length; i++)
 				for (int j = i + 1; j < cols.Length; j++)
 				{
@@ -589,12 +590,12 @@ namespace UnityEngine
 					if (a._go == b._go || !(a.isTrigger || b.isTrigger) || !a.bounds.Intersects(b.bounds)) continue;
 					long key = Math.Min(a._id, b._id) * 1000000L + Math.Max(a._id, b._id);
 					now.Add(key);
-					_pairs[key] = new[] { a, b };
+					pairs[key] = new[] { a, b };
 				}
 			foreach (long key in now)
 			{
 				string msg = _contacts.Contains(key) ? "OnTriggerStay" : "OnTriggerEnter";
-				TriggerMessage(msg, _pairs[key]);
+				TriggerMessage(msg, pairs[key]);
 			}
 			foreach (long key in _contacts)
 			{
@@ -602,6 +603,7 @@ namespace UnityEngine
 				if (!now.Contains(key) && p[0] && p[1]) TriggerMessage("OnTriggerExit", p);
 			}
 			_contacts = now;
+			_pairs = pairs;
 		}
 
 		static void TriggerMessage(string msg, Collider[] p)
