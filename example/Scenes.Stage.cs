@@ -13,13 +13,15 @@ public static partial class Scenes
 		Add<AudioSource>(cam.gameObject);
 		GameManager gm = Add<GameManager>(cam.gameObject);
 		Add<BGMManager>(cam.gameObject);
-		MainManager main = Add<MainManager>(cam.gameObject);
-		main._pfCharacter = new GameObject[s_szNotes.Length];
+		GameObject[] notes = new GameObject[s_szNotes.Length];
 		for (int i = 0; i < s_szNotes.Length; i++)
 		{
 			string name = s_szNotes[i];
-			main._pfCharacter[i] = Engine.Asset(() => Note(name));
+			notes[i] = Engine.Asset(() => Note(name));
 		}
+		bool nonStop = scene == "NonStop";
+		if (nonStop) NonStopRoad(cam.gameObject, notes);
+		else Add<MainManager>(cam.gameObject)._pfCharacter = notes;
 		gm.DirectLight = Add<Light>("DirectLight", null).gameObject;
 		gm.FeverTimeObject = Obj("FeverTimeObject", null, false);
 
@@ -28,11 +30,11 @@ public static partial class Scenes
 		foreach (Transform fx in effect.transform) fx.gameObject.SetActive(false);
 		Fill(Add<SFXController>("SFXController", null));
 
-		Scenery(Obj("Map").transform);
+		Scenery(Obj("Map").transform, nonStop);
 	}
 
-	// the road and props scroll toward +x with the music (one unit a second), as the notes do
-	static void Scenery(Transform map)
+	// the road and props scroll toward +x with the music (one unit a second), as the notes do; the crowd keeps MainManager's beat
+	static void Scenery(Transform map, bool nonStop)
 	{
 		RoadScroll[] road = new RoadScroll[2];
 		for (int i = 0; i < road.Length; i++)
@@ -67,7 +69,7 @@ public static partial class Scenes
 		Add<FloorControl>("Floor", map).endPositon = FloorControl.WIDTH;
 		Add<MoveAndDelete>("Cloud", map).endPositon = 30f;
 		Add<Scroll_Mapping>("Sky", map).gameObject.AddComponent<MeshRenderer>();
-		Add<MapAnimatorStop>("Crowd", map).gameObject.AddComponent<Animator>();
+		if (!nonStop) Add<MapAnimatorStop>("Crowd", map).gameObject.AddComponent<Animator>();
 
 		Transform props = Add<CombineChildren>("Props", map).transform;
 		Material material = new Material();

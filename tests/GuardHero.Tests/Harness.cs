@@ -86,16 +86,19 @@ public static class Harness
 		for (int i = 0; i < 3000 && Now < t && Gm.GameState == eGameState.Play; i++) Engine.Frame();
 	}
 
-	// plays the chart's notes in (from, to]: hits the enemies (jumping to floors 4 and up), jumps the bomb, holds long notes
+	// plays the chart's notes in (from, to]: hits the enemies and thieves (jumping to floors 4 and up), jumps the bomb,
+	// holds long notes; the non-stop road's chained charts too
 	public static void Autoplay(float from, float to = 99f)
 	{
 		float t = from;
-		foreach (NoteInfo n in Gm.GetMainManager()._noteInfoList.SelectMany(l => l).Where(n => n._fSec > from && n._fSec <= to).OrderBy(n => n._fSec))
+		var notes = Gm.GetMainManager() != null ? Gm.GetMainManager()._noteInfoList : Gm.GetNonStopManager()._noteInfoList;
+		foreach (NoteInfo n in notes.SelectMany(l => l).Where(n => n._fSec > from && n._fSec <= to).OrderBy(n => n._fSec))
 		{
 			t = n._fSec;
 			if (Gm.GameState != eGameState.Play) return;
-			if (n._nType == 1 && n._nFloor >= 4) { Until(t - 0.1f); Run("key Jump"); }
-			if (n._nType == 1) { Until(t - 0.04f); Run("key Fire1"); }
+			bool enemy = n._nType == 1 || n._nType == 8;
+			if (enemy && n._nFloor >= 4) { Until(t - 0.1f); Run("key Jump"); }
+			if (enemy) { Until(t - 0.04f); Run("key Fire1"); }
 			if (n._nType == 2) { Until(t + 0.15f); Run("key Jump"); }
 			if (n._nType == 3) { Until(t - 0.1f); Run("press HUD/LongNote"); }
 			if (n._nType == 4) { Until(t + 0.1f); Run("release HUD/LongNote"); }
