@@ -119,7 +119,7 @@ public class ComponentTests
 		Harness.Run("press ComboBox", "drag ComboBox 100 0", "drag ComboBox 100 0", "release ComboBox", "wait 0.1");
 		Assert.Equal(-150f, selector.transform.localPosition.x, 2);
 		Assert.Equal(new[] { 1, 2, 0 }, new[] { 0, 1, 3 }.Select(i => selector._arrItem[i].GetComponent<UISprite>().depth));
-		Harness.Run("press ComboBox", "drag ComboBox 100 0", "drag ComboBox 100 0", "release ComboBox", "wait 0.1", "click Item3");
+		Harness.Run("press ComboBox", "drag ComboBox 100 0", "drag ComboBox 100 0", "release ComboBox", "wait 0.1", "click Selector/Item3");
 		Assert.Equal(0f, selector.transform.localPosition.x, 2);
 		Assert.Equal(" StartDrag 4 change 1 Drop 1 StartDrag 1 change 0 Drop 0 Drop 3", log);
 		Harness.NoErrors();
