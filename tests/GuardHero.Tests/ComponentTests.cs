@@ -2,12 +2,11 @@ using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 // The components no script calls: held by the scenes where they fit, else set up here as a scene would hold them.
 public class ComponentTests
 {
-	static GameManager Gm { get { return Camera.main.GetComponent<GameManager>(); } }
-	static string Show(string path) { return Harness.Run("show " + path); }
 
 	static T Part<T>(Transform parent, string name) where T : Component
 	{

@@ -1,31 +1,17 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using Xunit;
+using static Harness;
 
 // The figure shelf from the lobby: carousel, plates and locks, buying, selecting, the description and level up.
 public class FigureTests
 {
 	const string Plate = "Plates/figureBottom(Clone)/";
 
-	// A save past the tutorial with the given records ("key=value": ints, or strings for StarNum and MyFigures), then the
-	// lobby and the camera's walk to the shelf.
+	// A save past the tutorial with the given records ("key=value"), then the lobby and the camera's walk to the shelf.
 	static void OpenShelf(params string[] save)
 	{
-		Harness.NewProcess();
-		ObscuredPrefs.SetInt("Tutorial", 31);
-		foreach (string kv in save)
-		{
-			string[] p = kv.Split('=');
-			int n;
-			if (p[0].StartsWith("Star") || p[0] == "MyFigures" || !int.TryParse(p[1], out n)) ObscuredPrefs.SetString(p[0], p[1]);
-			else ObscuredPrefs.SetInt(p[0], n);
-		}
-		Harness.StartToLobby(false);
+		StartWithSave(save);
 		Harness.Run("click WaitingRoom/Figure", "wait 3");
-	}
-
-	static string Show(params string[] paths)
-	{
-		return Harness.Run(System.Array.ConvertAll(paths, p => "show " + p));
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
@@ -42,14 +43,43 @@ public static class Harness
 	public static void StartToLobby(bool newSave = true)
 	{
 		NewProcess(newSave);
+		Boot();
+	}
+
+	public static void Boot()
+	{
 		Engine.Start(0);
 		Run("wait 2", "click Cut1/Next", "click Cut2/Next", "click Cut3/Start", "wait 3");
 		Assert.Equal("WaitingRoom", Application.loadedLevelName);
 	}
 
+	// A new save past the tutorial holding these "key=value" entries, then the start to the lobby.
+	public static void StartWithSave(params string[] save)
+	{
+		NewProcess();
+		ObscuredPrefs.SetInt("Tutorial", 31);
+		foreach (string kv in save)
+		{
+			string[] p = kv.Split('=');
+			if (p[0].StartsWith("StarNum") || p[0] == "MyFigures" || p[0] == "MyPets" || p[0] == "MyUpgrade") ObscuredPrefs.SetString(p[0], p[1]);
+			else ObscuredPrefs.SetInt(p[0], int.Parse(p[1]));
+		}
+		Boot();
+	}
+
 	public static string Run(params string[] commands)
 	{
 		return string.Join("\n", commands.Select(Program.Execute));
+	}
+
+	public static string Show(params string[] paths)
+	{
+		return Run(paths.Select(p => "show " + p).ToArray());
+	}
+
+	public static int Pref(string key)
+	{
+		return ObscuredPrefs.GetInt(key);
 	}
 
 	public static void NoErrors()

@@ -2,6 +2,7 @@ using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 // The lobby: top menu, tutorial messages and guides, popups, the whale, exit, options, the tutorial scene, the camera
 // walks to the other screens and the lobby's sounds.
@@ -14,11 +15,9 @@ public class LobbyTests
 		ObscuredPrefs.SetInt("Tutorial", nTutorial);
 		if (key != null) ObscuredPrefs.SetInt(key, value);
 		if (setup != null) setup();
-		Engine.Start(0);
-		Harness.Run("wait 2", "click Cut1/Next", "click Cut2/Next", "click Cut3/Start", "wait 3");
+		Boot();
 	}
 
-	static string Show(string path) { return Harness.Run("show " + path); }
 	static SFXController Sfx { get { return SFXController.Instance; } }
 
 	static void AddPopup(UIManager.eUI ui, NOTICE_TYPE type, string text, int rewardType = 0, int price = 0)

@@ -8,8 +8,6 @@ using static Harness;
 // letters and the ShowTime stage (charts showtime_1..5: thieves below floor 4, coin boxes above).
 public class NonStopTests
 {
-	static string Show(params string[] paths) { return Run(paths.Select(p => "show " + p).ToArray()); }
-	static int Pref(string key) { return ObscuredPrefs.GetInt(key); }
 	static NonStopMain Road { get { return Gm.GetNonStopManager(); } }
 
 	// a level-5 save (tutorial done) with these upgrades, coins and cash; the pet is Buzz (a letter every 15 s) if asked

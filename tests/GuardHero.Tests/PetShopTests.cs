@@ -2,6 +2,7 @@ using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 // The pet shelf from the lobby: carousel and plates, selecting, the book, the gacha, the description; the shop.
 public class PetShopTests
@@ -11,17 +12,7 @@ public class PetShopTests
 	// A save past the tutorial with Pets, pet 7 selected, and the given records ("key=value"), then the lobby.
 	static void Lobby(params string[] save)
 	{
-		Harness.NewProcess();
-		ObscuredPrefs.SetInt("Tutorial", 31);
-		ObscuredPrefs.SetString("MyPets", Pets);
-		ObscuredPrefs.SetInt("SelectedPetID", 7);
-		foreach (string kv in save)
-		{
-			string[] p = kv.Split('=');
-			if (p[0] == "MyPets") ObscuredPrefs.SetString(p[0], p[1]);
-			else ObscuredPrefs.SetInt(p[0], int.Parse(p[1]));
-		}
-		Harness.StartToLobby(false);
+		StartWithSave(new[] { "MyPets=" + Pets, "SelectedPetID=7" }.Concat(save).ToArray());
 	}
 
 	static void OpenShelf(params string[] save)
@@ -30,10 +21,6 @@ public class PetShopTests
 		Harness.Run("click WaitingRoom/Pet", "wait 2.1");
 	}
 
-	static string Show(params string[] paths)
-	{
-		return Harness.Run(paths.Select(p => "show " + p).ToArray());
-	}
 
 	static void Draw(string ship)
 	{

@@ -8,8 +8,6 @@ using static Harness;
 // and a star; its perfect play meets stage 1's and stage 12's three missions. Stage 12 is a "***" stage (exp x2).
 public class ResultTests
 {
-	static string Show(params string[] paths) { return Run(paths.Select(p => "show " + p).ToArray()); }
-	static int Pref(string key) { return ObscuredPrefs.GetInt(key); }
 
 	// a save at this level and exp with the stages before `cleared` cleared (1 star), tutorial done
 	static void Lobby(int level, int exp, int cleared = 0)

@@ -8,7 +8,6 @@ using static Harness;
 // 7, a coin at 10, a long note 13-14, a star at 18, high floors at 6 and 16).
 public class StageTests
 {
-	static string Show(string path) { return Harness.Run("show " + path); }
 	static int Num(string path) { return int.Parse(Engine.FindAny(path).GetComponent<UILabel>().text.Replace(",", "")); }
 	static GameObject[] Notes(string name) { return Engine.Roots().Where(g => g.name == name).ToArray(); }
 

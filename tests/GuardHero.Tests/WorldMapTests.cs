@@ -1,6 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static Harness;
 
 // Choosing a stage: the world map, its stage items, the start panel with its unlock rules and fees, the loading.
 public class WorldMapTests
@@ -21,11 +22,6 @@ public class WorldMapTests
 	static void OpenMap()
 	{
 		Assert.Contains("WorldMap active", Harness.Run("click WaitingRoom/Album", "wait 3", "show UI/WorldMap"));
-	}
-
-	static string Show(params string[] paths)
-	{
-		return Harness.Run(System.Array.ConvertAll(paths, p => "show " + p));
 	}
 
 	[Fact]
