@@ -48,7 +48,6 @@ namespace UnityEngine
 			Vector3 v = WorldToViewportPoint(p);
 			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z)); }
 		public Ray ScreenPointToRay(Vector3 s)
 		{
 			Vector3 v = new Vector3(s.x / Screen.width, s.y / Screen.height, nearClipPlane);
@@ -93,7 +92,6 @@ namespace UnityEngine
 		}
 		public void Stop() { _playing = false; time = 0; }
 		public void Pause() { _playing = false; }
-		public void UnPause() { _playing = clip != null; }
 		public void PlayOneShot(AudioClip c, float volumeScale = 1f) { lastOneShot = c; }
 
 		internal override void Tick(float dt)
@@ -188,7 +186,6 @@ namespace UnityEngine
 			else _queue.Add(name);
 			return this[name];
 		}
-		public void CrossFade(string name) { Play(name); }
 		public void Stop()
 		{
 			foreach (AnimationState s in States.Values)
@@ -245,11 +242,9 @@ namespace UnityEngine
 		public string lastTrigger;
 		[NonSerialized] public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public void SetTrigger(string name) { lastTrigger = name; parameters[name] = true; }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public void Play(string state) { lastTrigger = state; }
 	}
 
@@ -386,7 +381,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic, useGravity = true;
-		public Vector3 velocity;
 	}
 
 	public class ParticleSystem : Component

@@ -397,10 +397,6 @@ namespace UnityEngine
 		{
 			_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
 		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return _invokes.Any(i => i.owner == (object)owner && i.method == method);
-		}
 		static void RunInvokes()
 		{
 			foreach (InvokeCall i in _invokes.ToArray())

@@ -81,24 +81,18 @@ namespace UnityEngine
 		}
 		internal static void EndFrame() { _down.Clear(); }
 		public static bool GetButtonDown(string name) { return _down.Contains(name); }
-		public static bool GetButton(string name) { return _down.Contains(name); }
 		public static bool GetKeyDown(KeyCode key) { return _down.Contains(key.ToString()); }
-		public static bool GetKey(KeyCode key) { return _down.Contains(key.ToString()); }
-		public static bool GetMouseButtonDown(int button) { return _down.Contains("Mouse" + button); }
-		public static bool GetMouseButton(int button) { return _down.Contains("Mouse" + button); }
 	}
 
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get; internal set; }
-		public static int levelCount { get { return Engine.Scenes.Length; } }
 		public static int targetFrameRate = 60;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
 		public static string streamingAssetsPath = Path.Combine(Path.GetTempPath(), "GuardHero", "StreamingAssets");
-		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "GuardHero");
 
 		public static void LoadLevel(int index) { Engine.RequestLoad(index); }
 		public static void LoadLevel(string name)
@@ -143,7 +137,6 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static int depth;
-		public static Color color = Color.white;
 		public static readonly List<KeyValuePair<Rect, Texture>> drawn = new List<KeyValuePair<Rect, Texture>>();
 		internal static void BeginFrame() { drawn.Clear(); }
 		public static void DrawTexture(Rect position, Texture image) { drawn.Add(new KeyValuePair<Rect, Texture>(position, image)); }
@@ -250,7 +243,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }

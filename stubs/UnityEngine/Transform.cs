@@ -43,7 +43,6 @@ namespace UnityEngine
 
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }
-		public Transform GetChild(int i) { return _children[i]; }
 		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
 		public Transform Find(string path)
@@ -57,11 +56,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t._parent) if (t == p) return true;
-			return false;
-		}
 
 		public Vector3 position
 		{
@@ -90,7 +84,6 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(localRotation) * ((_parent == null ? p : _parent.InverseTransformPoint(p)) - localPosition);
 			return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -105,12 +98,6 @@ namespace UnityEngine
 		public void Translate(Vector3 v, Space relativeTo = Space.Self)
 		{
 			position += relativeTo == Space.Self ? rotation * v : v;
-		}
-		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
 		}
 	}
 }
