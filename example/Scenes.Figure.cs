@@ -74,6 +74,7 @@ public static partial class Scenes
 		info.expBar = Bar("expBar", plate.transform);
 		info.targetFigure = plate;
 		Fill(info).targetFigure = null;
+		info.LockText.transform.SetParent(info.LockBG.transform, false);
 		info._LockAni.SetActive(false);
 		NGUITools.SetLayer(plate, LayerMask.NameToLayer("UI"));
 		return plate;

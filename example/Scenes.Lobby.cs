@@ -200,7 +200,6 @@ public static partial class Scenes
 		Button("Pet", t, room, "OnTriggerOpenPet");
 		Button("StartGame", t, room, "OnBtnStartGame");
 		Button("Character", t, room, "OnTrggerCharTouch");
-		Button("NonStopPlay", t, room, "OnBtnNonStopPlay");
 		Button("Ranking", t, room, "OnBtnRanking");
 		Button("Achievement", t, room, "OnBtnupjuk");
 		return Fill(room);

@@ -31,7 +31,9 @@ public static partial class Scenes
 		shelf._event = TouchArea(t);
 		shelf.figureAddChildObject = Obj("Plates", t);
 		shelf.figureAddChildObject.transform.localScale = Vector3.one / 360f;
-		shelf.figureBottom = Engine.Asset(() => PetPlate(shelf));
+		// the plate prefab sits in a switched-off holder in the shelf: copied with the UI Root, its Selected button points at the live shelf
+		shelf.figureBottom = PetPlate(shelf);
+		shelf.figureBottom.transform.SetParent(Obj("Prefabs", t, false).transform, false);
 		shelf.SBShop = Button("SBShop", t, shelf, "OnPetShotSelect");
 		Add<TweenScale>(shelf.SBShop).enabled = false;
 		Button("Book", t, shelf, "OnCollectionSelect");

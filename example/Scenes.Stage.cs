@@ -243,6 +243,7 @@ public static partial class Scenes
 		talk.dialogueLabel = Add<UILabel>("Text", talk.transform);
 		talk.dialogueSpriteTrans = Add<UISprite>("Box", talk.transform).transform;
 		talk.nextBtn = Button("Next", talk.transform, talk, "IndexPlus");
+		talk.nextBtn.SetActive(false);
 		Add<DialogueNum>(story).charObject = new[] { Obj("Sido", talk.transform, false), Obj("Guard", talk.transform, false) };
 		Button("Skip", story.transform, game, skip);
 		story.SetActive(false);

@@ -46,7 +46,7 @@ public class FigureTests
 		Assert.Contains("selectBtn active", Show(Plate + "selectBtn#1"));
 		Assert.Contains("text \"12,000\"\n_BuyIcon active, sprite char_coin\nbuyBtn active", Show(Plate + "PriceLabel#2", Plate + "_BuyIcon#2", Plate + "buyBtn#2").Replace(", fill 1", ""));
 		Assert.Contains("text \"30\"\n_BuyIcon active, sprite char_cash", Show(Plate + "PriceLabel#3", Plate + "_BuyIcon#3"));
-		Assert.Contains("LockBG active\nLockText active, text \"Reach level 8 to unlock.\"\nbuyBtn inactive", Show(Plate + "LockBG#5", Plate + "LockText#5", Plate + "buyBtn#5"));
+		Assert.Contains("LockBG active\nLockText active, text \"Reach level 8 to unlock.\"\nbuyBtn inactive", Show(Plate + "LockBG#5", Plate + "LockBG/LockText#5", Plate + "buyBtn#5"));
 		Harness.NoErrors();
 	}
 
@@ -105,9 +105,10 @@ public class FigureTests
 	{
 		OpenShelf(key + "=" + shortOf);
 		Assert.Contains("LockBG active\nLockText active, text \"" + GameDefine.dicCharacterInfo[figure].szLockText_EN + "\"\ncolor 0 0 0",
-			Show(Plate + "LockBG#" + figure, Plate + "LockText#" + figure, "Character_0" + figure + "/Body").Replace("Body active, ", ""));
+			Show(Plate + "LockBG#" + figure, Plate + "LockBG/LockText#" + figure, "Character_0" + figure + "/Body").Replace("Body active, ", ""));
 		OpenShelf(key + "=" + met);
-		Assert.Contains("LockBG inactive\nbuyBtn active", Show(Plate + "LockBG#" + figure, Plate + "buyBtn#" + figure));
+		Assert.Contains("LockBG inactive\nLockText inactive", Show(Plate + "LockBG#" + figure, Plate + "LockBG/LockText#" + figure));
+		Assert.Contains("buyBtn active", Show(Plate + "buyBtn#" + figure));
 		Harness.NoErrors();
 	}
 

@@ -57,6 +57,8 @@ public class PetShopTests
 		Assert.Contains("WaitingRoom active\nPet_11(Clone) active", Show("UI/WaitingRoom", "Pet_11(Clone)"));
 		Harness.Run("click WaitingRoom/Pet", "wait 2.1");
 		Assert.Contains("selectedBtn active\nselectBtn active", Show("Plates/11/selectedBtn", "Plates/7/selectBtn"));
+		Harness.Run("click Plates/11/selectedBtn", "wait 2.1");
+		Assert.Contains("PetShelf inactive\nWaitingRoom active", Show("UI/PetShelf", "UI/WaitingRoom"));
 		Harness.StartToLobby(false);
 		Assert.Equal(11, (int)GameDefine._playerInfo.PlayerSelectPet);
 		Assert.Contains("Pet_11(Clone) active", Show("Pet_11(Clone)"));

@@ -40,6 +40,7 @@ public class StageTests
 		Enter(0, false);
 		Assert.Contains("OpenStory active", Show("Game/OpenStory"));
 		Assert.Contains("HUD inactive", Show("Game/HUD"));
+		Assert.Contains("is not active", Harness.Run("click OpenStory/Dialogue/Next"));
 		Harness.Run("click Game/OpenStory", "wait 1.5");
 		Assert.Contains(GameDefine.dicDialogueInfo[0].dialogue.Substring(0, 5), Show("OpenStory/Dialogue/Text"));
 		Assert.Contains("Sido active", Show("OpenStory/Dialogue/Sido"));
