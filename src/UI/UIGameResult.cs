@@ -83,6 +83,7 @@ public class UIGameResult : UIBase {
 	void OnBtnReCallenge(UIPelnevanButton sender) {
 		UIManager.Instance.HideUI(UIManager.eUI.UI_GameResult);
 		UIManager.Instance.GetUIComponent<UIGame>()._bInitialized = false;
+		_bInitialized = false;
 		Application.LoadLevel((int)GameDefine.nCurStageNumber+3);
 		_gameManager.GamePause();
 	}

@@ -114,8 +114,9 @@ public class ResultTests
 	public void RetryReplaysTheStageFromItsCountIn()
 	{
 		Lobby(1, 0);
-		DieEarly();
-		Run("click GameResult/RetryButton", "wait 0.1");
+		PlayPerfect(1);
+		Assert.Contains("AllPerfect active", Show("AllPerfect"));
+		Run("wait 1.1", "click GameResult/RetryButton", "wait 0.1");
 		Assert.Equal("Stage2", Application.loadedLevelName);
 		Assert.Equal("GameResult inactive\nCounter active, text \"3\"", Show("UI/GameResult", "Game/Counter"));
 		Assert.Equal(eGameState.Wait, Gm.GameState);
@@ -123,6 +124,13 @@ public class ResultTests
 		Assert.Equal(eGameState.Play, Gm.GameState);
 		Assert.InRange(Now, 0f, 0.1f);
 		Assert.False(GameDefine.bPlayerDie);
+		// the retried run dies at its first miss: its result starts clean
+		Gm.playerController.health = 5f;
+		Until(30f);
+		ToResult();
+		Assert.Equal("Score active, text \"0\"\nAllPerfect inactive\nBlockBG inactive", Show("GameResult/Score", "AllPerfect", "BlockBG"));
+		Run("wait 1.1");
+		Assert.Contains("BlockBG active", Show("BlockBG"));
 		NoErrors();
 	}
 
