@@ -148,21 +148,25 @@ public class StageTests
 	}
 
 	[Fact]
-	public void FullFeverGaugeStartsShowTimeForSevenSeconds()
+	public void FiftiethPerfectStartsShowTimeForSevenSeconds()
 	{
-		Enter(1);
-		UIManager.Instance.GetUIComponent<UIGame>().SetFeverCount(49f);
-		Autoplay(0, 3f);
+		// stage 8's chart: its fiftieth enemy comes at 57 s, a floor-4 one at 62 s
+		Enter(7);
+		Autoplay(0, 56.5f);
+		Assert.Equal("Fever active, value 0.98", Show("HUD/Fever"));
+		Assert.False(GameDefine.bShowTime);
+		Autoplay(56.5f, 57f);
 		Assert.True(GameDefine.bShowTime);
 		Assert.True(GameObject.Find("FeverTimeObject").activeSelf);
 		Assert.Equal(0.01f, GameObject.Find("DirectLight").GetComponent<Light>().intensity);
-		Until(5.1f);
+		Autoplay(57f, 60.5f);
 		Assert.NotEmpty(Notes("Thief"));
 		Assert.Single(Notes("CoinBox"));
-		Harness.Run("wait 7");
+		Assert.Empty(Notes("Enemy_Normal"));
+		Autoplay(60.5f, 64f);
 		Assert.False(GameDefine.bShowTime);
 		Assert.Null(GameObject.Find("FeverTimeObject"));
-		Harness.Run("wait 2");
+		Autoplay(64f, 66f);
 		Assert.Equal(1f, GameObject.Find("DirectLight").GetComponent<Light>().intensity);
 		Harness.NoErrors();
 	}
