@@ -167,6 +167,9 @@ public class LobbyTests
 		Harness.Run("click WaitingRoom/EventTrigger");
 		Assert.Contains(GameDefine.GetLocalText(2), Show("NoticeBox/Ad/NoticeText"));
 		Harness.Run("click NoticeBox/Ad/OK");
+		Assert.Equal(100, ObscuredPrefs.GetInt("MyCash"));
+		Harness.Run("wait 15.1");
+		Assert.Contains("Count active, text \"+ 3\"", Show("NoticeBox/Reward/Content/Count"));
 		Assert.Equal(103, ObscuredPrefs.GetInt("MyCash"));
 		Assert.Equal(14000, ObscuredPrefs.GetInt("GameCoin"));
 		Assert.Contains("EventTrigger inactive", Show("WaitingRoom/EventTrigger"));
@@ -209,6 +212,10 @@ public class LobbyTests
 		Assert.Contains("Creadit inactive", Show("OptionPopup/Creadit"));
 		Harness.Run("click Option/Close", "wait 0.4");
 		Assert.Contains("OptionPopup inactive", Show("TopMenu/OptionPopup"));
+		// the volume is kept over a restart
+		Harness.StartToLobby(false);
+		Harness.Run("click TopMenu/Option");
+		Assert.Contains("value 0.6", Show("Option/Volume"));
 		Harness.NoErrors();
 	}
 

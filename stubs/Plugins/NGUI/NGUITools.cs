@@ -3,7 +3,12 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	public static float soundVolume = 1f;
+	// kept in PlayerPrefs under "Sound", as NGUI keeps it
+	public static float soundVolume
+	{
+		get { return PlayerPrefs.GetFloat("Sound", 1f); }
+		set { PlayerPrefs.SetFloat("Sound", value); }
+	}
 
 	public static Vector2 screenSize { get { return new Vector2(Screen.width, Screen.height); } }
 

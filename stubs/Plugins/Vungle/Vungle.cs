@@ -1,5 +1,5 @@
 // Stand-in for the Vungle video-ads SDK. No ad is cached until a test calls SetAdCached(true) (stand-in only);
-// playAd shows the cached ad at once: started, viewed in full, ended, and the ad is used up.
+// playAd starts the cached ad and uses it up; it is viewed in full and ends after AdSeconds of game time.
 using UnityEngine;
 using System;
 
@@ -32,7 +32,19 @@ public static class Vungle
 		if (!s_bAdCached) return;
 		s_bAdCached = false;
 		if (onAdStartedEvent != null) onAdStartedEvent();
-		if (onAdViewedEvent != null) onAdViewedEvent(AdSeconds, AdSeconds);
-		if (onAdEndedEvent != null) onAdEndedEvent();
+		new GameObject("VungleAd").AddComponent<AdScreen>();
+	}
+
+	// the ad on screen: it plays for AdSeconds, then is viewed in full and ends
+	class AdScreen : MonoBehaviour
+	{
+		void Start() { Invoke("End", (float)AdSeconds); }
+
+		void End()
+		{
+			if (onAdViewedEvent != null) onAdViewedEvent(AdSeconds, AdSeconds);
+			if (onAdEndedEvent != null) onAdEndedEvent();
+			Destroy(gameObject);
+		}
 	}
 }
