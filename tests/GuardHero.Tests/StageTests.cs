@@ -168,6 +168,10 @@ public class StageTests
 		Assert.Null(GameObject.Find("FeverTimeObject"));
 		Autoplay(64f, 66f);
 		Assert.Equal(1f, GameObject.Find("DirectLight").GetComponent<Light>().intensity);
+		Autoplay(66f);
+		Harness.Run("wait 2.5");
+		Assert.Equal(0, Gm.result.eval_count[5]);
+		Assert.True(Gm.isAllCombo() && Gm.isAllPerfect());
 		Harness.NoErrors();
 	}
 
