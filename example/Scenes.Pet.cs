@@ -40,6 +40,7 @@ public static partial class Scenes
 		shelf.Ko_PetBook = Obj("Ko_PetBook", t, false);
 		Add<Animator>(shelf.Ko_PetBook);
 		shelf.En_PetBook = Obj("En_PetBook", t, false);
+		Add<Animator>(shelf.En_PetBook);
 		Button("Close", shelf.Ko_PetBook.transform, shelf, "OnCollectionClose");
 		Button("Close", shelf.En_PetBook.transform, shelf, "OnCollectionClose");
 		// the pet shop: a draw for coins or for cash, the ship names fading in

@@ -31,9 +31,9 @@ public class FloorControl : MonoBehaviour {
 			_myTrans.localPosition = tmpPos;
 		}
 		
-		if(_myTrans.localPosition.x > endPositon)
+		if(bMax ? _myTrans.localPosition.x > endPositon : _myTrans.localPosition.x < endPositon)
 		{
-			float resetPos = WIDTH*MODEL_NUM;
+			float resetPos = bMax ? WIDTH*MODEL_NUM : -WIDTH*MODEL_NUM;
 			tmpPos.x = _myTrans.localPosition.x-resetPos;
 			
 			_myTrans.localPosition = tmpPos;

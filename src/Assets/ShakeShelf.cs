@@ -48,7 +48,7 @@ public class ShakeShelf : MonoBehaviour
                 _anim.Play();
             }
 
-            if (_anim.isPlaying)
+            if (_anim != null && _anim.isPlaying)
             {
                 yield return 0;
             }

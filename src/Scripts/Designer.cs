@@ -89,7 +89,7 @@ public class UIPelnevanPetSelector : UIPelnevanCorverFlow
 
         if (bSmoothMove)
         {
-            StopCoroutine("SmoothMove");
+            StopAllCoroutines();
             StartCoroutine(SmoothMove(vOriginPos, fLimitedSpeed));
         }
         else

@@ -96,7 +96,7 @@ public class UIPelnevanSelector : UIPelnevanCorverFlow {
 		vAdjustPos -= new Vector3( _nCurrentIndex * _fItemInterval, 0, 0 );
 		
 		if( bSmoothMove ) {
-			StopCoroutine("SmoothMove");
+			StopAllCoroutines();
 			StartCoroutine( SmoothMove( vAdjustPos, fLimitedSpeed ) );
 		} else {
 			_selectorTrans.localPosition = vAdjustPos;

@@ -38,7 +38,7 @@ public class UIPelnevanSendMessage : MonoBehaviour {
 
 	/* 押下時 */
 	void OnPress( bool bPressed ) {
-		if( _bUsingPress && _targetBtn.isEnabled ) {
+		if( _bUsingPress && (_targetBtn == null || _targetBtn.isEnabled) ) {
 			if (bPressed) {
 				if( _bAbleToSendEvent ) {
 					_bAbleToSendEvent = false;

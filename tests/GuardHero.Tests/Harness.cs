@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -82,6 +83,21 @@ public static class Harness
 		return ObscuredPrefs.GetInt(key);
 	}
 
+	// runs the body as on a device whose numbers are written with a decimal comma
+	public static void InCommaCulture(Action body)
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { body(); }
+		finally { CultureInfo.CurrentCulture = culture; }
+	}
+
+	// a chart's seconds as its file writes them
+	public static float[] ChartSeconds(TextAsset chart)
+	{
+		return chart.text.Split('\n').Skip(3).Select(l => float.Parse(l.Split(',')[3], CultureInfo.InvariantCulture)).OrderBy(t => t).ToArray();
+	}
+
 	public static void NoErrors()
 	{
 		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
@@ -97,12 +113,12 @@ public static class Harness
 		Go(stage, countIn);
 	}
 
-	// from the lobby into a stage (normal level) as the start panel does, then through the count-in
-	public static void Go(int stage, bool countIn)
+	// from the lobby into a stage (normal level unless asked) as the start panel does, then through the count-in
+	public static void Go(int stage, bool countIn, int level = 0)
 	{
 		UnityEngine.Random.seed = 7;
 		GameDefine.nCurStageNumber = stage;
-		GameDefine.nCurStageLevel = 0;
+		GameDefine.nCurStageLevel = level;
 		UIManager.Instance.HideUI(UIManager.eUI.UI_TopMenu);
 		UIManager.Instance.HideUI(UIManager.eUI.UI_WaitingRoom);
 		UIManager.Instance.ShowUI(UIManager.eUI.UI_GameLoading);

@@ -289,6 +289,13 @@ public class LobbyTests
 		Harness.Run("wait 4");
 		Assert.Equal("Idle", GameObject.Find("sunban_l/dummyDolls").GetComponent<Animator>().lastTrigger);
 		Assert.NotEqual(sido, GameObject.Find("Lobby/Sido").transform.position);
+		// at two units a second a round of the three points takes under 3 s: Sido passes each of them
+		SidoController walker = GameObject.Find("Lobby/Sido").GetComponent<SidoController>();
+		walker._fMoveSpeed = 2f;
+		float[] nearest = { 9f, 9f, 9f };
+		for (int i = 0; i < 200; i++, Engine.Frame())
+			for (int p = 0; p < 3; p++) nearest[p] = Mathf.Min(nearest[p], Vector3.Distance(walker._arrMovePoint[p].position, walker.transform.position));
+		Assert.All(nearest, d => Assert.InRange(d, 0f, 0.05f));
 		Harness.NoErrors();
 	}
 }

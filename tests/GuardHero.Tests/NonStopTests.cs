@@ -214,13 +214,16 @@ public class NonStopTests
 		NoErrors();
 	}
 
-	// each chart's seconds follow the previous chart's last; the music switches the level at each join,
-	// and the end of the last chart does not end the run
+	// each chart's seconds follow the previous chart's last (read as written, on a device with a decimal comma too); the
+	// music switches the level at each join, and the run ends with the last chart
 	[Fact]
-	public void ChainedChartsFollowOneAnotherAndTheRunOutlastsThem()
+	public void ChainedChartsFollowOneAnotherAndTheRunEndsWithTheLast()
 	{
-		Lobby();
-		Start();
+		InCommaCulture(() =>
+		{
+			Lobby();
+			Start();
+		});
 		NonStopMain road = Road;
 		float[] ends = { 0f, road._HardChangeTime, road._HardChangeTime + road._EXHardChangeTime, road.GetLastTime() };
 		float[][][] parts = { Secs(road._NonStopNomal), Secs(road._NonStopHard), Secs(road._NonStopEXHard) };
@@ -240,12 +243,14 @@ public class NonStopTests
 		}
 		Gm.playerController.health = 1000f;
 		Until(ends[3] + 5f);
-		Assert.Equal(eGameState.Play, Gm.GameState);
+		Assert.NotEqual(eGameState.Play, Gm.GameState);
+		Assert.False(GameDefine.bPlayerDie);
+		Assert.Contains("NonStopResult active", Show("UI/NonStopResult"));
 		NoErrors();
 	}
 
 	static float[][] Secs(TextAsset[] charts)
 	{
-		return charts.Select(c => c.text.Split('\n').Skip(3).Select(l => float.Parse(l.Split(',')[3], System.Globalization.CultureInfo.InvariantCulture)).OrderBy(t => t).ToArray()).ToArray();
+		return charts.Select(ChartSeconds).ToArray();
 	}
 }

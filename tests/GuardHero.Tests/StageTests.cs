@@ -28,9 +28,51 @@ public class StageTests
 		Transform line = GameObject.FindGameObjectWithTag("AttackCollider").transform;
 		Assert.InRange(line.position.x - note.transform.position.x - (3f - Now), -0.02f, 0.02f);
 		Assert.Equal(0f, note.transform.position.y, 3);
-		float road = GameObject.Find("Road0").transform.position.x;
+		// the road scrolls one unit a second, as the notes ride
+		float road = GameObject.Find("Road0").transform.position.x, t = Time.time;
 		Until(2f);
-		Assert.True(GameObject.Find("Road0").transform.position.x > road);
+		Assert.Equal(Time.time - t, GameObject.Find("Road0").transform.position.x - road, 1);
+		Harness.NoErrors();
+	}
+
+	// tables and charts read as written on a device whose numbers have a decimal comma (note_hard: 3.5 s, 4.5 s...)
+	[Fact]
+	public void TablesAndChartsReadTheSameUnderACommaDecimalCulture()
+	{
+		InCommaCulture(() =>
+		{
+			StartToLobby();
+			Go(1, false, 1);
+		});
+		Assert.Equal(0.01f, GameDefine.dicPassiveInfo.Values.Min(p => p.fLevelValue[0]));
+		Assert.Equal("note_hard", Gm.GetMainManager()._szMusicName);
+		Assert.Equal(ChartSeconds(Resources.Load("NoteData/note_hard") as TextAsset), Gm.GetMainManager()._noteInfoList.SelectMany(l => l).Select(n => n._fSec).OrderBy(n => n));
+		Harness.NoErrors();
+	}
+
+	// a big item taken during a dash ends the dash; when the big dash is over the player is as before
+	[Fact]
+	public void BigItemDuringADashEndsItAndTheBigDashLeavesThePlayerAsBefore()
+	{
+		Enter(1);
+		PlayerController player = Gm.playerController;
+		Vector3 size = player.GetComponent<BoxCollider>().size;
+		player.StartCoroutine("SetDash", 4f);
+		Harness.Run("wait 0.5");
+		Assert.Equal(1.3f, Time.timeScale);
+		GameObject big = new GameObject("BigItem");
+		big.tag = "Item";
+		big.AddComponent<BoxCollider>().isTrigger = true;
+		big.AddComponent<Item>().typeItem = Item.TypeItem.Big;
+		big.transform.position = player.transform.position;
+		Harness.Run("wait 0.1");
+		Assert.Equal(1f, Time.timeScale);
+		Harness.Run("wait 9");
+		Assert.Equal(size, player.GetComponent<BoxCollider>().size);
+		Assert.Equal(Vector3.one, player.transform.localScale);
+		float hp = player.health;
+		player.TakeDamage(10f, true);
+		Assert.InRange(hp - player.health, 9.9f, 11f);
 		Harness.NoErrors();
 	}
 
@@ -227,7 +269,13 @@ public class StageTests
 		Harness.Run("wait 4");
 		Assert.Contains("EndingStory active", Show("Game/EndingStory"));
 		Assert.Contains(GameDefine.dicDialogueInfo[4].dialogue.Substring(0, 5), Show("EndingStory/Dialogue/Text"));
-		for (int i = 0; i < 3; i++) Harness.Run("wait 1", "click EndingStory/Dialogue/Next");
+		// each line is shown whole before its Next is tapped
+		for (int i = 4; i < 7; i++)
+		{
+			Harness.Run("wait 1");
+			Assert.Contains("text \"" + GameDefine.dicDialogueInfo[i].dialogue + "\"", Show("EndingStory/Dialogue/Text"));
+			Harness.Run("click EndingStory/Dialogue/Next");
+		}
 		Harness.Run("wait 0.1");
 		Assert.Contains("Game inactive", Show("UI/Game"));
 		Assert.Contains("GameResult active", Show("UI/GameResult"));

@@ -19,7 +19,7 @@ public class CombineChildren : MonoBehaviour {
         MeshFilter[] filters = GetComponentsInChildren<MeshFilter>();
         foreach (MeshFilter filter in filters) 
 		{
-            if (filter.sharedMesh == null) continue;
+            if (filter.sharedMesh == null || filter.renderer == null || filter.renderer.sharedMaterial == null) continue;
             CombineInstance ci = new CombineInstance();
             ci.mesh = filter.sharedMesh;
 			ci.transform = myTransform * filter.transform.localToWorldMatrix;

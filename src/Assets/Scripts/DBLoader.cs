@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 public class DBLoader : MonoBehaviour
 {
@@ -129,7 +130,7 @@ public class DBLoader : MonoBehaviour
             skill.bySkillCondition = new byte[15];
             skill.nID = System.Convert.ToInt32(nodeInfo.SelectSingleNode("ID").InnerText);
             skill.szSkillMaterial = nodeInfo.SelectSingleNode("SKillMaterial").InnerText;
-            skill.fPosY = System.Convert.ToSingle(nodeInfo.SelectSingleNode("PositionY").InnerText);
+            skill.fPosY = System.Convert.ToSingle(nodeInfo.SelectSingleNode("PositionY").InnerText, CultureInfo.InvariantCulture);
             skill.bySkillCondition[(int)SKILL_ARRYA.JK_SKILL_JUMP] = System.Convert.ToByte(nodeInfo.SelectSingleNode("Jump").InnerText);
             skill.bySkillCondition[(int)SKILL_ARRYA.JK_SKILL_JUMPAA] = System.Convert.ToByte(nodeInfo.SelectSingleNode("JumpAttack").InnerText);
             skill.bySkillCondition[(int)SKILL_ARRYA.JK_SKILL_HIT] = System.Convert.ToByte(nodeInfo.SelectSingleNode("Hit").InnerText);
@@ -187,7 +188,7 @@ public class DBLoader : MonoBehaviour
             XmlNode nodeInfo = _nodeList[nIndex];
             Defense defense = new Defense();
             defense.byLevel = System.Convert.ToByte(nodeInfo.SelectSingleNode("LevelUp").InnerText);
-            defense.fdefense = System.Convert.ToSingle(nodeInfo.SelectSingleNode("Defense").InnerText);
+            defense.fdefense = System.Convert.ToSingle(nodeInfo.SelectSingleNode("Defense").InnerText, CultureInfo.InvariantCulture);
             defense.udefenseCost = System.Convert.ToUInt32(nodeInfo.SelectSingleNode("DefenseCost").InnerText);
             if (!GameDefine.dicDefenseInfo.ContainsKey(defense.byLevel))
             {
@@ -206,7 +207,7 @@ public class DBLoader : MonoBehaviour
             XmlNode nodeInfo = _nodeList[nIndex];
             Critical critical = new Critical();
             critical.byLevel = System.Convert.ToByte(nodeInfo.SelectSingleNode("LevelUp").InnerText);
-            critical.fcritical = System.Convert.ToSingle(nodeInfo.SelectSingleNode("Critical").InnerText);
+            critical.fcritical = System.Convert.ToSingle(nodeInfo.SelectSingleNode("Critical").InnerText, CultureInfo.InvariantCulture);
             critical.ucriticalCost = System.Convert.ToUInt32(nodeInfo.SelectSingleNode("CriticalCost").InnerText);
             if (!GameDefine.dicCriticalInfo.ContainsKey(critical.byLevel))
             {
@@ -225,7 +226,7 @@ public class DBLoader : MonoBehaviour
 			XmlNode nodeInfo = _nodeList[nIndex];
 			BonusTime bonusTime = new BonusTime();
 			bonusTime.byLevel = System.Convert.ToByte(nodeInfo.SelectSingleNode("LevelUp").InnerText);
-			bonusTime.ffeverTime = System.Convert.ToSingle(nodeInfo.SelectSingleNode("FeverTime").InnerText);
+			bonusTime.ffeverTime = System.Convert.ToSingle(nodeInfo.SelectSingleNode("FeverTime").InnerText, CultureInfo.InvariantCulture);
 			bonusTime.byBonusScore = System.Convert.ToByte(nodeInfo.SelectSingleNode("BonusScore").InnerText);
 			bonusTime.ufeverCost = System.Convert.ToUInt32(nodeInfo.SelectSingleNode("FeverCost").InnerText);
 			if (!GameDefine.dicBonusTimeInfo.ContainsKey(bonusTime.byLevel))
@@ -302,14 +303,14 @@ public class DBLoader : MonoBehaviour
             passive.fLevelValue = new float[8];
             passive.byID = System.Convert.ToByte(nodeInfo.SelectSingleNode("ID").InnerText);       
             passive.szName = nodeInfo.SelectSingleNode("Name").InnerText;
-            passive.fLevelValue[0] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level1").InnerText);
-            passive.fLevelValue[1] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level2").InnerText);
-            passive.fLevelValue[2] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level3").InnerText);
-            passive.fLevelValue[3] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level4").InnerText);
-            passive.fLevelValue[4] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level5").InnerText);
-            passive.fLevelValue[5] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level6").InnerText);
-            passive.fLevelValue[6] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level7").InnerText);
-            passive.fLevelValue[7] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level8").InnerText);
+            passive.fLevelValue[0] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level1").InnerText, CultureInfo.InvariantCulture);
+            passive.fLevelValue[1] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level2").InnerText, CultureInfo.InvariantCulture);
+            passive.fLevelValue[2] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level3").InnerText, CultureInfo.InvariantCulture);
+            passive.fLevelValue[3] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level4").InnerText, CultureInfo.InvariantCulture);
+            passive.fLevelValue[4] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level5").InnerText, CultureInfo.InvariantCulture);
+            passive.fLevelValue[5] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level6").InnerText, CultureInfo.InvariantCulture);
+            passive.fLevelValue[6] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level7").InnerText, CultureInfo.InvariantCulture);
+            passive.fLevelValue[7] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level8").InnerText, CultureInfo.InvariantCulture);
             passive.szExplainPassive = nodeInfo.SelectSingleNode("script2").InnerText;
             passive.szExplainPassive_EN = nodeInfo.SelectSingleNode("script2_EN").InnerText;
             if (!GameDefine.dicPassiveInfo.ContainsKey(passive.byID))
@@ -332,14 +333,14 @@ public class DBLoader : MonoBehaviour
 			Drowinfo.byID = int.Parse(nodeInfo.SelectSingleNode("ID").InnerText);
 			Drowinfo.szName = nodeInfo.SelectSingleNode("Name").InnerText;
             Drowinfo.nObjectID = int.Parse(nodeInfo.SelectSingleNode("Object").InnerText);
-			Drowinfo.fLevelValue[0] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level1").InnerText);
-			Drowinfo.fLevelValue[1] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level2").InnerText);
-			Drowinfo.fLevelValue[2] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level3").InnerText);
-			Drowinfo.fLevelValue[3] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level4").InnerText);
-			Drowinfo.fLevelValue[4] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level5").InnerText);
-			Drowinfo.fLevelValue[5] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level6").InnerText);
-			Drowinfo.fLevelValue[6] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level7").InnerText);
-			Drowinfo.fLevelValue[7] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level8").InnerText);
+			Drowinfo.fLevelValue[0] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level1").InnerText, CultureInfo.InvariantCulture);
+			Drowinfo.fLevelValue[1] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level2").InnerText, CultureInfo.InvariantCulture);
+			Drowinfo.fLevelValue[2] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level3").InnerText, CultureInfo.InvariantCulture);
+			Drowinfo.fLevelValue[3] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level4").InnerText, CultureInfo.InvariantCulture);
+			Drowinfo.fLevelValue[4] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level5").InnerText, CultureInfo.InvariantCulture);
+			Drowinfo.fLevelValue[5] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level6").InnerText, CultureInfo.InvariantCulture);
+			Drowinfo.fLevelValue[6] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level7").InnerText, CultureInfo.InvariantCulture);
+			Drowinfo.fLevelValue[7] = System.Convert.ToSingle(nodeInfo.SelectSingleNode("level8").InnerText, CultureInfo.InvariantCulture);
 			Drowinfo.szExplain = nodeInfo.SelectSingleNode("script2").InnerText;
 			Drowinfo.szExplain_EN = nodeInfo.SelectSingleNode("script2_EN").InnerText;
 			if (!GameDefine.dicDrowInfo.ContainsKey(Drowinfo.byID))
@@ -400,11 +401,11 @@ public class DBLoader : MonoBehaviour
             stage _stage = new stage();
             _stage.nID = System.Convert.ToInt32(nodeInfo.SelectSingleNode("ID").InnerText);
             _stage.szScript = nodeInfo.SelectSingleNode("script").InnerText;
-            _stage.fPosX = System.Convert.ToSingle(nodeInfo.SelectSingleNode("positionX").InnerText);
-            _stage.fPosY = System.Convert.ToSingle(nodeInfo.SelectSingleNode("positionY").InnerText);
+            _stage.fPosX = System.Convert.ToSingle(nodeInfo.SelectSingleNode("positionX").InnerText, CultureInfo.InvariantCulture);
+            _stage.fPosY = System.Convert.ToSingle(nodeInfo.SelectSingleNode("positionY").InnerText, CultureInfo.InvariantCulture);
             _stage.nStage_Clear_ID = System.Convert.ToInt32(nodeInfo.SelectSingleNode("stage_clear_ID").InnerText);
             _stage.nStage_Clear_Mission = System.Convert.ToInt32(nodeInfo.SelectSingleNode("stage_clear_mission").InnerText);
-            _stage.fXP_Second = System.Convert.ToSingle(nodeInfo.SelectSingleNode("XP_second").InnerText);
+            _stage.fXP_Second = System.Convert.ToSingle(nodeInfo.SelectSingleNode("XP_second").InnerText, CultureInfo.InvariantCulture);
             _stage.nMission1 = System.Convert.ToInt32(nodeInfo.SelectSingleNode("mission_1").InnerText);
             _stage.nMission2 = System.Convert.ToInt32(nodeInfo.SelectSingleNode("mission_2").InnerText);
             _stage.nMission3 = System.Convert.ToInt32(nodeInfo.SelectSingleNode("mission_3").InnerText);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 
 public class MainManager : MonoBehaviour{
@@ -194,7 +195,7 @@ public class MainManager : MonoBehaviour{
         string[] items;
         string text;
         text = reader.ReadLine();
-		_fBPM = Convert.ToSingle(reader.ReadLine());
+		_fBPM = Convert.ToSingle(reader.ReadLine(), CultureInfo.InvariantCulture);
         int count = Convert.ToInt32(reader.ReadLine());
         float _floorSpeed = 3.5f * _fBPM * 0.0078125f;
 		_fBPS = 4 / (_fBPM / 60);
@@ -210,7 +211,7 @@ public class MainManager : MonoBehaviour{
 			items = szLine.Split(',');
 			nFloor = Convert.ToInt32(items[0]);
             nType = Convert.ToInt32(items[1]);
-			fSec = Convert.ToSingle(items[3]);		
+			fSec = Convert.ToSingle(items[3], CultureInfo.InvariantCulture);		
 			
 			NoteInfo _noteinfoTemp = new NoteInfo();
             _noteinfoTemp._nFloor = nFloor;

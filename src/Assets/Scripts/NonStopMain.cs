@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -125,7 +126,7 @@ public class NonStopMain : MonoBehaviour{
         string[] items;
         string text;
         text = reader.ReadLine();
-		_fBPM = Convert.ToSingle(reader.ReadLine());
+		_fBPM = Convert.ToSingle(reader.ReadLine(), CultureInfo.InvariantCulture);
 		int count = Convert.ToInt32(reader.ReadLine());
 		
 		
@@ -157,7 +158,7 @@ public class NonStopMain : MonoBehaviour{
 			
 			nFloor = Convert.ToInt32(items[0]);
 			nType = Convert.ToInt32(items[1]);
-			fSec = Convert.ToSingle(items[3]);
+			fSec = Convert.ToSingle(items[3], CultureInfo.InvariantCulture);
 			
 			NoteInfo _noteinfoTemp = new NoteInfo();
 			_noteinfoTemp._nFloor = nFloor;
@@ -173,6 +174,7 @@ public class NonStopMain : MonoBehaviour{
 			
 		}
 		
+		_maxCount = 0;
 		for(int i=0; i<_pfCharacter.Length; i++)
 		{
 			_nCurEnmeyIndex[i] = 0;

@@ -135,6 +135,7 @@ public class UIDialogue : MonoBehaviour
             }
             else
             {
+                dialogueLabel.text = _dialogueString;
                 _preIndex = _firstIndex;
                 nextBtn.SetActive(true);
             }

@@ -32,7 +32,7 @@ public class SidoController : MonoBehaviour
             _sidoTrans.position += (vNormMovePos) * _fMoveSpeed * Time.deltaTime; 
             transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(vCurrMovePos), _fRotSpeed * Time.deltaTime);
 
-            if (vCurrMovePos.sqrMagnitude < 0.0001f)
+            if (vCurrMovePos.magnitude <= _fMoveSpeed * Time.deltaTime)
             {
                 _nCurMovePoint++;
                 if (_nCurMovePoint >= _arrMovePoint.Length)

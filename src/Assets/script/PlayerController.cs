@@ -139,6 +139,7 @@ public class PlayerController : MonoBehaviour
 	private SkinnedMeshRenderer[] _skinRenderer;// 플레이어 파츠
 	private bool _bDamageMujuk;					// 플레이어 무적
 	private BoxCollider _myBoxCollider;			// 박스 콜라이더
+	private Vector3 _vBoxSize;
 	private bool _bIsShowtimeScene;
 
 	private float _CharMaxHP;
@@ -505,6 +506,7 @@ public class PlayerController : MonoBehaviour
 		//////////////////////////////////////////////
 		_skinRenderer = GetComponentsInChildren<SkinnedMeshRenderer>();
 		_myBoxCollider = GetComponent<BoxCollider>();
+		_vBoxSize = _myBoxCollider.size;
 		_bDamageMujuk = false;
 
 		//////////////////////////////////////////////
@@ -1692,7 +1694,7 @@ public class PlayerController : MonoBehaviour
 		_animator.SetTrigger("Big");
 		_attackCollider.effect.playDashCharcter(new Vector3(-6.550046f, 0.6666636f, 0.0f));
 
-		Vector3 tempSize = GetComponent<BoxCollider>().size;
+		Vector3 tempSize = _vBoxSize;
 		playerBigDashSound();
 		GetComponent<BoxCollider>().size = new Vector3(1, 1, 0.5f);
 		float ftime = 0.3f;
@@ -1855,7 +1857,7 @@ public class PlayerController : MonoBehaviour
 	IEnumerator SetItemMagnet(float duration)
 	{
 		_itemMagnet = true;
-		Vector3 tempSize = GetComponent<BoxCollider>().size;
+		Vector3 tempSize = _vBoxSize;
 		GetComponent<BoxCollider>().size = new Vector3(1, 1, 0.5f);
 		
 		yield return new WaitForSeconds(duration);
@@ -1872,7 +1874,7 @@ public class PlayerController : MonoBehaviour
 		manager.ActiveShake();
 		playerBoltSound();
 
-		Vector3 tempSize = GetComponent<BoxCollider>().size;
+		Vector3 tempSize = _vBoxSize;
 
 		_attackCollider.effect.playThunderBoltCharcter(new Vector3(-0.6f,0.72f,0.0f));
 
@@ -1898,6 +1900,8 @@ public class PlayerController : MonoBehaviour
 		if (_bBigCharacter == true)
 		{
 			StopCoroutine("SetBigCharacter");
+			_attackCollider.collider.size = new Vector3(1, 1.2f, 1);
+			_bBigCharacter = false;
 		}
 
 		// Big Dash 중지
@@ -1911,6 +1915,9 @@ public class PlayerController : MonoBehaviour
 		if (_bDash == true)
 		{
 			StopCoroutine("SetDash");
+			Time.timeScale = 1.0f;
+			Camera.main.GetComponent<AudioSource>().pitch = Time.timeScale;
+			_bDash = false;
 		}
 	}
 

@@ -143,7 +143,7 @@ public class AttackColliderControl : MonoBehaviour
 				}
 				else if (nNoteLevel >= 6)
 				{
-					noteCoin = 3f + 0.5f * (6 - nNoteLevel);
+					noteCoin = 3f + 0.5f * (nNoteLevel - 6);
 				}
 				player.CoinAdd((int)noteCoin);
 				
@@ -312,7 +312,7 @@ public class AttackColliderControl : MonoBehaviour
 					}
 					else if (nNoteLevel >= 6)
 					{
-						noteCoin = 3f + 0.5f * (6 - nNoteLevel);
+						noteCoin = 3f + 0.5f * (nNoteLevel - 6);
 					}
 					player.CoinAdd((int)noteCoin);
 					
@@ -371,7 +371,7 @@ public class AttackColliderControl : MonoBehaviour
 					{
 						enemy.SetDie();
 						
-						Vector3 pos = other.transform.localPosition;
+						Vector3 pos = other.transform.position;
 						effect.playBossPerfectEffect(pos);
 						if(GameDefine.bTestPool){
 							enemy.PoolObjectHide();

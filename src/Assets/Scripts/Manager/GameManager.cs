@@ -399,7 +399,7 @@ public class GameManager : MonoBehaviour
         {
             _bgmmanager.SetPauseBGM();
 
-            CancelInvoke("AlphabetCreate");
+            CancelInvoke();
             _gameUI.CancelInvoke("RepeatDamage");
 
             if(_eStageState == eGameState.Play)
@@ -413,7 +413,7 @@ public class GameManager : MonoBehaviour
 
             _bgmmanager.SetPauseBGM();
 
-            CancelInvoke("AlphabetCreate");
+            CancelInvoke();
             _gameUI.CancelInvoke("RepeatDamage");
             _gameUI.OnReleaseLongAttack();
             if (GameDefine.bISNonStopMode == false)

@@ -47,6 +47,7 @@ public class UINoticeBox : MonoBehaviour {
 
 	void BoxInit()
 	{
+		_ShowPopupTime = 0;
 		if(_BoxBase != null)
 			_BoxBase.SetActive( true );
 

@@ -98,7 +98,7 @@ public class UIPelnevanCharacterSelector : UIPelnevanCorverFlow
 
         if (bSmoothMove)
         {
-            StopCoroutine("SmoothMove");
+            StopAllCoroutines();
             StartCoroutine(SmoothMove(vOriginPos, fLimitedSpeed));
         }
         else

@@ -172,7 +172,7 @@ public class UIPetShelf : UIBase
         {
             En_PetBook.SetActive( true );
         }
-        Ko_PetBook.GetComponent<Animator>().SetTrigger("StartAni");
+        (GameDefine.bIsKorean ? Ko_PetBook : En_PetBook).GetComponent<Animator>().SetTrigger("StartAni");
 	}
 
 	public void OnCollectionClose()

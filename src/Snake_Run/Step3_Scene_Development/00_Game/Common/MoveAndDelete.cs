@@ -27,7 +27,7 @@ public class MoveAndDelete : MonoBehaviour {
 			_myTrans.localPosition = pos;
 		}
 		
-		if(_myTrans.localPosition.x >= endPositon){
+		if(bMax ? _myTrans.localPosition.x >= endPositon : _myTrans.localPosition.x <= endPositon){
 			Destroy(gameObject);
 		}
 	}	

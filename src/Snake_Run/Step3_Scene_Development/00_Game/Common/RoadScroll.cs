@@ -34,13 +34,13 @@ public class RoadScroll : MonoBehaviour
 		if (bMax)
 		{
 			pos = _myTrans.localPosition;
-			pos.x += fScrollValue * Time.smoothDeltaTime;
+			pos.x += fScrollValue * Time.deltaTime;
 			_myTrans.localPosition = pos;
 		}
 		else
 		{
 			pos = _myTrans.localPosition;
-			pos.x -= fScrollValue * Time.smoothDeltaTime;
+			pos.x -= fScrollValue * Time.deltaTime;
 			_myTrans.localPosition = pos;
 		}
 		
