@@ -36,10 +36,12 @@ public static class Program
 		switch (cmd)
 		{
 			case "wait":
-				float s = float.Parse(a[1], CultureInfo.InvariantCulture);
+				float s;
+				if (a.Length < 2 || !Num(a[1], out s)) return "usage: wait S";
 				Engine.Run(s);
 				return "waited " + s + " s, scene " + Application.loadedLevelName;
 			case "key":
+				if (a.Length < 2) return "usage: key NAME";
 				Engine.Press(a[1]);
 				Engine.Frame();
 				return "pressed " + a[1];

@@ -19,6 +19,8 @@ public class StartTests
 		Assert.Contains("WaitingRoom active", Harness.Run("show UI/WaitingRoom"));
 		Assert.Contains(GameDefine.GetLocalText(2000), Harness.Run("show NoticeBox/Sido/NoticeText"));
 		Assert.Equal(1, ObscuredPrefs.GetInt("Tutorial"));
+		// a command without its argument is refused, and the host goes on
+		Assert.Equal("usage: wait S\nusage: wait S\nusage: key NAME", Harness.Run("wait", "wait soon", "key"));
 		Harness.NoErrors();
 
 		ObscuredPrefs.SetInt("GameCoin", 777);
