@@ -286,11 +286,11 @@ public class PlayerController : MonoBehaviour
 			
 		}
 
-		float a = dmg * 0.01f;
+		float fBlocked = dmg * 0.01f;
 	
-		a *= defence;
+		fBlocked *= defence;
 		
-		dmg -= a;
+		dmg -= fBlocked;
 
 		//////////////////////////////////////////////
 		//
@@ -604,7 +604,6 @@ public class PlayerController : MonoBehaviour
 
 	IEnumerator revival(float duration)
 	{
-		Vector3 petBasePos = petObj.transform.localPosition;
 		petObj.transform.localPosition = new Vector3(-0.114f, 1.439f, 0);
 		petObj.GetComponent<Animator>().SetTrigger("Skill");
 
@@ -612,7 +611,6 @@ public class PlayerController : MonoBehaviour
 
 		runSmoke.SetActive(false);
 
-		Vector3 pPos = myTrans.position;
 		Hashtable ht = new Hashtable();
 		Vector3[] pPoint = new Vector3[2];
 		pPoint[0] = new Vector3(-0.1f, 0.5f, 0);
@@ -757,7 +755,7 @@ public class PlayerController : MonoBehaviour
 							fSubValue += (fHP_decrement * GameDefine.dicPassiveInfo[(byte)pPetInfo.Passive].fLevelValue[pPetInfo.nLevel - 1] * 0.01f);
 						}
 
-						health -= (Mathf.Round((fHP_decrement - fSubValue) / ATTACK_TIME) * ATTACK_TIME);
+						health -= (Mathf.Round((fHP_decrement - fSubValue) / 0.1f) * 0.1f);
 					}
 					else
 					{
@@ -872,7 +870,7 @@ public class PlayerController : MonoBehaviour
 			{
 				_jumpTime = 0.0f;
 
-				if ((int)GameDefine.nCurStageLevel == 2)
+				if ((int)GameDefine.nCurStageLevel == GameDefine.eStageLevel.EXTREEME)
 				{
 					_jumpDeleayTime = 0.2f;
 				}
@@ -1073,7 +1071,7 @@ public class PlayerController : MonoBehaviour
 	{
 		_attackCollider.effect.playNonModeEffect(myTrans.position);			// 공격 사운드 효과 출력
 		_longAttack = true;
-		_animator.SetBool("LongAttack", (bool)_longAttack);
+		_animator.SetBool("LongAttack", _longAttack);
 		eval_audio.PlayOneShot (evalSound [0]);								// 평가 사운드 출력
 		_attackCollider.SetPowered (true);
 	}
@@ -1269,7 +1267,7 @@ public class PlayerController : MonoBehaviour
 				if (manager.figureInfo.byPassiveA == 24)
 				{
 					_ingameUI.ShowSkillCount(
-						string.Format("+ {0} STAR", (int)_StarCount));
+						string.Format("+ {0} STAR", _StarCount));
 					
 					int nCount = (int)(GameDefine.dicPassiveInfo[manager.figureInfo.byPassiveA].fLevelValue[manager.figureInfo.byLevel - 1]);
 					
@@ -1475,7 +1473,7 @@ public class PlayerController : MonoBehaviour
 			if (manager.figureInfo.byPassiveA == 3)
 			{ 
 				addCoin = (int)GameDefine.dicPassiveInfo[manager.figureInfo.byPassiveA].fLevelValue[manager.figureInfo.byLevel - 1];
-				_ingameUI.ShowSkillEffect(string.Format("+ {0} Coin", (int)addCoin));
+				_ingameUI.ShowSkillEffect(string.Format("+ {0} Coin", addCoin));
 			}
 		}
 
@@ -1537,7 +1535,7 @@ public class PlayerController : MonoBehaviour
 			if (manager.figureInfo.byPassiveA == 23)
 			{
 				_ingameUI.ShowSkillCount(
-					string.Format("+ {0} Jump", (int)_JumpCount));
+					string.Format("+ {0} Jump", _JumpCount));
 				
 				int nCount = (int)(GameDefine.dicPassiveInfo[manager.figureInfo.byPassiveA].fLevelValue[manager.figureInfo.byLevel - 1]);
 				if (_JumpCount == nCount)
@@ -1545,7 +1543,7 @@ public class PlayerController : MonoBehaviour
 					_JumpCount = 0;
 					health += 5;
 					_ingameUI.SetHp(health);
-					_ingameUI.ShowSkillEffect(string.Format("+ {0} Hp", (int)(5)));
+					_ingameUI.ShowSkillEffect(string.Format("+ {0} Hp", 5));
 
 					if (_EffectSkill != null)
 					{
@@ -1556,7 +1554,7 @@ public class PlayerController : MonoBehaviour
 			else if (manager.figureInfo.byPassiveA == 22)
 			{
 				_ingameUI.ShowSkillCount(
-					string.Format("+ {0} Jump", (int)_JumpCount));
+					string.Format("+ {0} Jump", _JumpCount));
 				
 				int nCount = (int)(GameDefine.dicPassiveInfo[manager.figureInfo.byPassiveA].fLevelValue[manager.figureInfo.byLevel - 1]);
 				if (_JumpCount == nCount)
@@ -1568,7 +1566,7 @@ public class PlayerController : MonoBehaviour
 			else if (manager.figureInfo.byPassiveA == 32)
 			{
 				_ingameUI.ShowSkillCount(
-					string.Format("+ {0} Jump", (int)_JumpCount));
+					string.Format("+ {0} Jump", _JumpCount));
 
 				int nCount = (int)(GameDefine.dicPassiveInfo[manager.figureInfo.byPassiveA].fLevelValue[manager.figureInfo.byLevel - 1]);
 				if (_JumpCount == nCount)
@@ -1703,8 +1701,7 @@ public class PlayerController : MonoBehaviour
 		// 커지는 것
 		for (t = 0.0f; t < 1.0f; t += (Time.deltaTime / ftime))
 		{
-			Vector3 value = Vector3.Lerp(Vector3.one, Vector3.one * 3.0f, t);
-			transform.localScale = value;
+			transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one * 3.0f, t);
 			yield return 0;
 		}
 		
@@ -1718,8 +1715,7 @@ public class PlayerController : MonoBehaviour
 		// 작아지는 것
 		for (t = 0.0f; t < 1.0f; t += (Time.deltaTime / ftime))
 		{
-			Vector3 value = Vector3.Lerp(Vector3.one * 3.0f, Vector3.one, t);
-			transform.localScale = value;
+			transform.localScale = Vector3.Lerp(Vector3.one * 3.0f, Vector3.one, t);
 			yield return 0;
 		}
 		
@@ -1813,8 +1809,7 @@ public class PlayerController : MonoBehaviour
 		// 커지는 것
 		for (t = 0.0f; t < 1.0f; t += (Time.deltaTime / ftime))
 		{
-			Vector3 value = Vector3.Lerp(Vector3.one, Vector3.one * 3.0f, t);
-			transform.localScale = value;
+			transform.localScale = Vector3.Lerp(Vector3.one, Vector3.one * 3.0f, t);
 			yield return 0;
 		}
 		
@@ -1829,8 +1824,7 @@ public class PlayerController : MonoBehaviour
 		// 작아지는 것
 		for (t = 0.0f; t < 1.0f; t += (Time.deltaTime / ftime))
 		{
-			Vector3 value = Vector3.Lerp(Vector3.one * 3.0f, Vector3.one, t);
-			transform.localScale = value;
+			transform.localScale = Vector3.Lerp(Vector3.one * 3.0f, Vector3.one, t);
 			yield return 0;
 		}
 
@@ -1930,13 +1924,13 @@ public class PlayerController : MonoBehaviour
 	{
 		int i = 0;
 		_bDamageMujuk = true;									// 대미지 무적 완료시 false로 전환
-		Color[] _color = new Color[_skinRenderer.Length];			// 원래 색상 보관
+		Color[] originalColors = new Color[_skinRenderer.Length];			// 원래 색상 보관
 		for (i = 0; i < _skinRenderer.Length; ++i)
 		{
-			_color[i] = _skinRenderer[i].material.color;
+			originalColors[i] = _skinRenderer[i].material.color;
 		}
 
-		Color whateverColor = new Color32(182, 63, 63, 255);	// 무적모드시 붉은 색상
+		Color redColor = new Color32(182, 63, 63, 255);	// 무적모드시 붉은 색상
 		Color whiteColor = new Color32(171,171,171,255);		// 무적모드시 화이트 색상
 
 		for (var n=0;n<10;n++)									// 10회 깜박임
@@ -1949,7 +1943,7 @@ public class PlayerController : MonoBehaviour
 			yield return new WaitForSeconds(0.05f);
 			for (i = 0; i < _skinRenderer.Length; ++i)
 			{
-				_skinRenderer[i].material.color = whateverColor;
+				_skinRenderer[i].material.color = redColor;
 			}
 
 			yield return new WaitForSeconds(0.05f);
@@ -1958,7 +1952,7 @@ public class PlayerController : MonoBehaviour
 		_bDamageMujuk = false;
 		for (i = 0; i < _skinRenderer.Length; ++i)
 		{
-			_skinRenderer[i].material.color = _color[i];		// 원래 색상 되돌림
+			_skinRenderer[i].material.color = originalColors[i];		// 원래 색상 되돌림
 		}
 	}
 
