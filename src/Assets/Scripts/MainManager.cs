@@ -41,18 +41,18 @@ public class MainManager : MonoBehaviour{
 	{
 		if(Application.loadedLevelName.Equals("ShowTime"))
 		{
-			int nrevMax = UnityEngine.Random.Range(1,6);
-			_szMusicName = "showtime_"+nrevMax;
+			int nShowTimeNum = UnityEngine.Random.Range(1,6);
+			_szMusicName = "showtime_"+nShowTimeNum;
 			_MusicLevel = 1;
 		}
 		else
 		{
-			if(GameDefine.nCurStageLevel == 0)
+			if(GameDefine.nCurStageLevel == GameDefine.eStageLevel.NOMAL)
 			{
 				_szMusicName = GameDefine.dicStageInfoData[GameDefine.nCurStageNumber].NoteNomal;
 				_MusicLevel = GameDefine.dicStageInfoData[GameDefine.nCurStageNumber].NoteLevel_NM.Length;
 			}
-			else if(GameDefine.nCurStageLevel == 1)
+			else if(GameDefine.nCurStageLevel == GameDefine.eStageLevel.HARD)
 			{
 				_szMusicName = GameDefine.dicStageInfoData[GameDefine.nCurStageNumber].NoteHard;
 				_MusicLevel = GameDefine.dicStageInfoData[GameDefine.nCurStageNumber].NoteLevel_HD.Length;
@@ -117,8 +117,7 @@ public class MainManager : MonoBehaviour{
 			{
 				if(_maxEnemyIndex[i]>0 && _nCurEnmeyIndex[i]<_maxEnemyIndex[i])
 				{
-					GameObject EnemyObj = null;
-					EnemyObj = _pfCharacter[_noteInfoList[i][_nCurEnmeyIndex[i]]._nType-1];
+					GameObject EnemyObj = _pfCharacter[_noteInfoList[i][_nCurEnmeyIndex[i]]._nType-1];
 					int _floor = _noteInfoList[i][_nCurEnmeyIndex[i]]._nFloor;
 					
 					EnemyGroupControl _EnemyGroup = EnemyObj.GetComponent<EnemyGroupControl>();
@@ -165,10 +164,10 @@ public class MainManager : MonoBehaviour{
 
 					if(GameDefine.bTestPool == true)
 					{
-						GameObject PoolEnemy1 = ShowPoolObject(EnemyObj);
-						if(PoolEnemy1 != null)
+						GameObject objPoolEnemy = ShowPoolObject(EnemyObj);
+						if(objPoolEnemy != null)
 						{
-							PoolEnemy1.GetComponent<EnemyGroupControl>().SetData(_noteInfoList[i][_nCurEnmeyIndex[i]]._fSec, _floor,ref _fBPS,ref _nCurEnmeyIndex[i],_bgmManager.GetCurMusicTime(), 0);
+							objPoolEnemy.GetComponent<EnemyGroupControl>().SetData(_noteInfoList[i][_nCurEnmeyIndex[i]]._fSec, _floor,ref _fBPS,ref _nCurEnmeyIndex[i],_bgmManager.GetCurMusicTime(), 0);
 						}
 					}
 					else
@@ -296,7 +295,7 @@ public class MainManager : MonoBehaviour{
 	{
 		GameObject EnemyObj = null;
 		int nFloor = 6; // 중간~ 2층
-		int _nCurEnmeyIndex = 0;
+		int nNoteIndex = 0;
 
 
 		for(int i=0;i<_pfCharacter.Length;i++)
@@ -319,10 +318,10 @@ public class MainManager : MonoBehaviour{
 		{
 			if(GameDefine.bTestPool == true)
 			{
-				GameObject PoolEnemy1 = ShowPoolObject(EnemyObj);
-				if(PoolEnemy1 != null)
+				GameObject objPoolEnemy = ShowPoolObject(EnemyObj);
+				if(objPoolEnemy != null)
 				{
-					PoolEnemy1.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor,ref _fBPS,ref _nCurEnmeyIndex,_bgmManager.GetCurMusicTime(), -2);
+					objPoolEnemy.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor,ref _fBPS,ref nNoteIndex,_bgmManager.GetCurMusicTime(), -2);
 				}
 			}
 		    else
@@ -330,7 +329,7 @@ public class MainManager : MonoBehaviour{
 				GameObject objEnemy = Instantiate(EnemyObj) as GameObject;
 				objEnemy.name = objEnemy.name.Replace("(Clone)", string.Empty);
 				
-				objEnemy.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor, ref _fBPS, ref _nCurEnmeyIndex, _bgmManager.GetCurMusicTime(), 0);
+				objEnemy.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor, ref _fBPS, ref nNoteIndex, _bgmManager.GetCurMusicTime(), 0);
 			}
 		}
 

@@ -75,7 +75,7 @@ public class NonStopMain : MonoBehaviour{
 			}
 			
 			//============================
-			LoadNoteData(_NonStopNomal[rnd],0);
+			LoadNoteData(_NonStopNomal[rnd],GameDefine.eStageLevel.NOMAL);
 
 		}
 
@@ -84,7 +84,7 @@ public class NonStopMain : MonoBehaviour{
 			_HardChangeTime = _lastTime;
 			int rnd1 = UnityEngine.Random.Range(0, _NonStopHard.Length);
 
-			LoadNoteData(_NonStopHard[rnd1],1);
+			LoadNoteData(_NonStopHard[rnd1],GameDefine.eStageLevel.HARD);
 		}
 		
 		if(_NonStopEXHard.Length >0)
@@ -92,7 +92,7 @@ public class NonStopMain : MonoBehaviour{
 			_EXHardChangeTime = _lastTime - _HardChangeTime;
 			int rnd2 = UnityEngine.Random.Range(0, _NonStopEXHard.Length);
 
-			LoadNoteData(_NonStopEXHard[rnd2],2);
+			LoadNoteData(_NonStopEXHard[rnd2],GameDefine.eStageLevel.EXTREEME);
 			
 			_NonStopEndTime = _lastTime - _HardChangeTime - _EXHardChangeTime;
 		}
@@ -116,12 +116,11 @@ public class NonStopMain : MonoBehaviour{
 		_Event_Thief = Resources.Load("Prefabs/Characters/Thief") as GameObject;
 	}
 	
-    void LoadNoteData(TextAsset Notedata , int nNoteType)
+    void LoadNoteData(TextAsset Notedata , int nStageLevel)
 	{
 	
-		TextAsset obj = Notedata;
 		
-        StringReader reader = new StringReader(obj.text);
+        StringReader reader = new StringReader(Notedata.text);
 		
         string[] items;
         string text;
@@ -130,15 +129,15 @@ public class NonStopMain : MonoBehaviour{
 		int count = Convert.ToInt32(reader.ReadLine());
 		
 		
-		if(nNoteType == 0)
+		if(nStageLevel == GameDefine.eStageLevel.NOMAL)
 		{
 			_fBPS = 4 / (_fBPM / 60);
 		}
-		else if(nNoteType == 1)
+		else if(nStageLevel == GameDefine.eStageLevel.HARD)
 		{
 			_HardBPS = 4 / (_fBPM / 60);
 		}
-		else if(nNoteType == 2)
+		else if(nStageLevel == GameDefine.eStageLevel.EXTREEME)
 		{
 			_EXHardBPS = 4 / (_fBPM / 60);
 		}
@@ -148,9 +147,7 @@ public class NonStopMain : MonoBehaviour{
 		int nFloor = 0;
 		int nType = 0;
 		float fSec = 0;
-		float _beforSec = 0;
-		
-		_beforSec = _lastTime;
+		float _beforSec = _lastTime;
 		
 		while ((szLine = reader.ReadLine()) != null) 
 		{
@@ -212,15 +209,15 @@ public class NonStopMain : MonoBehaviour{
 	
 	public void BGMChange(int nStageLv)
 	{
-		if(nStageLv == 1)
+		if(nStageLv == GameDefine.eStageLevel.HARD)
 		{
 			_fBPS =  _HardBPS;
-			GameDefine.nCurStageLevel = 1;
+			GameDefine.nCurStageLevel = GameDefine.eStageLevel.HARD;
 		}
-		else if(nStageLv == 2)
+		else if(nStageLv == GameDefine.eStageLevel.EXTREEME)
 		{
 			_fBPS =  _EXHardBPS;
-			GameDefine.nCurStageLevel = 2;
+			GameDefine.nCurStageLevel = GameDefine.eStageLevel.EXTREEME;
 		}
 	}
 	
@@ -239,8 +236,7 @@ public class NonStopMain : MonoBehaviour{
 			{
 				if(_maxEnemyIndex[i]>0 && _nCurEnmeyIndex[i]<_maxEnemyIndex[i])
 				{
-					GameObject EnemyObj = null;
-					EnemyObj = _pfCharacter[_noteInfoList[i][_nCurEnmeyIndex[i]]._nType-1];
+					GameObject EnemyObj = _pfCharacter[_noteInfoList[i][_nCurEnmeyIndex[i]]._nType-1];
 					int _floor = _noteInfoList[i][_nCurEnmeyIndex[i]]._nFloor;
 					
 					EnemyGroupControl _EnemyGroup = EnemyObj.GetComponent<EnemyGroupControl>();
@@ -287,10 +283,10 @@ public class NonStopMain : MonoBehaviour{
 
 					if(GameDefine.bTestPool == true)
 					{
-						GameObject PoolEnemy1 = ShowPoolObject(EnemyObj);
-						if(PoolEnemy1 != null)
+						GameObject objPoolEnemy = ShowPoolObject(EnemyObj);
+						if(objPoolEnemy != null)
 						{
-							PoolEnemy1.GetComponent<EnemyGroupControl>().SetData(_noteInfoList[i][_nCurEnmeyIndex[i]]._fSec, _floor,ref _fBPS,ref _nCurEnmeyIndex[i],_bgmManager.GetCurMusicTime(), 0);
+							objPoolEnemy.GetComponent<EnemyGroupControl>().SetData(_noteInfoList[i][_nCurEnmeyIndex[i]]._fSec, _floor,ref _fBPS,ref _nCurEnmeyIndex[i],_bgmManager.GetCurMusicTime(), 0);
 						}
 					}
 					else
@@ -314,17 +310,17 @@ public class NonStopMain : MonoBehaviour{
 		GameObject EnemyObj = null;
 		int rnd1 = UnityEngine.Random.Range(0,_pAlphabet.Length);
 		int nFloor = 6; // 중간~ 2층
-		int _nCurEnmeyIndex = 0;
+		int nNoteIndex = 0;
 		
 		EnemyObj = _pAlphabet[rnd1];
 		
 		float fSec = _bgmManager.GetCurMusicTime() + 0.5f;
 		if(GameDefine.bTestPool == true)
 		{
-			GameObject PoolEnemy1 = ShowPoolObject(EnemyObj);
-			if(PoolEnemy1 != null)
+			GameObject objPoolEnemy = ShowPoolObject(EnemyObj);
+			if(objPoolEnemy != null)
 			{
-				PoolEnemy1.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor,ref _fBPS,ref _nCurEnmeyIndex,_bgmManager.GetCurMusicTime(), -2);
+				objPoolEnemy.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor,ref _fBPS,ref nNoteIndex,_bgmManager.GetCurMusicTime(), -2);
 			}
 		}
 		else
@@ -332,7 +328,7 @@ public class NonStopMain : MonoBehaviour{
 			GameObject objEnemy = Instantiate(EnemyObj) as GameObject;
 			objEnemy.name = objEnemy.name.Replace("(Clone)", string.Empty);
 			
-			objEnemy.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor, ref _fBPS, ref _nCurEnmeyIndex,_bgmManager.GetCurMusicTime(), 0);
+			objEnemy.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor, ref _fBPS, ref nNoteIndex,_bgmManager.GetCurMusicTime(), 0);
 			
 		}
 
@@ -342,7 +338,7 @@ public class NonStopMain : MonoBehaviour{
 	{
 		GameObject EnemyObj = null;
 		int nFloor = 6; // 중간~ 2층
-		int _nCurEnmeyIndex = 0;
+		int nNoteIndex = 0;
 				
 	
 		for(int i=0;i<_pfCharacter.Length;i++)
@@ -366,10 +362,10 @@ public class NonStopMain : MonoBehaviour{
 		{
 			if(GameDefine.bTestPool == true)
 			{
-				GameObject PoolEnemy1 = ShowPoolObject(EnemyObj);
-				if(PoolEnemy1 != null)
+				GameObject objPoolEnemy = ShowPoolObject(EnemyObj);
+				if(objPoolEnemy != null)
 				{
-					PoolEnemy1.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor,ref _fBPS,ref _nCurEnmeyIndex,_bgmManager.GetCurMusicTime(), -2);
+					objPoolEnemy.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor,ref _fBPS,ref nNoteIndex,_bgmManager.GetCurMusicTime(), -2);
 				}
 			}
 		    else
@@ -377,7 +373,7 @@ public class NonStopMain : MonoBehaviour{
 				GameObject objEnemy = Instantiate(EnemyObj) as GameObject;
 				objEnemy.name = objEnemy.name.Replace("(Clone)", string.Empty);
 				
-				objEnemy.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor, ref _fBPS, ref _nCurEnmeyIndex,_bgmManager.GetCurMusicTime(), 0);
+				objEnemy.GetComponent<EnemyGroupControl>().SetData(fSec, nFloor, ref _fBPS, ref nNoteIndex,_bgmManager.GetCurMusicTime(), 0);
 			}
 		}
 	}

@@ -57,7 +57,7 @@ public class NonStopStart : MonoBehaviour
 
         if (nType == UpgradeType.DefenseUP)
         {
-            _UpgradeIcon.spriteName = _UpgradeIconName[0];
+            _UpgradeIcon.spriteName = _UpgradeIconName[(int)UpgradeType.DefenseUP];
             _UpgradeName.text = GameDefine.GetLocalText(5017);
             if (GameDefine._playerInfo.PlayerDefense >= GameDefine.dicUserLevelInfo.Count)
             {
@@ -73,7 +73,7 @@ public class NonStopStart : MonoBehaviour
         }
         else if(nType == UpgradeType.CriticalUP)
         {
-            _UpgradeIcon.spriteName = _UpgradeIconName[1];
+            _UpgradeIcon.spriteName = _UpgradeIconName[(int)UpgradeType.CriticalUP];
             _UpgradeName.text = GameDefine.GetLocalText(5018);
             if (GameDefine._playerInfo.PlayerCritical >= GameDefine.dicUserLevelInfo.Count)
             {
@@ -89,7 +89,7 @@ public class NonStopStart : MonoBehaviour
         }
         else if (nType == UpgradeType.ShowTimeUP)
         {
-            _UpgradeIcon.spriteName = _UpgradeIconName[2];
+            _UpgradeIcon.spriteName = _UpgradeIconName[(int)UpgradeType.ShowTimeUP];
             _UpgradeName.text = GameDefine.GetLocalText(5019);
             if (GameDefine._playerInfo.PlayerShowTime >= GameDefine.dicUserLevelInfo.Count)
             {
@@ -162,7 +162,7 @@ public class NonStopStart : MonoBehaviour
         SFXController.Instance.StopBGM();
 
         GameDefine.nCurStageNumber = GameDefine.StageMexCount + 2;
-        GameDefine.nCurStageLevel = 0;
+        GameDefine.nCurStageLevel = GameDefine.eStageLevel.NOMAL;
 
         UIManager.Instance.HideUI(UIManager.eUI.UI_TopMenu);
         UIManager.Instance.HideUI(UIManager.eUI.UI_WaitingRoom);

@@ -189,9 +189,7 @@ public class AttackColliderControl : MonoBehaviour
 				}
 				else
 				{
-					Vector3 v3 = new Vector3();
-					v3 = ColliderTransform.position;
-					effect.playBombEffect(v3);
+					effect.playBombEffect(ColliderTransform.position);
 					
 					player.TakeDamage(enemy.damage, true);
 					
@@ -515,9 +513,7 @@ public class AttackColliderControl : MonoBehaviour
 						}
 						else
 						{
-							Vector3 v3 = new Vector3();
-							v3 = ColliderTransform.position;
-							effect.playBombEffect(v3);
+							effect.playBombEffect(ColliderTransform.position);
 							
 							player.TakeDamage(enemy.damage, true);
 							

@@ -113,7 +113,7 @@ public class GameManager : MonoBehaviour
         SpawnPlayer();
 
         result.enemy_defeat_num = 0;
-        result.eval_count = new int[6];
+        result.eval_count = new int[(int)EVALUATION.NUM];
         result.rank = 0;
         result.score = 0;
         result.score_max = 0;
@@ -129,15 +129,15 @@ public class GameManager : MonoBehaviour
 
         if (GameDefine.bISNonStopMode == false && Application.loadedLevelName.Equals("ShowTime") == false)
         {
-            if (GameDefine.nCurStageLevel == 0)
+            if (GameDefine.nCurStageLevel == GameDefine.eStageLevel.NOMAL)
             {
                 _StageAllComboCount = GameDefine.dicStageInfoData[GameDefine.nCurStageNumber].AllCombo_NM;
             }
-            else if (GameDefine.nCurStageLevel == 1)
+            else if (GameDefine.nCurStageLevel == GameDefine.eStageLevel.HARD)
             {
                 _StageAllComboCount = GameDefine.dicStageInfoData[GameDefine.nCurStageNumber].AllCombo_HD;
             }
-            else if (GameDefine.nCurStageLevel == 2)
+            else if (GameDefine.nCurStageLevel == GameDefine.eStageLevel.EXTREEME)
             {
                 _StageAllComboCount = GameDefine.dicStageInfoData[GameDefine.nCurStageNumber].AllCombo_EX;
             }
@@ -161,7 +161,7 @@ public class GameManager : MonoBehaviour
         //critical 설정
         if (GameDefine.bISNonStopMode)
         {
-            playerController.critical = GameDefine.dicCriticalInfo[(byte)(int)GameDefine._playerInfo.PlayerCritical].fcritical;
+            playerController.critical = GameDefine.dicCriticalInfo[(byte)GameDefine._playerInfo.PlayerCritical].fcritical;
         }
         else
         {
@@ -234,7 +234,7 @@ public class GameManager : MonoBehaviour
 
         //MissionInfo정보 얻어 오기.
         int nMissionID = 0;
-        if(GameDefine.nCurStageLevel == 0)
+        if(GameDefine.nCurStageLevel == GameDefine.eStageLevel.NOMAL)
         {
             nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission1;
             GameDefine.SetMission(nMissionID,0, out GameDefine.currStageMission[0]);
@@ -243,7 +243,7 @@ public class GameManager : MonoBehaviour
             nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission3;
             GameDefine.SetMission(nMissionID,2, out GameDefine.currStageMission[2]);
         }
-        else if(GameDefine.nCurStageLevel == 1)
+        else if(GameDefine.nCurStageLevel == GameDefine.eStageLevel.HARD)
         {
             nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission4;
             GameDefine.SetMission(nMissionID,0, out GameDefine.currStageMission[0]);
@@ -252,7 +252,7 @@ public class GameManager : MonoBehaviour
             nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission6;
             GameDefine.SetMission(nMissionID,2, out GameDefine.currStageMission[2]);
         }
-        else if (GameDefine.nCurStageLevel == 2)
+        else if (GameDefine.nCurStageLevel == GameDefine.eStageLevel.EXTREEME)
         {
             nMissionID = GameDefine.dicStageInfo[GameDefine.nCurStageNumber].nMission7;
             GameDefine.SetMission(nMissionID,0, out GameDefine.currStageMission[0]);
@@ -449,7 +449,7 @@ public class GameManager : MonoBehaviour
                 {
                     if(GameDefine.currStageMission[i].missionType.CompareTo(MISSION.MISSION_NoMiss.ToString()) == 0)
                     {
-                        if(result.eval_count[5] < 1)
+                        if(result.eval_count[(int)EVALUATION.MISS] < 1)
                         {
                             GameDefine.byStar[i] = 1;
                         }
@@ -470,8 +470,7 @@ public class GameManager : MonoBehaviour
                 UIManager.Instance.GetNoticeBox().gameObject.SetActive(true);
                 UIManager.Instance.GetNoticeBox().RewardPopup(1, nGainCoin);
 
-                PlayerInfo _playerInfo = GameDefine._playerInfo;
-                _playerInfo.PlayerGameMoney += nGainCoin;
+                GameDefine._playerInfo.PlayerGameMoney += nGainCoin;
 
                 ObscuredPrefs.SetInt("GameCoin", GameDefine._playerInfo.PlayerGameMoney);
 
@@ -513,9 +512,9 @@ public class GameManager : MonoBehaviour
         return _mainManager.GetLastTime();
     }
 
-	public void SetTimeScale(float time)
+	public void SetTimeScale(float fTimeScale)
 	{
-		Time.timeScale = time;
+		Time.timeScale = fTimeScale;
 	}
 
 	public void AddDefeatNum(float time)
