@@ -23,10 +23,6 @@ public class UIGameResult : UIBase {
 	public GameObject _AllCombo;
 	public GameObject _AllPerfect;
 	
-	public UIGameResult(){
-		
-	}
-	
 	public override void Show() {
 		if( !_bInitialized ) {
 			Initialize();
@@ -129,7 +125,7 @@ public class UIGameResult : UIBase {
 		{
 			_levelBounsLabel.text = string.Format("Level Bonus {0}%", nBonusScore);
 		}
-		fScore = fScore + ((float)fScore * nBonusScore * 0.01f);
+		fScore = fScore + (fScore * nBonusScore * 0.01f);
 		
 		
 		byte nNextLevel = (byte)(GameDefine._playerInfo.PlayerLevel+1);
@@ -467,7 +463,7 @@ public class UIGameResult : UIBase {
 				item.strText = GameDefine.GetLocalText(13);
 				UIManager.Instance.AddPopup(item);
 				
-				if((int)GameDefine.nCurStageNumber == (int)GameDefine.StageMexCount-1)
+				if((int)GameDefine.nCurStageNumber == GameDefine.StageMexCount-1)
 				{
 					UIManager.sPopupItem item3 = new UIManager.sPopupItem();
 					item3.StartUI = UIManager.eUI.UI_WaitingRoom;
@@ -477,7 +473,7 @@ public class UIGameResult : UIBase {
 				}
 			}
 			
-			if((int)GameDefine.nCurStageNumber == (int)GameDefine.StageMexCount-1 && GameDefine.nCurStageLevel == GameDefine.eStageLevel.HARD && nGrade > 0 && sdata.HardStarCont == 0)
+			if((int)GameDefine.nCurStageNumber == GameDefine.StageMexCount-1 && GameDefine.nCurStageLevel == GameDefine.eStageLevel.HARD && nGrade > 0 && sdata.HardStarCont == 0)
 			{
 			
 				UIManager.sPopupItem item = new UIManager.sPopupItem();
@@ -512,8 +508,7 @@ public class UIGameResult : UIBase {
 					item.nRewardPrice = 20;
 				}
 				
-				string strTemp = string.Format(GameDefine.GetLocalText(16), item.nRewardPrice);
-				item.strText = strTemp;
+				item.strText = string.Format(GameDefine.GetLocalText(16), item.nRewardPrice);
 				UIManager.Instance.AddPopup(item);
 			}
 			
@@ -544,7 +539,7 @@ public class UIGameResult : UIBase {
 				}
 			}
 			
-			if ((int)GameDefine.nCurStageNumber < (int)GameDefine.StageMexCount) {
+			if ((int)GameDefine.nCurStageNumber < GameDefine.StageMexCount) {
 				if(GameDefine._playerInfo.PlayerLastmap <= GameDefine.nCurStageNumber)
 				{
 					ObscuredPrefs.SetInt ("LastStageNum", (int)GameDefine.nCurStageNumber);
@@ -574,9 +569,9 @@ public class UIGameResult : UIBase {
 		
 		if( _goldLabel != null )
 		{
-			int CalcPlayerGameMoney = Mathf.FloorToInt(GameDefine.nGetGameCoin);
-			_goldLabel.text = GameDefine.GetStringByCurrency((int)CalcPlayerGameMoney);
-			GameDefine._playerInfo.PlayerGameMoney += CalcPlayerGameMoney;
+			int nAddCoin = Mathf.FloorToInt(GameDefine.nGetGameCoin);
+			_goldLabel.text = GameDefine.GetStringByCurrency(nAddCoin);
+			GameDefine._playerInfo.PlayerGameMoney += nAddCoin;
 			ObscuredPrefs.SetInt("GameCoin", GameDefine._playerInfo.PlayerGameMoney);
 			GameDefine.nGetGameCoin = 0;
 		}
@@ -588,29 +583,29 @@ public class UIGameResult : UIBase {
 		
 		if(comboAndPanjung[0] != null)
 		{
-			comboAndPanjung[0].text = GameDefine.GetStringByCurrency(gm.result.eval_count[3] + gm.result.eval_count[4]);
+			comboAndPanjung[0].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.PERFECT] + gm.result.eval_count[(int)EVALUATION.CRITICAL]);
 		}
 		
 		if(comboAndPanjung[1] != null)
 		{
-			comboAndPanjung[1].text = GameDefine.GetStringByCurrency(gm.result.eval_count[2]);
+			comboAndPanjung[1].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.EXCELLENT]);
 		}
 		
 		if(comboAndPanjung[2] != null)
 		{
 			//음..(중 개수)
-			comboAndPanjung[2].text = GameDefine.GetStringByCurrency(gm.result.eval_count[1]);
+			comboAndPanjung[2].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.GREAT]);
 		}
 		
 		if(comboAndPanjung[3] != null)
 		{
 			//나쁨(하 개수)
-			comboAndPanjung[3].text = GameDefine.GetStringByCurrency(gm.result.eval_count[0]);
+			comboAndPanjung[3].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.GOOD]);
 		}
 		
 		if(comboAndPanjung[4] != null)
 		{
-			comboAndPanjung[4].text = GameDefine.GetStringByCurrency(gm.result.eval_count[5]);
+			comboAndPanjung[4].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.MISS]);
 		}
 		
 		NGUITools.SetActive (gameObject, true);

@@ -171,11 +171,11 @@ public class UIManager : MonoBehaviour
     /// <summary>
     /// 텍스트 ID로 호출
     /// </summary>
-    /// <param name="strID"></param>
-    public void ShowNoticePopup(int strID)
+    /// <param name="nStrID"></param>
+    public void ShowNoticePopup(int nStrID)
     {
         _NoticeBox.SetActive(true);
-        _PopupManager.ShowMessageBox(strID);
+        _PopupManager.ShowMessageBox(nStrID);
     }
 
     public void TimeNoticePopup(string strtext, float fTime)
@@ -240,7 +240,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2000);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 1;
                     ObscuredPrefs.SetInt("Tutorial", 1);
@@ -255,7 +255,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2001);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 2;
                     ObscuredPrefs.SetInt("Tutorial", 2);
@@ -270,7 +270,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2002);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 3;
                     ObscuredPrefs.SetInt("Tutorial", 3);
@@ -285,7 +285,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2003);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 4;
                     ObscuredPrefs.SetInt("Tutorial", 4);
@@ -317,7 +317,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2004);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 6;
                     ObscuredPrefs.SetInt("Tutorial", 6);
@@ -331,7 +331,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2027);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 7;
                     ObscuredPrefs.SetInt("Tutorial", 7);
@@ -345,7 +345,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2028);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 8;
                     ObscuredPrefs.SetInt("Tutorial", 8);
@@ -380,7 +380,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2029);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 10;
                     ObscuredPrefs.SetInt("Tutorial", 10);
@@ -394,7 +394,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2030);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 11;
                     ObscuredPrefs.SetInt("Tutorial", 11);
@@ -423,7 +423,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2031);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 13;
                     ObscuredPrefs.SetInt("Tutorial", 13);
@@ -437,7 +437,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2032);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 14;
                     ObscuredPrefs.SetInt("Tutorial", 14);
@@ -479,7 +479,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2033);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 17;
                     ObscuredPrefs.SetInt("Tutorial", 17);
@@ -540,7 +540,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2034);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 22;
                     ObscuredPrefs.SetInt("Tutorial", 22);
@@ -568,7 +568,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2035);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 24;
                     ObscuredPrefs.SetInt("Tutorial", 24);
@@ -581,7 +581,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2036);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 25;
                     ObscuredPrefs.SetInt("Tutorial", 25);
@@ -622,7 +622,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2037);
-                    _PopupManager.SidoMessage(strText, 10/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 10/*nPrice*/);
 
                     GameDefine.nTutorial = 29;
                     ObscuredPrefs.SetInt("Tutorial", 29);
@@ -636,7 +636,7 @@ public class UIManager : MonoBehaviour
                     _NoticeBox.SetActive(true);
 
                     string strText = GameDefine.GetLocalText(2038);
-                    _PopupManager.SidoMessage(strText, 0/*nStartAction*/);
+                    _PopupManager.SidoMessage(strText, 0/*nPrice*/);
 
                     GameDefine.nTutorial = 30;
                     ObscuredPrefs.SetInt("Tutorial", 30);
@@ -698,14 +698,12 @@ public class UIManager : MonoBehaviour
                         //코드상에서 계산
                         if (Item.nRewardType == 1)
                         {
-                            PlayerInfo _player = GameDefine._playerInfo;
-                            _player.PlayerGameMoney += Item.nRewardPrice;
+                            GameDefine._playerInfo.PlayerGameMoney += Item.nRewardPrice;
                             ObscuredPrefs.SetInt("GameCoin", GameDefine._playerInfo.PlayerGameMoney);
                         }
                         else if (Item.nRewardType == 2)
                         {
-                            PlayerInfo _player = GameDefine._playerInfo;
-                            _player.PlayerGameCash += Item.nRewardPrice;
+                            GameDefine._playerInfo.PlayerGameCash += Item.nRewardPrice;
                             ObscuredPrefs.SetInt("MyCash", GameDefine._playerInfo.PlayerGameCash);
                         }
 

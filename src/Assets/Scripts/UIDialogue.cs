@@ -11,7 +11,7 @@ public class UIDialogue : MonoBehaviour
     public GameObject nextBtn;
 
     int[] _dialogueNum;
-    int _firstIndex = 0;
+    int _curIndex = 0;
     bool _bAction = false;
     bool _bSecondDialogue;          // 두번째 대화인지(StageEnd 일때)
     int _preIndex = -1;
@@ -20,7 +20,7 @@ public class UIDialogue : MonoBehaviour
 
     public void Init(GameObject go)
     {
-        _firstIndex = 0;
+        _curIndex = 0;
 		_preIndex = -1;
 
         int arrLength = go.GetComponent<DialogueNum>().charObject.Length;
@@ -51,7 +51,7 @@ public class UIDialogue : MonoBehaviour
     }
     public void SecondInit(GameObject go)
     {
-		_firstIndex = 0;
+		_curIndex = 0;
 		_preIndex = -1;
 
         int arrLength = go.GetComponent<DialogueNum>().charObject.Length;
@@ -81,7 +81,7 @@ public class UIDialogue : MonoBehaviour
 	
 	void Update()
 	{
-		if(_bAction && _firstIndex != _preIndex)
+		if(_bAction && _curIndex != _preIndex)
 		{
 			if (firstChar != null)
 			{
@@ -95,13 +95,13 @@ public class UIDialogue : MonoBehaviour
             if (_bSecondDialogue)
             {
                 // 보스 등장 씬
-                if (firstChar != null && string.Compare(GameDefine.dicDialogueInfo[_dialogueNum[_firstIndex]].szCharID, firstChar.name) == 0)
+                if (firstChar != null && string.Compare(GameDefine.dicDialogueInfo[_dialogueNum[_curIndex]].szCharID, firstChar.name) == 0)
                 {
                     firstChar.SetActive(true);
                 }
                 if (secondChar != null)
                 {
-                    if (string.CompareOrdinal(GameDefine.dicDialogueInfo[_dialogueNum[_firstIndex]].szCharID, secondChar.name) == 0 && secondChar != null)
+                    if (string.CompareOrdinal(GameDefine.dicDialogueInfo[_dialogueNum[_curIndex]].szCharID, secondChar.name) == 0 && secondChar != null)
                     {
                         secondChar.SetActive(true);
                     }
@@ -110,33 +110,33 @@ public class UIDialogue : MonoBehaviour
             else
             {
                 // Intro, StageEnd 씬
-                if (firstChar != null && string.Compare(GameDefine.dicDialogueInfo[_dialogueNum[_firstIndex]].szCharID, firstChar.name) == 0)
+                if (firstChar != null && string.Compare(GameDefine.dicDialogueInfo[_dialogueNum[_curIndex]].szCharID, firstChar.name) == 0)
                 {
                     firstChar.SetActive(true);
                 }
                 if (secondChar != null)
                 {
-                    if (string.CompareOrdinal(GameDefine.dicDialogueInfo[_dialogueNum[_firstIndex]].szCharID, secondChar.name) == 0 && secondChar != null)
+                    if (string.CompareOrdinal(GameDefine.dicDialogueInfo[_dialogueNum[_curIndex]].szCharID, secondChar.name) == 0 && secondChar != null)
                     {
                         secondChar.SetActive(true);
                     }
                 }
             }
 
-            string _dialogueString = GameDefine.dicDialogueInfo[_dialogueNum[_firstIndex]].dialogue;
+            string _dialogueString = GameDefine.dicDialogueInfo[_dialogueNum[_curIndex]].dialogue;
 			
-            int _speedTime = (int)((Time.time - timeStart) * textSpeed);
+            int _showLength = (int)((Time.time - timeStart) * textSpeed);
 
             
             // 텍스트 최대치를 넘지 않았을 경우
-            if (_speedTime <= _dialogueString.Length)
+            if (_showLength <= _dialogueString.Length)
             {
-                dialogueLabel.text = _dialogueString.Substring(0, _speedTime);
+                dialogueLabel.text = _dialogueString.Substring(0, _showLength);
             }
             else
             {
                 dialogueLabel.text = _dialogueString;
-                _preIndex = _firstIndex;
+                _preIndex = _curIndex;
                 nextBtn.SetActive(true);
             }
 		}
@@ -147,11 +147,9 @@ public class UIDialogue : MonoBehaviour
         float ftime = 0.5f;
         float t = 0f;
 
-        t = 0f;
         while (t < 1.0f)
         {
-            Vector3 n = Vector3.Lerp(dialogueSpriteTrans.transform.localScale, Vector3.one, t);
-            dialogueSpriteTrans.transform.localScale = n;
+            dialogueSpriteTrans.transform.localScale = Vector3.Lerp(dialogueSpriteTrans.transform.localScale, Vector3.one, t);
             yield return null;
             t += Time.deltaTime / ftime;
         }
@@ -160,7 +158,7 @@ public class UIDialogue : MonoBehaviour
     }
     public void IndexPlus()
     {
-        _firstIndex++;
+        _curIndex++;
         timeStart = Time.time;
 
         nextBtn.SetActive(false);
@@ -172,11 +170,11 @@ public class UIDialogue : MonoBehaviour
         // 보스 대사가 끝난 경우
         if (_bSecondDialogue)
         {
-            if (_firstIndex >= _dialogueNum.Length)
+            if (_curIndex >= _dialogueNum.Length)
             {
                 UIManager.Instance.HideUI(UIManager.eUI.UI_Game);
                 dialogueLabel.text = string.Empty;
-                _firstIndex = -1;
+                _curIndex = -1;
                 _preIndex = -1;
 
                 GameObject _camera = GameObject.FindGameObjectWithTag("MainCamera");
@@ -186,10 +184,10 @@ public class UIDialogue : MonoBehaviour
         //인게임 대사가 끝난 경우
         else
         {
-            if (_firstIndex >= _dialogueNum.Length)
+            if (_curIndex >= _dialogueNum.Length)
             {
                 dialogueLabel.text = string.Empty;
-                _firstIndex = 0;
+                _curIndex = 0;
                 _preIndex = -1;
 
                 UIManager.Instance.GetUIComponent<UIGame>().GameStart();

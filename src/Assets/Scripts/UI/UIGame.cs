@@ -92,9 +92,9 @@ public class UIGame : UIBase
     {
         bIsLongNote = false;
 
-        TweenPosition _myPos;
-        _myPos = _LongNoteBtn.GetComponent<TweenPosition>();
-        _myPos.enabled = false;
+        TweenPosition _longNoteTween;
+        _longNoteTween = _LongNoteBtn.GetComponent<TweenPosition>();
+        _longNoteTween.enabled = false;
         OnReleaseLongAttack();
         _AttackBtn.SetActive(true);
         _LongNoteBtn.SetActive(false);
@@ -104,10 +104,10 @@ public class UIGame : UIBase
     {
         bIsLongNote = true;
 
-        TweenPosition _myPos;
-        _myPos = _LongNoteBtn.GetComponent<TweenPosition>();
-        _myPos.ResetToBeginning();
-        _myPos.enabled = true;
+        TweenPosition _longNoteTween;
+        _longNoteTween = _LongNoteBtn.GetComponent<TweenPosition>();
+        _longNoteTween.ResetToBeginning();
+        _longNoteTween.enabled = true;
 
         _LongNoteBtn.SetActive(true);
         _AttackBtn.SetActive(false);
@@ -502,8 +502,8 @@ public class UIGame : UIBase
     }
 
     public GameObject _ShowTimeTitle;
-    public UnityEngine.GameObject _SkillEffect;
-    public UnityEngine.GameObject _SkillCount;
+    public GameObject _SkillEffect;
+    public GameObject _SkillCount;
     public void Reset()
     {
         GameDefine.nComboCount = 0;

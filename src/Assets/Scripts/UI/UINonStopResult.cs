@@ -54,7 +54,7 @@ public class UINonStopResult : UIBase
 			UIManager.Instance.GetUIComponent<UIGame>()._bInitialized = false;
 			GameDefine.goShowTime = false;			
 			GameDefine.nCurStageNumber = GameDefine.StageMexCount+1;
-			GameDefine.nCurStageLevel = 0;
+			GameDefine.nCurStageLevel = GameDefine.eStageLevel.NOMAL;
 			UIManager.Instance.GetNoticeBox().SetShowTimeZone(true);
 			Application.LoadLevel("ShowTime");
 		}
@@ -85,23 +85,23 @@ public class UINonStopResult : UIBase
 			_Labels[(int)LabelType.Combo].text = GameDefine.GetStringByCurrency((int)GameDefine.nMaxComboCount);
 		
 		if(_Labels[(int)LabelType.Perfect] != null)
-			_Labels[(int)LabelType.Perfect].text = GameDefine.GetStringByCurrency(gm.result.eval_count[3] + gm.result.eval_count[4]);
+			_Labels[(int)LabelType.Perfect].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.PERFECT] + gm.result.eval_count[(int)EVALUATION.CRITICAL]);
 		
 		if(_Labels[(int)LabelType.Excellent] != null)
-			_Labels[(int)LabelType.Excellent].text = GameDefine.GetStringByCurrency(gm.result.eval_count[2]);
+			_Labels[(int)LabelType.Excellent].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.EXCELLENT]);
 		
 		if(_Labels[(int)LabelType.Great] != null)
-			_Labels[(int)LabelType.Great].text = GameDefine.GetStringByCurrency(gm.result.eval_count[1]);
+			_Labels[(int)LabelType.Great].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.GREAT]);
 		
 		if(_Labels[(int)LabelType.Good] != null)
-			_Labels[(int)LabelType.Good].text = GameDefine.GetStringByCurrency(gm.result.eval_count[0]);
+			_Labels[(int)LabelType.Good].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.GOOD]);
 		
 		if(_Labels[(int)LabelType.Miss] != null)
-			_Labels[(int)LabelType.Miss].text = GameDefine.GetStringByCurrency(gm.result.eval_count[5]);
+			_Labels[(int)LabelType.Miss].text = GameDefine.GetStringByCurrency(gm.result.eval_count[(int)EVALUATION.MISS]);
 		
 		if(_Labels[(int)LabelType.Gold] != null)
 		{
-			int addCoin = (int)(Mathf.FloorToInt(GameDefine.nGetGameCoin));
+			int addCoin = Mathf.FloorToInt(GameDefine.nGetGameCoin);
 			_Labels[(int)LabelType.Gold].text = GameDefine.GetStringByCurrency(addCoin);			
 			GameDefine._playerInfo.PlayerGameMoney += addCoin;
 			ObscuredPrefs.SetInt( "GameCoin", GameDefine._playerInfo.PlayerGameMoney);					

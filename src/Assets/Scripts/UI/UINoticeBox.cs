@@ -123,7 +123,7 @@ public class UINoticeBox : MonoBehaviour {
 	public void GoEventZone()
 	{
 		GameDefine.nCurStageNumber = GameDefine.StageMexCount+1;
-		GameDefine.nCurStageLevel = 0;
+		GameDefine.nCurStageLevel = GameDefine.eStageLevel.NOMAL;
 		UIManager.Instance.HideUI(UIManager.eUI.UI_TopMenu);
 		UIManager.Instance.HideUI(UIManager.eUI.UI_WaitingRoom);
 		OnClose();
@@ -270,11 +270,11 @@ public class UINoticeBox : MonoBehaviour {
 		_pSelectFigure = pFigure;
 
 		_SalePriceText.text = _SaleCost.ToString("###,##0");
-		if(byType == 1)
+		if(byType == (byte)SaleType_Figure.JK_SALETYPE_COIN)
 		{
 			_SaleTypeIcon.spriteName = "PopUp_coin";
 		}
-		else if(byType == 2)
+		else if(byType == (byte)SaleType_Figure.JK_SALETYPE_CASH)
 		{
 			_SaleTypeIcon.spriteName = "PopUp_cash";
 		}
