@@ -41,7 +41,7 @@ public class DisableObject : MonoBehaviour {
 		{
 			for(int i=0;i<disableObject.Length;i++)
 			{
-				if(disableObject[i].gameObject.activeSelf == false)
+				if(disableObject[i].activeSelf == false)
 				{
 					disableObject[i].SetActive(true);
 				}	

@@ -10,8 +10,7 @@ public class PlayerData : MonoBehaviour {
 	{
 		
 		GameDefine._playerInfo = new PlayerInfo();
-		Texture snapShot = Resources.Load("UI/Textures/TopThumbnail1")as Texture;
-		GameDefine._playerInfo.PlayerSnapShot = snapShot;
+		GameDefine._playerInfo.PlayerSnapShot = Resources.Load("UI/Textures/TopThumbnail1")as Texture;
 		GameDefine._playerInfo.PlayerName = "MR.Mana";
 		GameDefine._playerInfo.PlayerLevel = 1;
 		GameDefine._playerInfo.PlayerExp = 0;
@@ -139,7 +138,7 @@ public class PlayerData : MonoBehaviour {
 		//Reading for the game Cleared Stage info
 		int nLastStageID = ObscuredPrefs.GetInt("LastStageNum");
 		GameDefine._playerInfo.PlayerLastmap = nLastStageID;
-		int StageCount = (int)GameDefine.StageMexCount;
+		int StageCount = GameDefine.StageMexCount;
 		GameDefine._playerInfo._StageNum = new ObscuredString[StageCount];
 		byte i=0;
 		for(i=0;i<StageCount;++i)
@@ -186,21 +185,21 @@ public class PlayerData : MonoBehaviour {
 		{
 			GameDefine._playerInfo.PlayerLevel = 1;
 		}
-		string len;
+		string strLv;
 		int nLv;
 		if(ObscuredPrefs.HasKey("MyUpgrade"))
 		{
 			string strMyup = ObscuredPrefs.GetString("MyUpgrade");
-			len =strMyup.Substring(0,3);
-			nLv=int.Parse(len);
+			strLv =strMyup.Substring(0,3);
+			nLv=int.Parse(strLv);
 			GameDefine._playerInfo.PlayerDefense = nLv;
 			
-			len =strMyup.Substring(3,3);
-			nLv=int.Parse(len);
+			strLv =strMyup.Substring(3,3);
+			nLv=int.Parse(strLv);
 			GameDefine._playerInfo.PlayerCritical = nLv;
 			
-			len =strMyup.Substring(6,3);
-			nLv=int.Parse(len);
+			strLv =strMyup.Substring(6,3);
+			nLv=int.Parse(strLv);
 			GameDefine._playerInfo.PlayerShowTime = nLv;
 		}
 		else

@@ -7,11 +7,10 @@ using System.Globalization;
 public class DBLoader : MonoBehaviour
 {
     private XmlNodeList _nodeList;
-    private XmlNodeList _temp;
 
     public IEnumerator DBLoadStart()
     {
-        if (!(bool)GameDefine.bRestartGame && !(bool)GameDefine.bDBLoader)
+        if (!GameDefine.bRestartGame && !GameDefine.bDBLoader)
         {
             yield return StartCoroutine("InitCharacterInfo");      
             gameObject.SendMessage("SetLoadValue", 5f);
@@ -60,10 +59,10 @@ public class DBLoader : MonoBehaviour
 
     public IEnumerator ReadXml(string xmlName)
     {
-        TextAsset strXmlFile = (TextAsset)Resources.Load("GameTable/" + xmlName);
-        XmlDocument xmlDocVersion = new XmlDocument();
-        xmlDocVersion.LoadXml(strXmlFile.text);
-        _nodeList = xmlDocVersion.GetElementsByTagName("Class");
+        TextAsset xmlAsset = (TextAsset)Resources.Load("GameTable/" + xmlName);
+        XmlDocument xmlDoc = new XmlDocument();
+        xmlDoc.LoadXml(xmlAsset.text);
+        _nodeList = xmlDoc.GetElementsByTagName("Class");
         yield return null;
     }
 
@@ -127,7 +126,7 @@ public class DBLoader : MonoBehaviour
         {
             XmlNode nodeInfo = _nodeList[nIndex];
             Skill skill = new Skill();
-            skill.bySkillCondition = new byte[15];
+            skill.bySkillCondition = new byte[(int)SKILLCONDITION.SKILLCON_MAX];
             skill.nID = System.Convert.ToInt32(nodeInfo.SelectSingleNode("ID").InnerText);
             skill.szSkillMaterial = nodeInfo.SelectSingleNode("SKillMaterial").InnerText;
             skill.fPosY = System.Convert.ToSingle(nodeInfo.SelectSingleNode("PositionY").InnerText, CultureInfo.InvariantCulture);
@@ -530,8 +529,7 @@ public class DBLoader : MonoBehaviour
 
             if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey("Ach_" + data.nID.ToString()))
             {
-                bool complet = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("Ach_" + data.nID.ToString());
-                data.bComplete = complet;
+                data.bComplete = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("Ach_" + data.nID.ToString());
             }
             else
             {

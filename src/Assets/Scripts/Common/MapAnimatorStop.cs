@@ -14,15 +14,15 @@ public class MapAnimatorStop : MonoBehaviour {
 		}
 		_animator.speed = _mainManager._fBPM / 125.0f;
 		
-		if (GameDefine.nCurStageLevel == (byte)0)
+		if (GameDefine.nCurStageLevel == GameDefine.eStageLevel.NOMAL)
 		{
 			_animator.speed *= 0.95f;
 		}
-		else if (GameDefine.nCurStageLevel == (byte)1)
+		else if (GameDefine.nCurStageLevel == GameDefine.eStageLevel.HARD)
 		{
 			_animator.speed *= 1.2f;
 		}
-		else if (GameDefine.nCurStageLevel == (byte)2)
+		else if (GameDefine.nCurStageLevel == GameDefine.eStageLevel.EXTREEME)
 		{
 			_animator.speed *= 1.4f;
 		}

@@ -3,8 +3,4 @@ using UnityEngine;
 public class Mission : MonoBehaviour
 {
 	public byte[] missionNum;
-	
-	public Mission ()
-	{
-	}
 }

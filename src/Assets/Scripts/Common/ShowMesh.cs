@@ -18,8 +18,7 @@ public class ShowMesh : MonoBehaviour
 			return;
 		}
 		
-		Vector3 pos = new Vector3();
-		pos = _myTrans.localPosition;
+		Vector3 pos = _myTrans.localPosition;
 		
 		if (myMesh != null)
 		{

@@ -11,8 +11,7 @@ public class KwanTongColliderControl : MonoBehaviour
 	
 	void Start ()
 	{
-		GameObject eff = GameObject.FindGameObjectWithTag("Effect");
-		effect = eff.GetComponent<Effect>();
+		effect = GameObject.FindGameObjectWithTag("Effect").GetComponent<Effect>();
 		
 		Destroy(gameObject, skillTime);
 	}
