@@ -126,11 +126,11 @@ public class SFXController : MonoBehaviour {
 	
 		for( int ii = 0; ii < nAudioClip; ii++ )
 		{
-			if( ii < 33 )
+			if( ii < (int)eSoundType.LB_BGMLoop )
 			{
 				strClipName	=	string.Format( "SFX/Interaction/{0}", (eSoundType) ii );
 			}
-			else if( ii >= 33 )
+			else if( ii >= (int)eSoundType.LB_BGMLoop )
 			{
 				strClipName	=	string.Format( "SFX/BGM/{0}", (eSoundType) ii );
 			}
@@ -154,7 +154,6 @@ public class SFXController : MonoBehaviour {
 	{
 		_bgmAudio.time = 0.0f; 
 		_bgmAudio.Stop(); 
-		_bgmAudio.Stop();
 		_trainMovingAudio.Stop();
 		_carAudio.Stop();
         _dogBarkAudio.Stop();

@@ -8,7 +8,7 @@ public class UIResolution : MonoBehaviour
 
 	void Awake()
 	{
-		Camera		zCamera		=	(Camera) GetComponent< Camera >();
+		Camera		zCamera		=	GetComponent< Camera >();
 		
 		if( zCamera != null )
 		{

@@ -48,7 +48,7 @@ public class UIStartPanel : MonoBehaviour {
 			{
 				NomalButton.gameObject.collider.enabled=true;
 				NomalButton.transform.FindChild("Lock").gameObject.SetActive(false);
-				_nStageLevel=1;
+				_nStageLevel=GameDefine.eStageLevel.HARD;
 				NomalButton.GetComponent<UIPelnevanButton>().isEnabled=true;
 				NomalButton.GetComponent<UIPelnevanButton>().OnGroupAction();
 			}
@@ -58,7 +58,7 @@ public class UIStartPanel : MonoBehaviour {
 				{
 					NomalButton.gameObject.collider.enabled=true;
 					NomalButton.transform.FindChild("Lock").gameObject.SetActive(false);
-					_nStageLevel=1;
+					_nStageLevel=GameDefine.eStageLevel.HARD;
 					NomalButton.GetComponent<UIPelnevanButton>().isEnabled=true;
 					NomalButton.GetComponent<UIPelnevanButton>().OnGroupAction();
 				}
@@ -66,7 +66,7 @@ public class UIStartPanel : MonoBehaviour {
 				{
 					NomalButton.gameObject.collider.enabled=false;
 					NomalButton.transform.FindChild("Lock").gameObject.SetActive(true);
-					_nStageLevel=0;
+					_nStageLevel=GameDefine.eStageLevel.NOMAL;
 					EasyButton.GetComponent<UIPelnevanButton>().isEnabled=true;
 					EasyButton.GetComponent<UIPelnevanButton>().OnGroupAction();
 				}
@@ -76,7 +76,7 @@ public class UIStartPanel : MonoBehaviour {
 		{
 			NomalButton.gameObject.collider.enabled=false;
 			NomalButton.transform.FindChild("Lock").gameObject.SetActive(true);
-			_nStageLevel=0;
+			_nStageLevel=GameDefine.eStageLevel.NOMAL;
 			EasyButton.GetComponent<UIPelnevanButton>().isEnabled=true;
 			EasyButton.GetComponent<UIPelnevanButton>().OnGroupAction();
 		}
@@ -85,7 +85,7 @@ public class UIStartPanel : MonoBehaviour {
 		{
 			HardButton.gameObject.collider.enabled=true;
 			HardButton.transform.FindChild("Lock").gameObject.SetActive(false);
-			_nStageLevel=2;
+			_nStageLevel=GameDefine.eStageLevel.EXTREEME;
 			HardButton.GetComponent<UIPelnevanButton>().isEnabled=true;
 			HardButton.GetComponent<UIPelnevanButton>().OnGroupAction();
 		}
@@ -112,7 +112,7 @@ public class UIStartPanel : MonoBehaviour {
 			return;
 
 		_isGameStart=true;
-		if(_nStageLevel==1)
+		if(_nStageLevel==GameDefine.eStageLevel.HARD)
 		{
 			if(ObscuredPrefs.GetInt("GameCoin")<500)
 			{
@@ -127,7 +127,7 @@ public class UIStartPanel : MonoBehaviour {
 			}
 		}
 
-		if(_nStageLevel==2)
+		if(_nStageLevel==GameDefine.eStageLevel.EXTREEME)
 		{
 			int nExFee = 2;
 
@@ -161,11 +161,11 @@ public class UIStartPanel : MonoBehaviour {
 			ObscuredPrefs.SetInt("LastPlayStage",GameDefine.nCurStageNumber);
 		}
 		
-		if(GameDefine.nCurStageLevel==1)
+		if(GameDefine.nCurStageLevel==GameDefine.eStageLevel.HARD)
 		{
 			HardCoinDel.GetComponent<Animator>().enabled=true;
 		}
-		if(GameDefine.nCurStageLevel==2)
+		if(GameDefine.nCurStageLevel==GameDefine.eStageLevel.EXTREEME)
 		{
 			EHardMoneyDel.GetComponent<Animator>().enabled=true;
 		}
@@ -194,15 +194,14 @@ public class UIStartPanel : MonoBehaviour {
 
 	private void OnSelectorAction(UIPelnevanButton btn)
 	{
-		int nID = btn._nBtnIndex;
-		_nStageLevel=nID;
+		_nStageLevel=btn._nBtnIndex;
 		SetStageData(_nStageLevel);
 		ClearStarSetting(_nStageLevel);
 	}
 
 	private void SetStageData(int nLevel)
 	{
-		if(nLevel==0)
+		if(nLevel==GameDefine.eStageLevel.NOMAL)
 		{
 			MusicLevel.text=_StageInfo.NoteLevel_NM;
 			MusicPlayTime.text=_StageInfo.MusicNomalTime;
@@ -217,7 +216,7 @@ public class UIStartPanel : MonoBehaviour {
 			nMissionID = GameDefine.dicStageInfo[_nStageNum].nMission3; //easy mission 3
 			missionExplain[2].text=GameDefine.bIsKorean ? GameDefine.dicStageMissionInfo[nMissionID].szScript : GameDefine.dicStageMissionInfo[nMissionID].szScript_EN;
 		}
-		else if(nLevel==1)
+		else if(nLevel==GameDefine.eStageLevel.HARD)
 		{
 			MusicLevel.text=_StageInfo.NoteLevel_HD;
 			MusicPlayTime.text=_StageInfo.MusicHardTime;
@@ -250,28 +249,28 @@ public class UIStartPanel : MonoBehaviour {
 
 	private void ClearStarSetting(int nStageLevel)
 	{
-		string tempStar= string.Empty;
+		string szStarSprite= string.Empty;
 		int ownStar = 0;
 
-		if(nStageLevel==0)
+		if(nStageLevel==GameDefine.eStageLevel.NOMAL)
 		{
-			tempStar="hon_inplay_59";
+			szStarSprite="hon_inplay_59";
 			ownStar=(int)_StageData.NomalStarCont;
 		}
-		else if(nStageLevel==1)
+		else if(nStageLevel==GameDefine.eStageLevel.HARD)
 		{
-			tempStar="hon_inplay_58";
+			szStarSprite="hon_inplay_58";
 			ownStar=(int)_StageData.HardStarCont;
 		}
 		else
 		{
-			tempStar="hon_inplay_26";
+			szStarSprite="hon_inplay_26";
 			ownStar=(int)_StageData.EXHardStarCont;
 		}
 
 		for(int i=0; i<3; i++)
 		{
-			ClearStar[i].GetComponent<UISprite>().spriteName=tempStar;
+			ClearStar[i].GetComponent<UISprite>().spriteName=szStarSprite;
 			if(i+1 <= ownStar)
 			{
 				ClearStar[i].SetActive(true);

@@ -174,8 +174,8 @@ public class UITopMenu : UIBase
 
     public void CashTweenFinish()
     {
-        string szMoney = string.Format("{0:n0}", int.Parse(_cashLabel.text));
-        _cashLabel.text = szMoney;
+        string szCash = string.Format("{0:n0}", int.Parse(_cashLabel.text));
+        _cashLabel.text = szCash;
     }
 
     private void OnTriggerShop()
@@ -216,24 +216,24 @@ public class UITopMenu : UIBase
         }
 		else if (UIManager.Instance.IsShowUI(UIManager.eUI.UI_FigureShelf))
 		{
-            GameObject acoEff = GameObject.FindGameObjectWithTag("PetGuard");
-            if (acoEff != null)
+            GameObject petGuard = GameObject.FindGameObjectWithTag("PetGuard");
+            if (petGuard != null)
             {
                 GameDefine.nTutorial = 16;
                 ObscuredPrefs.SetInt("Tutorial",16);
-                GameObject.DestroyObject(acoEff);
+                GameObject.DestroyObject(petGuard);
             }
 			BackHomeBtnChange();
 			UIManager.Instance.GetUIComponent<UIFigureShelf>().OnBack();
 		}
 		else if (UIManager.Instance.IsShowUI(UIManager.eUI.UI_PetShelf))
 		{
-            GameObject acoEff = GameObject.FindGameObjectWithTag("PetGuard");
-            if (acoEff != null)
+            GameObject petGuard = GameObject.FindGameObjectWithTag("PetGuard");
+            if (petGuard != null)
             {
                 GameDefine.nTutorial = 23;
                 ObscuredPrefs.SetInt("Tutorial",23);
-                GameObject.DestroyObject(acoEff);
+                GameObject.DestroyObject(petGuard);
             }
 			BackHomeBtnChange();
 			UIManager.Instance.GetUIComponent<UIPetShelf>().OnBack();
@@ -242,12 +242,12 @@ public class UITopMenu : UIBase
 
     public void OnBtnOption()
     {
-        GameObject acoEff = GameObject.FindGameObjectWithTag("PetGuard");
-        if (acoEff != null)
+        GameObject petGuard = GameObject.FindGameObjectWithTag("PetGuard");
+        if (petGuard != null)
         {
             GameDefine.nTutorial = 26;
             ObscuredPrefs.SetInt("Tutorial", 26);
-            GameObject.DestroyObject(acoEff);
+            GameObject.DestroyObject(petGuard);
         }
         OptionPopup.SetActive(true);
     }

@@ -14,7 +14,7 @@ public class UITutoial : MonoBehaviour {
 	public GameObject _NonEffect;
 	public GameObject _ReFuck;
 	private int _nCurCut;
-	private byte _PunchCount;
+	private byte _JumpCount;
 	private byte _FuckCount;
 
 	void Start ()
@@ -85,7 +85,7 @@ public class UITutoial : MonoBehaviour {
 
 	public void PlayJumpSound()
 	{
-		switch(_PunchCount)
+		switch(_JumpCount)
 		{
 		case 0:
 		{
@@ -100,7 +100,7 @@ public class UITutoial : MonoBehaviour {
 			break;
 		}
 
-		_PunchCount++;
+		_JumpCount++;
 	}
 
 	public void ShowLong()

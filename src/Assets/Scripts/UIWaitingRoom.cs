@@ -46,8 +46,7 @@ public class UIWaitingRoom : UIBase
             GameDefine.bISNonStopMode = false;
         }
         // 캐릭터 웨이팅 모션 시작
-        Animation ad = _lobbyCharacter.GetComponent<Animation>();
-        ad.Play();
+        _lobbyCharacter.GetComponent<Animation>().Play();
         GameDefine.bStopScroll = false;
         _figureShake.Active = true;
         _albumShake.Active = true;
@@ -256,8 +255,7 @@ public class UIWaitingRoom : UIBase
             _EventObj.transform.FindChild("whale_item").gameObject.SetActive(false);
             
             //코인 저장
-            PlayerInfo newInfo = GameDefine._playerInfo;
-            newInfo.PlayerGameMoney += 300;
+            GameDefine._playerInfo.PlayerGameMoney += 300;
             ObscuredPrefs.SetInt("GameCoin", GameDefine._playerInfo.PlayerGameMoney);
             
             //코인 보상 팝업
@@ -320,7 +318,7 @@ public class UIWaitingRoom : UIBase
     {
         SFXController.Instance.StopBGM();
 
-        GameDefine.nCurStageNumber = (int)GameDefine.StageMexCount + 2;
+        GameDefine.nCurStageNumber = GameDefine.StageMexCount + 2;
 
         UIManager.Instance.HideUI(UIManager.eUI.UI_TopMenu);
         UIManager.Instance.HideUI(UIManager.eUI.UI_WaitingRoom);
@@ -405,8 +403,7 @@ public class UIWaitingRoom : UIBase
         Debug.Log("onAdEndedEvent");
 
         //캐쉬 적립
-        PlayerInfo newInfo = GameDefine._playerInfo;
-        newInfo.PlayerGameCash += 3;
+        GameDefine._playerInfo.PlayerGameCash += 3;
         ObscuredPrefs.SetInt("MyCash", GameDefine._playerInfo.PlayerGameCash);
         UIManager.Instance.GetNoticeBox().gameObject.SetActive(true);
         UIManager.Instance.GetNoticeBox().RewardPopup(2, 3);

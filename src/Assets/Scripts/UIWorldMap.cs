@@ -49,7 +49,7 @@ public class UIWorldMap : UIBase
         _bInitialized = true;
 	    _StageList = new List<GameObject>();
 	    
-        for (int i = 0, nEnd = (int)GameDefine.StageMexCount; i < nEnd; ++i)
+        for (int i = 0, nEnd = GameDefine.StageMexCount; i < nEnd; ++i)
 		{
 		    GameObject stage = GameObject.Find("WorldMap/Stage" + (i + 1));
 			_StageList.Add(stage);
@@ -88,7 +88,6 @@ public class UIWorldMap : UIBase
         GetComponent<UIPanel>().clipOffset = Vector2.zero;
         
         Vector3 MovingVec = transform.localPosition - _StageList[_CurStageID].transform.localPosition;
-        Vector2 ScreenSize = NGUITools.screenSize;
 
         if(MovingVec.x > 0)
         {
@@ -114,7 +113,7 @@ public class UIWorldMap : UIBase
 
 	private void SetStage()
 	{
-        for (int i = 0, nEnd = (int)GameDefine.StageMexCount; i < nEnd; ++i)
+        for (int i = 0, nEnd = GameDefine.StageMexCount; i < nEnd; ++i)
         {
             _StageList[i].SendMessage("StageSetting");
         }
@@ -122,7 +121,7 @@ public class UIWorldMap : UIBase
         int nLastMap = GameDefine._playerInfo.PlayerLastmap;
         int nEndCount = 0;
 
-        if (nLastMap == (int)GameDefine.StageMexCount - 1)
+        if (nLastMap == GameDefine.StageMexCount - 1)
         {
             nEndCount = nLastMap;
         }

@@ -72,16 +72,16 @@ public class UiFigureInfoSet : MonoBehaviour {
 		bLockAni = true;
 		_LockAni.SetActive(true);
 		
-		string name = targetFigure.animation.animation.clip.name;
-		targetFigure.animation.animation.Play("Select_Ani");
-		targetFigure.animation.animation.PlayQueued(name);
+		string szIdleClip = targetFigure.animation.clip.name;
+		targetFigure.animation.Play("Select_Ani");
+		targetFigure.animation.PlayQueued(szIdleClip);
 		
 		StartCoroutine("Reset", 3.3f);
 	}
 	
 	IEnumerator Reset(float ftime) {
 		
-		((BoxCollider)buyBtn.GetComponent<BoxCollider>()).enabled = false;
+		buyBtn.GetComponent<BoxCollider>().enabled = false;
 		yield return new WaitForSeconds(ftime);
 		UIManager.Instance.GetUIComponent<UITopMenu>()._BtnHome.collider.enabled = true;
 		_LockAni.SetActive(false);
@@ -135,10 +135,10 @@ public class UiFigureInfoSet : MonoBehaviour {
 				pInfo = GameDefine._playerInfo.GetFigureInfo(info.nID);
 			}
 			
-			if(info.bySaleType == 1) {
+			if(info.bySaleType == (byte)SaleType_Figure.JK_SALETYPE_COIN) {
 				_BuyIcon.spriteName = "char_coin";	
 			}
-			else if(info.bySaleType == 2) {
+			else if(info.bySaleType == (byte)SaleType_Figure.JK_SALETYPE_CASH) {
 				_BuyIcon.spriteName = "char_cash";
 			}
 
@@ -155,7 +155,7 @@ public class UiFigureInfoSet : MonoBehaviour {
 			
 			if(nameLabel != null) {
 
-				if ((bool)GameDefine.bIsKorean) {
+				if (GameDefine.bIsKorean) {
 
 					nameLabel.text = info.szCharName;
 				}
@@ -166,7 +166,7 @@ public class UiFigureInfoSet : MonoBehaviour {
 			
 			if(abilityLabel != null) {
 				
-				string szTemp =  (bool)GameDefine.bIsKorean ? 
+				string szTemp =  GameDefine.bIsKorean ? 
 							 GameDefine.dicPassiveInfo[info.byPassiveA].szExplainPassive : 
 							 GameDefine.dicPassiveInfo[info.byPassiveA].szExplainPassive_EN;
 				
@@ -283,7 +283,7 @@ public class UiFigureInfoSet : MonoBehaviour {
 		if(bCondition == false) {
 			LockBG.SetActive(true);
 
-			if ((bool)GameDefine.bIsKorean) {
+			if (GameDefine.bIsKorean) {
 
 				LockText.text = pInfo.szLockText_KR;
 			}
@@ -303,19 +303,19 @@ public class UiFigureInfoSet : MonoBehaviour {
 		
 		if(!bPossessFigure) {
 				if(transform.localPosition.x > 0 && transform.localPosition.x < 190) {
-					if(((BoxCollider)buyBtn.GetComponent<BoxCollider>()).enabled == false) {
-						((BoxCollider)buyBtn.GetComponent<BoxCollider>()).enabled = true;
+					if(buyBtn.GetComponent<BoxCollider>().enabled == false) {
+						buyBtn.GetComponent<BoxCollider>().enabled = true;
 					}
 				}
 				else {
-					if(((BoxCollider)buyBtn.GetComponent<BoxCollider>()).enabled) {
-						((BoxCollider)buyBtn.GetComponent<BoxCollider>()).enabled = false;
+					if(buyBtn.GetComponent<BoxCollider>().enabled) {
+						buyBtn.GetComponent<BoxCollider>().enabled = false;
 					}
 				}
 			
 			
 			return;
-		};
+		}
 		
 		if(selectBtn.activeInHierarchy) {
 				if(transform.localPosition.x > 0 && transform.localPosition.x < 190) {
@@ -325,19 +325,19 @@ public class UiFigureInfoSet : MonoBehaviour {
 					if(buttonSelect._enableColor != Color.white) {
 						buttonSelect.SetColor(Color.white);
 					}
-					if(((BoxCollider)selectBtn.GetComponent<BoxCollider>()).enabled == false) {
-						((BoxCollider)selectBtn.GetComponent<BoxCollider>()).enabled = true;
+					if(selectBtn.GetComponent<BoxCollider>().enabled == false) {
+						selectBtn.GetComponent<BoxCollider>().enabled = true;
 					}
 				}
 				else {
-					if(((BoxCollider)selectBtn.GetComponent<BoxCollider>()).enabled) {
+					if(selectBtn.GetComponent<BoxCollider>().enabled) {
 						if(_BG.spriteName.Equals("014") == false) {
 							_BG.spriteName = "014";
 						}
 						if(buttonSelect._enableColor != Color.gray) {
 							buttonSelect.SetColor(Color.gray);
 						}
-						((BoxCollider)selectBtn.GetComponent<BoxCollider>()).enabled = false;
+						selectBtn.GetComponent<BoxCollider>().enabled = false;
 					}
 				}
 		}

@@ -370,7 +370,7 @@ public class UIPetShelf : UIBase
 				{
 					GachaCreatPet(pInfo.nID);
 				
-					GameDefine._playerInfo.PlayerGameCash = (int)ObscuredPrefs.GetInt("MyCash") - 45;
+					GameDefine._playerInfo.PlayerGameCash = ObscuredPrefs.GetInt("MyCash") - 45;
 					ObscuredPrefs.SetInt("MyCash", GameDefine._playerInfo.PlayerGameCash);
 				}
 				else

@@ -29,7 +29,7 @@ public class UIStageItem : MonoBehaviour
 		{
 			// 1.1 첫스테이지 인 경우
 			if(_nStageID == 0)
-				SetEnableStage( 0 , 0);
+				SetEnableStage( 0 , GameDefine.eStageLevel.NOMAL);
 			else
 			{
 				// 1.2 전 스테이지에 기록이 있는지 확인.
@@ -40,7 +40,7 @@ public class UIStageItem : MonoBehaviour
 					SetDisableStage();
 				// 1.2.2 기록이 있으면 활성화 처리.
 				else
-					SetEnableStage( 0 , 0);
+					SetEnableStage( 0 , GameDefine.eStageLevel.NOMAL);
 			}
 		}
 		// 2. 기록이 있는 상태
@@ -50,13 +50,13 @@ public class UIStageItem : MonoBehaviour
 			StageInfoData sStageInfoData = GameDefine.GetStageData( _nStageID );
 			// EXHard 가 클리어 되었는지 확인.
 			if( sStageInfoData.EXHardStarCont != 0 )
-				SetEnableStage( sStageInfoData.EXHardStarCont, 2);
+				SetEnableStage( sStageInfoData.EXHardStarCont, GameDefine.eStageLevel.EXTREEME);
 			// Hard 가 클리어 되었는 지 확인.
 			else if( sStageInfoData.HardStarCont != 0 )
-				SetEnableStage( sStageInfoData.HardStarCont, 1);
+				SetEnableStage( sStageInfoData.HardStarCont, GameDefine.eStageLevel.HARD);
 			// Normal 이 클리어 되었는지 확인.
 			else
-				SetEnableStage( sStageInfoData.NomalStarCont, 0);
+				SetEnableStage( sStageInfoData.NomalStarCont, GameDefine.eStageLevel.NOMAL);
 		}
 	}
 
@@ -88,9 +88,9 @@ public class UIStageItem : MonoBehaviour
 		}
 
 		string sStarKey = string.Empty;
-		if( nStageLevel == 0 )
+		if( nStageLevel == GameDefine.eStageLevel.NOMAL )
 			sStarKey = "hon_w_20";
-		else if( nStageLevel == 1 )
+		else if( nStageLevel == GameDefine.eStageLevel.HARD )
 			sStarKey = "hon_w_22";
 		else
 			sStarKey = "hon_w_04";
