@@ -142,9 +142,9 @@ public class UIPelnevanPetSelector : UIPelnevanCorverFlow
         //mouse Position
         Ray ray = UICamera.currentCamera.ScreenPointToRay(UICamera.lastTouchPosition);
 
-        float fenter = 0f;
+        float fDistance = 0f;
 
-        _vDragingStartPosition = ray.GetPoint(fenter);
+        _vDragingStartPosition = ray.GetPoint(fDistance);
         _vPressOnPosition = _selectorTrans.position;
 
         if (!bPressed)
@@ -157,18 +157,18 @@ public class UIPelnevanPetSelector : UIPelnevanCorverFlow
     {
         Ray ray = UICamera.currentCamera.ScreenPointToRay(UICamera.lastTouchPosition);
 
-        float fenter = 0f;
+        float fDistance = 0f;
 
         Vector3 vMouseMovement;
-        vMouseMovement = ray.GetPoint(fenter);
+        vMouseMovement = ray.GetPoint(fDistance);
 
         if (_bDraging)
         {
-            Vector3 vDelta1;
-            vDelta1 = _vDragingStartPosition - vMouseMovement;
+            Vector3 vDragDelta;
+            vDragDelta = _vDragingStartPosition - vMouseMovement;
 
             Vector3 vTargetOffset = _vPressOnPosition;
-            vTargetOffset.x += vDelta1.x * 0.1f;
+            vTargetOffset.x += vDragDelta.x * 0.1f;
             vTargetOffset = new Vector3(vTargetOffset.x, _selectorTrans.position.y, vTargetOffset.z);
 
             // apply

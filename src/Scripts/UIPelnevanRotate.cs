@@ -24,7 +24,7 @@ public class UIPelnevanRotate : MonoBehaviour {
 
 	/* ドラッグ時  */
 	private void OnDrag( Vector2 vDelta ) {
-		float f = Mathf.Sign(vDelta.x);
-		_target.eulerAngles += Vector3.up * -f * _fRotSpeed * Time.deltaTime;
+		float fSign = Mathf.Sign(vDelta.x);
+		_target.eulerAngles += Vector3.up * -fSign * _fRotSpeed * Time.deltaTime;
 	}
 }

@@ -58,9 +58,8 @@ public class UIPelnevanSelector : UIPelnevanCorverFlow {
 		Vector3 vNowOnPosition = ray.GetPoint(fDistance);
 
 		if( _bDraging ) {
-			Vector3 vDelta2 = (_vPressOnPosition-(_vDragingStartPosition-vNowOnPosition)*2.5f);
-			Vector3 vTempPos = new Vector3( vDelta2.x, _selectorTrans.position.y, _selectorTrans.position.z );
-			_selectorTrans.position = vTempPos;
+			Vector3 vTargetPos = (_vPressOnPosition-(_vDragingStartPosition-vNowOnPosition)*2.5f);
+			_selectorTrans.position = new Vector3( vTargetPos.x, _selectorTrans.position.y, _selectorTrans.position.z );
 
 			int nPrevIndex = _nCurrentIndex;
 			CalculateCurrentIndex();

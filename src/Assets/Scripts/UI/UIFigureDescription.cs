@@ -40,7 +40,7 @@ public class UIFigureDescription : UIBase
 
 	private int _figureID;
 	private int _PetID;
-	private bool _figure;
+	private bool _bFigure;
 
 	public override void Show ()
 	{
@@ -79,7 +79,7 @@ public class UIFigureDescription : UIBase
 
 		UIManager.Instance.HideUI(UIManager.eUI.UI_FigureDescription);
 		UIManager.Instance.ScreenFade(.15f);
-		if(_figure)
+		if(_bFigure)
 			UIManager.Instance.ShowUI(UIManager.eUI.UI_FigureShelf);
 		else
 		{
@@ -118,7 +118,7 @@ public class UIFigureDescription : UIBase
 		SFXController.Instance.PlayInteractionSound( SFXController.eSoundType.UpgradeLevelUp );
 
 		//진행상황을 체크하여 업데이트하고 UI최신화
-		if(_figure)
+		if(_bFigure)
 		{
 			if(_figureID == -1)
 				return;
@@ -182,7 +182,7 @@ public class UIFigureDescription : UIBase
 			FigureinfoSet(nFigureID);
 			FigureInfo info = GameDefine.dicCharacterInfo[nFigureID];
 			PlayerFigure figInfo = GameDefine._playerInfo.GetFigureInfo(nFigureID);
-			_figure = true;
+			_bFigure = true;
 			
 			string prefabName = string.Format("Prefabs/Characters/Character_{0}", info.nID.ToString("00"));
 			
@@ -228,10 +228,10 @@ public class UIFigureDescription : UIBase
 		
 		if( _healthLabel != null )
 		{
-			FigureType figInfo1 = GameDefine.dicFigureTypeInfo[info.byType];
+			FigureType figType = GameDefine.dicFigureTypeInfo[info.byType];
 			if(bPlayerHold)
 			{
-				_healthLabel.text = figInfo1.nLevelHealth[ figInfo._nFigureLevel-1 ].ToString();
+				_healthLabel.text = figType.nLevelHealth[ figInfo._nFigureLevel-1 ].ToString();
 
 				//8렙 다음 레벨 수치는 최대롤 적용
 				if(figInfo._nFigureLevel >= 8)
@@ -240,13 +240,13 @@ public class UIFigureDescription : UIBase
 				}
 				else
 				{
-					_healthLabel1.text = figInfo1.nLevelHealth[ figInfo._nFigureLevel ].ToString();
+					_healthLabel1.text = figType.nLevelHealth[ figInfo._nFigureLevel ].ToString();
 				}
 			}
 			else
 			{
-				_healthLabel.text = figInfo1.nLevelHealth[ 0 ].ToString();
-				_healthLabel1.text = figInfo1.nLevelHealth[ 1 ].ToString();
+				_healthLabel.text = figType.nLevelHealth[ 0 ].ToString();
+				_healthLabel1.text = figType.nLevelHealth[ 1 ].ToString();
 			}
 		}
 		
@@ -350,9 +350,9 @@ public class UIFigureDescription : UIBase
 		}
 	}
 	
-	void PetinfoSet(int nFigureID)
+	void PetinfoSet(int nPetID)
 	{
-		PetInfo getInfo = GameDefine._playerInfo.GetMyPetDataByID(nFigureID);
+		PetInfo getInfo = GameDefine._playerInfo.GetMyPetDataByID(nPetID);
 		
 		if( _nameLabel != null )
 		{
@@ -414,8 +414,7 @@ public class UIFigureDescription : UIBase
 		
 		if( _levelLabel != null )
 		{
-			int _nFigureLevel = getInfo.nLevel;
-			_levelLabel.text = string.Format("Lv.{0}", _nFigureLevel);
+			_levelLabel.text = string.Format("Lv.{0}", getInfo.nLevel);
 		}
 
 		if( _SkillScript != null )
@@ -430,8 +429,7 @@ public class UIFigureDescription : UIBase
 		
 		if( _expBar != null )
 		{			
-			int _nFigureLevel = getInfo.nLevel;
-			_expBar.SetVisibleBar(_nFigureLevel);
+			_expBar.SetVisibleBar(getInfo.nLevel);
 		}
 		
 		
@@ -443,9 +441,8 @@ public class UIFigureDescription : UIBase
 			}
 			else
 			{
-				int _nFigureLevel = getInfo.nLevel;					
 				_LevelPrice.text = GameDefine.dicFigureCostInfo[ getInfo.Cost ].
-					nLevelCost[ _nFigureLevel-1 ].ToString("###,##0");
+					nLevelCost[ getInfo.nLevel-1 ].ToString("###,##0");
 			}
 		}
 		
@@ -466,7 +463,7 @@ public class UIFigureDescription : UIBase
 
 	public void SetPetsDescription(int nPetID)
 	{
-		_figure = false;
+		_bFigure = false;
 		_PetID = nPetID;
 		
 		string prefabName = string.Empty;

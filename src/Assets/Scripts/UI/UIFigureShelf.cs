@@ -215,14 +215,14 @@ public class UIFigureShelf : UIBase {
 	{
 		for(int i = 0; i < _selector._itemList.Count; ++i)
 		{
-			GameObject del = Instantiate(figureBottom) as GameObject;
-			del.transform.parent = figureAddChildObject.transform;
-			del.GetComponent<UIFollowText>().target = _selector._itemList[i].gameObject;
-			del.GetComponent<UiFigureInfoSet>().targetFigure = _selector._itemList[i].gameObject;
-			del.GetComponent<UiFigureInfoSet>().index = i;			
-			del.GetComponent<UIFollowText>().nIndex = i;	
-			del.transform.localScale = Vector3.one * 0.95f;
-			del.GetComponent<UiFigureInfoSet>().uiFigureShelf = this;
+			GameObject bottom = Instantiate(figureBottom) as GameObject;
+			bottom.transform.parent = figureAddChildObject.transform;
+			bottom.GetComponent<UIFollowText>().target = _selector._itemList[i].gameObject;
+			bottom.GetComponent<UiFigureInfoSet>().targetFigure = _selector._itemList[i].gameObject;
+			bottom.GetComponent<UiFigureInfoSet>().index = i;			
+			bottom.GetComponent<UIFollowText>().nIndex = i;	
+			bottom.transform.localScale = Vector3.one * 0.95f;
+			bottom.GetComponent<UiFigureInfoSet>().uiFigureShelf = this;
 		}
 
 	}

@@ -20,9 +20,9 @@ public class UIFollowText : MonoBehaviour {
 	{
 		if (target)
 		{
-			Camera c1 = NGUITools.FindCameraForLayer(target.layer);	
-			Camera c2 = NGUITools.FindCameraForLayer(gameObject.layer);
-			Vector3 pos = c2.ViewportToWorldPoint(c1.WorldToViewportPoint(target.transform.position));
+			Camera gameCamera = NGUITools.FindCameraForLayer(target.layer);	
+			Camera uiCamera = NGUITools.FindCameraForLayer(gameObject.layer);
+			Vector3 pos = uiCamera.ViewportToWorldPoint(gameCamera.WorldToViewportPoint(target.transform.position));
 			pos.y = fPosY;
 			pos.z = 0.0f;
 			ObjTrans.position = pos;

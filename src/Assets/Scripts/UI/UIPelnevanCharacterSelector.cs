@@ -46,7 +46,7 @@ public class UIPelnevanCharacterSelector : UIPelnevanCorverFlow
 
             for (int i = 0; i < itemCount; i++)
             {
-                FigureInfo obj = (FigureInfo)GameDefine.dicCharacterInfo[i];
+                FigureInfo obj = GameDefine.dicCharacterInfo[i];
                 string szNumber = obj.nID.ToString("00");
 
                 szFullPath = string.Format("Character_{0}", szNumber);
@@ -158,9 +158,9 @@ public class UIPelnevanCharacterSelector : UIPelnevanCorverFlow
         //mouse Position
         Ray ray = UICamera.currentCamera.ScreenPointToRay(UICamera.lastTouchPosition);
 
-        float fenter = 0f;
+        float fDistance = 0f;
 
-        _vDragingStartPosition = ray.GetPoint(fenter);
+        _vDragingStartPosition = ray.GetPoint(fDistance);
         _vPressOnPosition = _selectorTrans.position;
 
         if (!bPressed)
@@ -173,18 +173,18 @@ public class UIPelnevanCharacterSelector : UIPelnevanCorverFlow
     {
         Ray ray = UICamera.currentCamera.ScreenPointToRay(UICamera.lastTouchPosition);
 
-        float fenter = 0f;
+        float fDistance = 0f;
 
         Vector3 vMouseMovement;
-        vMouseMovement = ray.GetPoint(fenter);
+        vMouseMovement = ray.GetPoint(fDistance);
 
         if (_bDraging)
         {
-            Vector3 vDelta1;
-            vDelta1 = _vDragingStartPosition - vMouseMovement;
+            Vector3 vDragDelta;
+            vDragDelta = _vDragingStartPosition - vMouseMovement;
 
             Vector3 vTargetOffset = _vPressOnPosition;
-            vTargetOffset.z += vDelta1.x * 0.1f;
+            vTargetOffset.z += vDragDelta.x * 0.1f;
             vTargetOffset = new Vector3(_selectorTrans.position.x, _selectorTrans.position.y, vTargetOffset.z);
 
             // apply

@@ -52,7 +52,7 @@ public abstract class UIPelnevanCorverFlow : MonoBehaviour
 
     void Awake()
     {
-        _selectorTrans = (Transform)transform;
+        _selectorTrans = transform;
         _vOriginPosition = _selectorTrans.localPosition;
         _itemList = new List<GameObject>();
         _petList = new List<GameObject>();
