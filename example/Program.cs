@@ -24,12 +24,12 @@ public static class Program
 	// Runs one command and returns what it did.
 	public static string Execute(string line)
 	{
-		string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-		string cmd = a[0].ToLowerInvariant();
+		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		string cmd = words[0].ToLowerInvariant();
 		// drag (and click, when given) end in DX DY; a path may end in #N for the N-th object (from 0) it names
 		float dx = 0, dy = 0;
-		int n = (cmd == "drag" || cmd == "click") && a.Length > 3 && Num(a[a.Length - 2], out dx) & Num(a[a.Length - 1], out dy) ? 2 : 0;
-		string path = a.Length > 1 ? string.Join(" ", a.Skip(1).Take(a.Length - 1 - n)) : "";
+		int offsetWords = (cmd == "drag" || cmd == "click") && words.Length > 3 && Num(words[words.Length - 2], out dx) & Num(words[words.Length - 1], out dy) ? 2 : 0;
+		string path = words.Length > 1 ? string.Join(" ", words.Skip(1).Take(words.Length - 1 - offsetWords)) : "";
 		int nth = 0, hash = path.LastIndexOf('#');
 		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
 		GameObject go = path.Length > 0 ? Engine.FindAny(path, nth) : null;
@@ -37,14 +37,14 @@ public static class Program
 		{
 			case "wait":
 				float s;
-				if (a.Length < 2 || !Num(a[1], out s)) return "usage: wait S";
+				if (words.Length < 2 || !Num(words[1], out s)) return "usage: wait S";
 				Engine.Run(s);
 				return "waited " + s + " s, scene " + Application.loadedLevelName;
 			case "key":
-				if (a.Length < 2) return "usage: key NAME";
-				Engine.Press(a[1]);
+				if (words.Length < 2) return "usage: key NAME";
+				Engine.Press(words[1]);
 				Engine.Frame();
-				return "pressed " + a[1];
+				return "pressed " + words[1];
 			case "click":
 			case "press":
 			case "release":

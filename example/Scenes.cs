@@ -110,7 +110,7 @@ public static partial class Scenes
 			{
 				GameObject child = Obj(f.Name, c.transform);
 				Type ct = t == typeof(Collider) ? typeof(BoxCollider) : t == typeof(Renderer) ? typeof(MeshRenderer) : t;
-				value = ct == typeof(Transform) ? child.transform : (object)AddType(child, ct);
+				value = ct == typeof(Transform) ? child.transform : AddType(child, ct);
 			}
 			else if (t == typeof(GameObject)) value = Obj(f.Name, c.transform);
 			else if (!t.IsAbstract && typeof(UnityEngine.Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)

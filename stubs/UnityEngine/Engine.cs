@@ -590,8 +590,7 @@ namespace UnityEngine
 				}
 			foreach (long key in now)
 			{
-				string msg = _contacts.Contains(key) ? "OnTriggerStay" : "OnTriggerEnter";
-				TriggerMessage(msg, pairs[key]);
+				TriggerMessage(_contacts.Contains(key) ? "OnTriggerStay" : "OnTriggerEnter", pairs[key]);
 			}
 			foreach (long key in _contacts)
 			{

@@ -65,7 +65,7 @@ public class ComponentTests
 		// the enemies of 3 to 6 s, none missed; the box gone after skillTime
 		Assert.True(skill == null);
 		Assert.Contains("text \"4\"", Show("Combo/Count"));
-		Assert.Equal(0, Gm.result.eval_count[5]);
+		Assert.Equal(0, Gm.result.eval_count[(int)EVALUATION.MISS]);
 		Assert.Equal(0, GameDefine.byStar[1]);
 		// the mission "Defeat 5 monsters" counted them: one more hit meets it
 		Harness.Autoplay(7.5f, 8.5f);

@@ -114,7 +114,7 @@ public static class Harness
 	}
 
 	// from the lobby into a stage (normal level unless asked) as the start panel does, then through the count-in
-	public static void Go(int stage, bool countIn, int level = 0)
+	public static void Go(int stage, bool countIn, int level = GameDefine.eStageLevel.NOMAL)
 	{
 		UnityEngine.Random.seed = 7;
 		GameDefine.nCurStageNumber = stage;

@@ -119,7 +119,7 @@ public class NonStopTests
 		int score = (int)(raw + raw * 0.04f);
 		int exp = 655 + (int)Gm.GetBGMManager().GetCurMusicTime();
 		Assert.Equal("Bonus active, text \"Level Bonus 4%\"\nCombo active, text \"6\"\nPerfect active, text \"6\"\n"
-			+ "Miss active, text \"" + Gm.result.eval_count[5] + "\"\nGold active, text \"34\"",
+			+ "Miss active, text \"" + Gm.result.eval_count[(int)EVALUATION.MISS] + "\"\nGold active, text \"34\"",
 			Show("NonStopResult/Bonus", "NonStopResult/Combo", "NonStopResult/Perfect", "NonStopResult/Miss", "NonStopResult/Gold"));
 		Run("wait 1.1");
 		Assert.Contains("text \"" + string.Format("{0:n0}", score) + "\"", Show("NonStopResult/Score"));
@@ -175,7 +175,7 @@ public class NonStopTests
 		Assert.Equal(new[] { "CoinBox 0.6", "Thief 0", "Thief 0", "Thief 0.2" }, Engine.Roots().Where(g => g.GetComponent<EnemyGroupControl>())
 			.Select(g => g.name + " " + g.transform.position.y.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture)).OrderBy(n => n));
 		Autoplay(0);
-		Assert.Equal(4, Gm.result.eval_count[3]);
+		Assert.Equal(4, Gm.result.eval_count[(int)EVALUATION.PERFECT]);
 		Assert.Contains("text \"16\"", Show("HUD/Gold"));
 		Run("wait 3");
 		Assert.Equal("Reward active\nCount active, text \"+ 16\"", Show("NoticeBox/Reward", "Reward/Content/Count"));

@@ -42,7 +42,7 @@ public class StageTests
 		InCommaCulture(() =>
 		{
 			StartToLobby();
-			Go(1, false, 1);
+			Go(1, false, GameDefine.eStageLevel.HARD);
 		});
 		Assert.Equal(0.01f, GameDefine.dicPassiveInfo.Values.Min(p => p.fLevelValue[0]));
 		Assert.Equal("note_hard", Gm.GetMainManager()._szMusicName);
@@ -119,8 +119,8 @@ public class StageTests
 		Assert.Equal(score + 100, Num("HUD/Score"));
 		Autoplay(17.5f);
 		Harness.Run("wait 2.5");
-		Assert.Equal(12, Gm.result.eval_count[3] + Gm.result.eval_count[4]);
-		Assert.Equal(0, Gm.result.eval_count[5]);
+		Assert.Equal(12, Gm.result.eval_count[(int)EVALUATION.PERFECT] + Gm.result.eval_count[(int)EVALUATION.CRITICAL]);
+		Assert.Equal(0, Gm.result.eval_count[(int)EVALUATION.MISS]);
 		Assert.True(Gm.isAllCombo() && Gm.isAllPerfect());
 		Assert.Contains("text \"12\"", Show("Combo/Count"));
 		Assert.Contains("text \"5,772\"", Show("HUD/Score"));
@@ -141,7 +141,7 @@ public class StageTests
 		float hp = Gm.playerController.health;
 		Until(5.4f);
 		Assert.Equal(0, (int)GameDefine.nComboCount);
-		Assert.Equal(1, Gm.result.eval_count[5]);
+		Assert.Equal(1, Gm.result.eval_count[(int)EVALUATION.MISS]);
 		Assert.InRange(hp - Gm.playerController.health, 9.9f, 11f);
 		Assert.Contains("value " + (Gm.playerController.health / 100f).ToString("0.##"), Show("HUD/HP"));
 		Autoplay(5.5f, 6.5f);
@@ -212,7 +212,7 @@ public class StageTests
 		Assert.Equal(1f, GameObject.Find("DirectLight").GetComponent<Light>().intensity);
 		Autoplay(66f);
 		Harness.Run("wait 2.5");
-		Assert.Equal(0, Gm.result.eval_count[5]);
+		Assert.Equal(0, Gm.result.eval_count[(int)EVALUATION.MISS]);
 		Assert.True(Gm.isAllCombo() && Gm.isAllPerfect());
 		Harness.NoErrors();
 	}
@@ -287,14 +287,14 @@ public class StageTests
 	{
 		Enter(1);
 		float[] edges = { 0f, -0.0999f, 0.1f, 0.1399f, 0.14f, 0.1999f, 0.2f, 0.3299f, 0.33f, 1f };
-		int[] evals = { 3, 3, 2, 2, 1, 1, 0, 0, 0, 0 };
+		EVALUATION[] evals = { EVALUATION.PERFECT, EVALUATION.PERFECT, EVALUATION.EXCELLENT, EVALUATION.EXCELLENT, EVALUATION.GREAT, EVALUATION.GREAT, EVALUATION.GOOD, EVALUATION.GOOD, EVALUATION.GOOD, EVALUATION.GOOD };
 		int[] points = { 404, 404, 303, 303, 202, 202, 101, 101, 101, 101 };
 		for (int i = 0; i < edges.Length; i++)
 		{
 			float score = Gm.result.score;
 			Gm.AddDefeatNum(edges[i]);
 			EVALUATION eval = Gm.evaluation == EVALUATION.CRITICAL ? EVALUATION.PERFECT : Gm.evaluation;
-			Assert.Equal((EVALUATION)evals[i], eval);
+			Assert.Equal(evals[i], eval);
 			Assert.Equal(points[i], Gm.result.score - score, 1);
 		}
 		Harness.NoErrors();

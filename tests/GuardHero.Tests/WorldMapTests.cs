@@ -28,7 +28,7 @@ public class WorldMapTests
 	public void WorldMapPutsPlayerOnCurrentStageScrolledIntoViewAndTapOpensStartPanel()
 	{
 		Harness.StartToLobby();
-		for (int i = 0; i < 12; i++) Record(i, 0, 1);
+		for (int i = 0; i < 12; i++) Record(i, GameDefine.eStageLevel.NOMAL, 1);
 		Harness.StartToLobby(false);
 		OpenMap();
 		Transform mark = Engine.FindAny("WorldMap/_PlayerMark").transform;
@@ -48,9 +48,9 @@ public class WorldMapTests
 	public void StageItemsShowStarsOfBestLevelAndOpenOnceThePreviousHasARecord()
 	{
 		Harness.StartToLobby();
-		Record(0, 0, 3); Record(0, 1, 3); Record(0, 2, 1);
-		Record(1, 0, 3); Record(1, 1, 2);
-		Record(2, 0, 1);
+		Record(0, GameDefine.eStageLevel.NOMAL, 3); Record(0, GameDefine.eStageLevel.HARD, 3); Record(0, GameDefine.eStageLevel.EXTREEME, 1);
+		Record(1, GameDefine.eStageLevel.NOMAL, 3); Record(1, GameDefine.eStageLevel.HARD, 2);
+		Record(2, GameDefine.eStageLevel.NOMAL, 1);
 		OpenMap();
 		string s = Show("Stage1/Star1", "Stage1/Star2", "Stage2/Star2", "Stage2/Star3", "Stage3/Star1", "Stage3/Star2",
 			"Stage4/_Enable_Stage", "Stage4/Star1", "Stage5/_Enable_Stage", "Stage5/_Disable_Stage");
@@ -68,7 +68,7 @@ public class WorldMapTests
 	public void StartPanelShowsStageLevelMissionsScoreAndStarsInChosenLanguageAndCloses()
 	{
 		Harness.StartToLobby();
-		Record(0, 0, 2, 12345);
+		Record(0, GameDefine.eStageLevel.NOMAL, 2, 12345);
 		OpenMap();
 		Harness.Run("click WorldMap/Stage1");
 		Assert.Equal("StageTitle active, text \"Dream Gate\"\nMusicTitle active, text \"First Shift\"\n"
@@ -98,7 +98,7 @@ public class WorldMapTests
 	public void StartHidesMapShowsLoadingAndLoadsTheStageIndexWithBossFlag()
 	{
 		Harness.StartToLobby();
-		for (int i = 0; i < 6; i++) Record(i, 0, 1);
+		for (int i = 0; i < 6; i++) Record(i, GameDefine.eStageLevel.NOMAL, 1);
 		OpenMap();
 		Harness.Run("click WorldMap/Stage7", "click StartPanel/StartButton", "wait 0.6");
 		Assert.Equal("WorldMap inactive\nTopMenu inactive\nLoading inactive", Show("UI/WorldMap", "UI/TopMenu", "UI/Loading"));
@@ -109,7 +109,7 @@ public class WorldMapTests
 		Assert.Equal(9, Application.loadedLevel);
 		Assert.True(GameDefine.bBoss);
 		Assert.Equal(6, (int)GameDefine.nCurStageNumber);
-		Assert.Equal(0, (int)GameDefine.nCurStageLevel);
+		Assert.Equal(GameDefine.eStageLevel.NOMAL, (int)GameDefine.nCurStageLevel);
 		Assert.Equal(14000, ObscuredPrefs.GetInt("GameCoin"));
 		Harness.NoErrors();
 	}
@@ -118,14 +118,14 @@ public class WorldMapTests
 	public void HardOpensAfterAllNormalAndPreviousHardStarExAfterAllHard()
 	{
 		Harness.StartToLobby();
-		for (int i = 0; i < 20; i++) Record(i, 0, 1);
+		for (int i = 0; i < 20; i++) Record(i, GameDefine.eStageLevel.NOMAL, 1);
 		OpenMap();
 		Harness.Run("click WorldMap/Stage1");
 		Assert.Equal("Lock active\nLock active", Show("NomalButton/Lock", "HardButton/Lock"));
 		Assert.Contains("cannot be touched", Harness.Run("click StartPanel/Level/NomalButton"));
 		Assert.Contains("cannot be touched", Harness.Run("click StartPanel/Level/HardButton"));
 
-		Record(20, 0, 1);
+		Record(20, GameDefine.eStageLevel.NOMAL, 1);
 		Harness.Run("click WorldMap/Stage2");
 		Assert.Equal("Lock active\nLock active\nMusicLevel active, text \"*\"", Show("NomalButton/Lock", "HardButton/Lock", "MusicLevel"));
 		Harness.Run("click WorldMap/Stage1");
@@ -133,11 +133,11 @@ public class WorldMapTests
 			Show("NomalButton/Lock", "HardButton/Lock", "MusicLevel", "Mission2"));
 		Harness.Run("click StartPanel/Level/EasyButton");
 		Assert.Contains("text \"*\"", Show("MusicLevel"));
-		Record(0, 1, 1);
+		Record(0, GameDefine.eStageLevel.HARD, 1);
 		Harness.Run("click WorldMap/Stage2");
 		Assert.Contains("Lock inactive", Show("NomalButton/Lock"));
 
-		ClearAll(1);
+		ClearAll(GameDefine.eStageLevel.HARD);
 		Harness.Run("click WorldMap/Stage2");
 		Assert.Equal("Lock inactive\nLock inactive\nMusicLevel active, text \"*****\"", Show("NomalButton/Lock", "HardButton/Lock", "MusicLevel"));
 		Harness.Run("click StartPanel/Level/NomalButton");
@@ -149,8 +149,8 @@ public class WorldMapTests
 	public void HardCostsCoinsAndExCostsCashWhenShortNoticeAndNothingSpent()
 	{
 		Harness.StartToLobby();
-		ClearAll(0);
-		ClearAll(1);
+		ClearAll(GameDefine.eStageLevel.NOMAL);
+		ClearAll(GameDefine.eStageLevel.HARD);
 		ObscuredPrefs.SetInt("MyCash", 1);
 		ObscuredPrefs.SetInt("GameCoin", 499);
 		OpenMap();
@@ -174,7 +174,7 @@ public class WorldMapTests
 		OpenMap();
 		Harness.Run("click WorldMap/Stage1", "click StartPanel/StartButton", "wait 2.5");
 		Assert.Equal(0, ObscuredPrefs.GetInt("MyCash"));
-		Assert.Equal(2, (int)GameDefine.nCurStageLevel);
+		Assert.Equal(GameDefine.eStageLevel.EXTREEME, (int)GameDefine.nCurStageLevel);
 		Assert.Equal(3, Application.loadedLevel);
 		Harness.NoErrors();
 	}
