@@ -42,14 +42,14 @@ public static partial class Scenes
 		return result;
 	}
 
-	// NonStopMain in place of MainManager: one chart of each list chained, the pet's letters, and endless blank music
+	// NonStopMain in place of MainManager: its own normal, hard and EX charts chained, the pet's letters, and endless blank music
 	static void NonStopRoad(GameObject cam, GameObject[] notes)
 	{
 		NonStopMain main = Add<NonStopMain>(cam);
 		main._pfCharacter = notes;
-		main._NonStopNomal = Charts("note_normal", "note_boss_normal");
-		main._NonStopHard = Charts("note_hard", "note_boss_hard");
-		main._NonStopEXHard = Charts("note_ex", "note_boss_ex");
+		main._NonStopNomal = Charts("note_nonstop_normal");
+		main._NonStopHard = Charts("note_nonstop_hard");
+		main._NonStopEXHard = Charts("note_nonstop_ex");
 		main._pAlphabet = new GameObject[5];
 		for (int i = 0; i < 5; i++)
 		{

@@ -127,14 +127,40 @@ public static class Harness
 		if (countIn) Run("wait 4");
 	}
 
-	public static void Until(float t)
+	// runs frames up to music time t; with letters, jumps for each letter the pet calls onto the non-stop road
+	public static void Until(float t, bool letters = false)
 	{
-		for (int i = 0; i < 3000 && Now < t && Gm.GameState == eGameState.Play; i++) Engine.Frame();
+		for (int i = 0; i < 3000 && Now < t && Gm.GameState == eGameState.Play; i++)
+		{
+			if (letters) JumpForLetter();
+			Engine.Frame();
+		}
+	}
+
+	static GameObject s_letter;
+	static float s_fLetterSec;
+	static int s_nJumps;
+
+	// a letter reaches the player half a second after it is called (NonStopMain.CreateAlphabet), two floors up: a double jump
+	static void JumpForLetter()
+	{
+		GameObject letter = Engine.Roots().FirstOrDefault(g => g.name.StartsWith("Alphabet_"));
+		if (letter != null && letter != s_letter)
+		{
+			s_letter = letter;
+			s_fLetterSec = Now + 0.5f;
+			s_nJumps = 2;
+		}
+		if (s_nJumps == 2 && Now >= s_fLetterSec - 0.15f || s_nJumps == 1 && Now >= s_fLetterSec)
+		{
+			s_nJumps--;
+			Run("key Jump");
+		}
 	}
 
 	// plays the chart's notes in (from, to]: hits the enemies and thieves (jumping to floors 4 and up), jumps the bomb,
-	// holds long notes; the non-stop road's chained charts too
-	public static void Autoplay(float from, float to = 99f)
+	// holds long notes; the non-stop road's chained charts too, jumping for the pet's letters if asked
+	public static void Autoplay(float from, float to = 99f, bool letters = false)
 	{
 		float t = from;
 		var notes = Gm.GetMainManager() != null ? Gm.GetMainManager()._noteInfoList : Gm.GetNonStopManager()._noteInfoList;
@@ -143,12 +169,12 @@ public static class Harness
 			t = n._fSec;
 			if (Gm.GameState != eGameState.Play) return;
 			bool enemy = n._nType == 1 || n._nType == 8;
-			if (enemy && n._nFloor >= 4) { Until(t - 0.1f); Run("key Jump"); }
-			if (enemy) { Until(t - 0.04f); Run("key Fire1"); }
-			if (n._nType == 2) { Until(t + 0.15f); Run("key Jump"); }
-			if (n._nType == 3) { Until(t - 0.1f); Run("press HUD/LongNote"); }
-			if (n._nType == 4) { Until(t + 0.1f); Run("release HUD/LongNote"); }
+			if (enemy && n._nFloor >= 4) { Until(t - 0.1f, letters); Run("key Jump"); }
+			if (enemy) { Until(t - 0.04f, letters); Run("key Fire1"); }
+			if (n._nType == 2) { Until(t + 0.15f, letters); Run("key Jump"); }
+			if (n._nType == 3) { Until(t - 0.1f, letters); Run("press HUD/LongNote"); }
+			if (n._nType == 4) { Until(t + 0.1f, letters); Run("release HUD/LongNote"); }
 		}
-		Until(t + 0.2f);
+		Until(t + 0.2f, letters);
 	}
 }

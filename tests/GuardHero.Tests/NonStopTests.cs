@@ -10,8 +10,9 @@ public class NonStopTests
 {
 	static NonStopMain Road { get { return Gm.GetNonStopManager(); } }
 
-	// a level-5 save (tutorial done) with these upgrades, coins and cash; the pet is Buzz (a letter every 15 s) if asked
-	static void Lobby(string upgrade = "001001001", int coin = 14000, int cash = 100, int exp = 450, bool pet = false)
+	// a level-5 save (tutorial done) with these upgrades, coins and cash; if asked, Shield Guard at level 8 (heals on each
+	// perfect, which a whole run's draining health needs) and the pet Buzz at level 8 (a letter every 15 s)
+	static void Lobby(string upgrade = "001001001", int coin = 14000, int cash = 100, int exp = 450, bool guard = false, bool pet = false)
 	{
 		StartToLobby();
 		ObscuredPrefs.SetInt("Tutorial", 31);
@@ -20,6 +21,11 @@ public class NonStopTests
 		ObscuredPrefs.SetString("MyUpgrade", upgrade);
 		ObscuredPrefs.SetInt("GameCoin", coin);
 		ObscuredPrefs.SetInt("MyCash", cash);
+		if (guard)
+		{
+			ObscuredPrefs.SetInt("SelectedFigureID", 1);
+			ObscuredPrefs.SetString("MyFigures", "180000");
+		}
 		if (pet)
 		{
 			ObscuredPrefs.SetInt("SelectedPetID", 6);
@@ -36,15 +42,6 @@ public class NonStopTests
 		Run("click NonStopPopup/Start", "wait 1.7");
 		Assert.Equal("NonStop", Application.loadedLevelName);
 		Run("wait 4");
-	}
-
-	// waits for a letter on the road, jumps twice to take it and returns its letter
-	static string TakeLetter()
-	{
-		GameObject letter = null;
-		for (int i = 0; i < 1200 && letter == null; i++, Engine.Frame()) letter = Engine.Roots().FirstOrDefault(g => g.name.StartsWith("Alphabet_"));
-		Run("wait 0.35", "key Jump", "wait 0.15", "key Jump", "wait 0.5");
-		return letter.name.Substring(9);
 	}
 
 	static void Die()
@@ -101,7 +98,7 @@ public class NonStopTests
 		Assert.Equal("ShowTimeTitle active\nMarker inactive", Show("Game/ShowTimeTitle", "HUD/Marker"));
 		Assert.Equal(new[] { 9f, 17f }, new[] { Gm.playerController.defence, Gm.playerController.critical });
 		Autoplay(0, 10f);
-		Assert.Contains("text \"6\"", Show("Combo/Count"));
+		Assert.Contains("text \"8\"", Show("Combo/Count"));
 		Die();
 		Assert.True(GameDefine.bPlayerDie);
 		Assert.Contains("NonStopResult active", Show("UI/NonStopResult"));
@@ -118,8 +115,8 @@ public class NonStopTests
 		float raw = Gm.result.score;
 		int score = (int)(raw + raw * 0.04f);
 		int exp = 655 + (int)Gm.GetBGMManager().GetCurMusicTime();
-		Assert.Equal("Bonus active, text \"Level Bonus 4%\"\nCombo active, text \"6\"\nPerfect active, text \"6\"\n"
-			+ "Miss active, text \"" + Gm.result.eval_count[(int)EVALUATION.MISS] + "\"\nGold active, text \"34\"",
+		Assert.Equal("Bonus active, text \"Level Bonus 4%\"\nCombo active, text \"8\"\nPerfect active, text \"8\"\n"
+			+ "Miss active, text \"" + Gm.result.eval_count[(int)EVALUATION.MISS] + "\"\nGold active, text \"32\"",
 			Show("NonStopResult/Bonus", "NonStopResult/Combo", "NonStopResult/Perfect", "NonStopResult/Miss", "NonStopResult/Gold"));
 		Run("wait 1.1");
 		Assert.Contains("text \"" + string.Format("{0:n0}", score) + "\"", Show("NonStopResult/Score"));
@@ -132,23 +129,19 @@ public class NonStopTests
 		NoErrors();
 	}
 
+	// every note played and a double jump for each letter: the word is whole when the run ends after its last chart
 	[Fact]
-	public void PetLettersLightTheHudAndTheWholeWordSendsTheResultToShowTime()
+	public void PetLettersTakenOverTheWholeRoadSpellTheWordAndTheResultGoesToShowTime()
 	{
-		Lobby(pet: true);
+		Lobby(guard: true, pet: true);
 		Start();
-		Autoplay(0, 11f);
-		string first = TakeLetter();
-		Assert.Contains(first + " active", Show("HUD/" + first));
-		Assert.False(GameDefine.goShowTime);
-		Road.CreateAlphabet();
-		string last = Engine.Roots().Single(g => g.name.StartsWith("Alphabet_")).name.Substring(9);
-		// the other letters as if taken before: the one on the road completes the word
+		Autoplay(0, Road.GetLastTime(), true);
 		foreach (GameObject letter in UIManager.Instance.GetUIComponent<UIGame>()._AlphabetObject)
-			if (letter.name != last) letter.SetActive(true);
-		TakeLetter();
+			Assert.True(letter.activeSelf, letter.name);
 		Assert.True(GameDefine.goShowTime);
-		Die();
+		Until(Road.GetLastTime() + 5f);
+		Assert.False(GameDefine.bPlayerDie);
+		Assert.Contains("NonStopResult active", Show("UI/NonStopResult"));
 		Run("wait 1.1", "click NonStopResult/OK", "wait 0.1");
 		Assert.Equal("ShowTime", Application.loadedLevelName);
 		Assert.Equal(GameDefine.StageMexCount + 1, (int)GameDefine.nCurStageNumber);
@@ -215,13 +208,13 @@ public class NonStopTests
 	}
 
 	// each chart's seconds follow the previous chart's last (read as written, on a device with a decimal comma too); the
-	// music switches the level at each join, and the run ends with the last chart
+	// music switches the level at each join, and the run, played to the end, ends with the last chart
 	[Fact]
 	public void ChainedChartsFollowOneAnotherAndTheRunEndsWithTheLast()
 	{
 		InCommaCulture(() =>
 		{
-			Lobby();
+			Lobby(guard: true);
 			Start();
 		});
 		NonStopMain road = Road;
@@ -241,7 +234,7 @@ public class NonStopTests
 			Until(ends[i] + 0.02f);
 			Assert.Equal(i, (int)GameDefine.nCurStageLevel);
 		}
-		Gm.playerController.health = 1000f;
+		Autoplay(ends[2], ends[3]);
 		Until(ends[3] + 5f);
 		Assert.NotEqual(eGameState.Play, Gm.GameState);
 		Assert.False(GameDefine.bPlayerDie);
