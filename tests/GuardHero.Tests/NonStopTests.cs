@@ -135,8 +135,12 @@ public class NonStopTests
 	{
 		Lobby(guard: true, pet: true);
 		Start();
-		Autoplay(0, Road.GetLastTime(), true);
-		foreach (GameObject letter in UIManager.Instance.GetUIComponent<UIGame>()._AlphabetObject)
+		GameObject[] hud = UIManager.Instance.GetUIComponent<UIGame>()._AlphabetObject;
+		Autoplay(0, 30f, true);
+		Assert.Single(hud, letter => letter.activeSelf);
+		Assert.False(GameDefine.goShowTime);
+		Autoplay(30f, Road.GetLastTime(), true);
+		foreach (GameObject letter in hud)
 			Assert.True(letter.activeSelf, letter.name);
 		Assert.True(GameDefine.goShowTime);
 		Until(Road.GetLastTime() + 5f);
